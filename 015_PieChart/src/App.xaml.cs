@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace PieChart
+{
+    public partial class App : Application
+    {
+    }
+}

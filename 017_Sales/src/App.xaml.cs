@@ -1,0 +1,11 @@
+using System.Windows;
+
+namespace Sales
+{
+    /// 
+    /// Interaction logic for App.xaml
+    /// 
+    public partial class App : Application
+    {
+    }
+}
