@@ -1,0 +1,95 @@
+// Stand-in for MindFusion.Drawing's brushes: each one describes a fill and makes the GDI+ brush
+// that paints it over a given rectangle in document units (millimetres).
+using System.Drawing;
+using System.Drawing.Drawing2D;
+
+namespace MindFusion.Drawing
+{
+	public abstract class Brush
+	{
+		/// <summary>A GDI+ brush filling bounds, or null when this brush paints nothing.</summary>
+		internal abstract System.Drawing.Brush CreateGdiBrush(RectangleF bounds);
+	}
+
+	public class SolidBrush : Brush
+	{
+		public SolidBrush(Color color)
+		{
+			Color = color;
+		}
+
+		public Color Color { get; set; }
+
+		internal override System.Drawing.Brush CreateGdiBrush(RectangleF bounds)
+		{
+			return new System.Drawing.SolidBrush(Color);
+		}
+	}
+
+	public class HatchBrush : Brush
+	{
+		public HatchBrush(HatchStyle style, Color foreColor, Color backColor)
+		{
+			HatchStyle = style;
+			ForeColor = foreColor;
+			BackColor = backColor;
+		}
+
+		public HatchStyle HatchStyle { get; set; }
+		public Color ForeColor { get; set; }
+		public Color BackColor { get; set; }
+
+		internal override System.Drawing.Brush CreateGdiBrush(RectangleF bounds)
+		{
+			return new System.Drawing.Drawing2D.HatchBrush(HatchStyle, ForeColor, BackColor);
+		}
+	}
+
+	public class LinearGradientBrush : Brush
+	{
+		public LinearGradientBrush(Color color1, Color color2, float angle)
+		{
+			Color1 = color1;
+			Color2 = color2;
+			Angle = angle;
+		}
+
+		public Color Color1 { get; set; }
+		public Color Color2 { get; set; }
+		public float Angle { get; set; }
+
+		internal override System.Drawing.Brush CreateGdiBrush(RectangleF bounds)
+		{
+			if (bounds.Width <= 0 || bounds.Height <= 0)
+				return new System.Drawing.SolidBrush(Color1);
+			return new System.Drawing.Drawing2D.LinearGradientBrush(bounds, Color1, Color2, Angle);
+		}
+	}
+
+	public class TextureBrush : Brush
+	{
+		public TextureBrush(Image image)
+		{
+			Image = image;
+		}
+
+		public Image Image { get; set; }
+
+		internal override System.Drawing.Brush CreateGdiBrush(RectangleF bounds)
+		{
+			if (Image == null)
+				return null;
+			var brush = new System.Drawing.TextureBrush(Image, WrapMode.Tile);
+			// One image pixel is drawn at its own resolution, converted to millimetres.
+			brush.TranslateTransform(bounds.X, bounds.Y);
+			brush.ScaleTransform(25.4f / Image.HorizontalResolution, 25.4f / Image.VerticalResolution);
+			return brush;
+		}
+	}
+
+	public enum ImageAlign
+	{
+		Center,
+		Stretch
+	}
+}

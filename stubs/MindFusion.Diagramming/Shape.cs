@@ -1,0 +1,118 @@
+// Part of the MindFusion.Diagramming stand-in: node shapes, built from element templates in a
+// 0..100 square that is stretched over the node's bounds.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+
+namespace MindFusion.Diagramming
+{
+	public abstract class ElementTemplate
+	{
+		internal abstract void AddTo(GraphicsPath path, RectangleF r);
+
+		internal static PointF Map(RectangleF r, float x, float y)
+		{
+			return new PointF(r.X + r.Width * x / 100, r.Y + r.Height * y / 100);
+		}
+	}
+
+	public class LineTemplate : ElementTemplate
+	{
+		readonly float x1, y1, x2, y2;
+
+		public LineTemplate(float x1, float y1, float x2, float y2)
+		{
+			this.x1 = x1; this.y1 = y1; this.x2 = x2; this.y2 = y2;
+		}
+
+		internal override void AddTo(GraphicsPath path, RectangleF r)
+		{
+			path.AddLine(Map(r, x1, y1), Map(r, x2, y2));
+		}
+	}
+
+	public class ArcTemplate : ElementTemplate
+	{
+		readonly float x, y, w, h, start, sweep;
+
+		public ArcTemplate(float x, float y, float w, float h, float startAngle, float sweepAngle)
+		{
+			this.x = x; this.y = y; this.w = w; this.h = h; start = startAngle; sweep = sweepAngle;
+		}
+
+		internal override void AddTo(GraphicsPath path, RectangleF r)
+		{
+			PointF p = Map(r, x, y), q = Map(r, x + w, y + h);
+			path.AddArc(p.X, p.Y, Math.Max(q.X - p.X, 0.01f), Math.Max(q.Y - p.Y, 0.01f), start, sweep);
+		}
+	}
+
+	public class Shape
+	{
+		static readonly Dictionary<string, Shape> shapes = new Dictionary<string, Shape>();
+
+		readonly ElementTemplate[][] outline;
+		readonly FillMode fillMode;
+
+		public Shape(ElementTemplate[] outline, FillMode fillMode, string id)
+			: this(new[] { outline }, fillMode, id)
+		{
+		}
+
+		Shape(ElementTemplate[][] outline, FillMode fillMode, string id)
+		{
+			this.outline = outline;
+			this.fillMode = fillMode;
+			Id = id;
+			if (id != null && !shapes.ContainsKey(id))
+				shapes[id] = this;
+		}
+
+		public string Id { get; set; }
+
+		/// <summary>The built-in or created shape with that id, or null.</summary>
+		public static Shape FromId(string id)
+		{
+			Shape shape;
+			return id != null && shapes.TryGetValue(id, out shape) ? shape : null;
+		}
+
+		/// <summary>The outline over bounds: one closed figure for each group of elements.</summary>
+		internal GraphicsPath CreatePath(RectangleF bounds)
+		{
+			var path = new GraphicsPath(fillMode);
+			foreach (ElementTemplate[] figure in outline)
+			{
+				path.StartFigure();
+				foreach (ElementTemplate e in figure)
+					e.AddTo(path, bounds);
+				path.CloseFigure();
+			}
+			return path;
+		}
+
+		static Shape Polygon(string id, params float[] xy)
+		{
+			var lines = new ElementTemplate[xy.Length / 2];
+			for (int i = 0; i < lines.Length; i++)
+			{
+				int j = (i + 1) % lines.Length;
+				lines[i] = new LineTemplate(xy[2 * i], xy[2 * i + 1], xy[2 * j], xy[2 * j + 1]);
+			}
+			return new Shape(lines, FillMode.Winding, id);
+		}
+
+		internal static readonly Shape Rectangle = Polygon("Rectangle", 0, 0, 100, 0, 100, 100, 0, 100);
+		internal static readonly Shape Ellipse = new Shape(new ElementTemplate[] { new ArcTemplate(0, 0, 100, 100, 0, 360) },
+			FillMode.Winding, "Ellipse");
+		internal static readonly Shape RevTriangle = Polygon("RevTriangle", 0, 0, 100, 0, 50, 100);
+		// A person: the head and the body with arms and legs.
+		internal static readonly Shape Actor = new Shape(new[]
+		{
+			new ElementTemplate[] { new ArcTemplate(35, 0, 30, 24, 0, 360) },
+			Polygon(null, 30, 27, 70, 27, 100, 55, 90, 62, 70, 45, 70, 60, 90, 100, 75, 100, 50, 68,
+				25, 100, 10, 100, 30, 60, 30, 45, 10, 62, 0, 55).outline[0]
+		}, FillMode.Winding, "Actor");
+	}
+}
