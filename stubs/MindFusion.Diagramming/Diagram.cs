@@ -16,6 +16,35 @@ namespace MindFusion.Diagramming
 		public Graphics Graphics { get; private set; }
 	}
 
+	public class NodeEventArgs : EventArgs
+	{
+		public NodeEventArgs(DiagramNode node)
+		{
+			Node = node;
+		}
+
+		public DiagramNode Node { get; private set; }
+	}
+
+	public class CellEventArgs : EventArgs
+	{
+		public CellEventArgs(TableNode table, int column, int row)
+		{
+			Table = table;
+			Column = column;
+			Row = row;
+		}
+
+		public TableNode Table { get; private set; }
+		public int Column { get; private set; }
+		public int Row { get; private set; }
+
+		public TableNode.Cell Cell
+		{
+			get { return Table[Column, Row]; }
+		}
+	}
+
 	/// <summary>
 	/// The older name of the DrawBackground handler type: it converts to the event's
 	/// EventHandler&lt;DiagramEventArgs&gt;, so handlers wired in either form are called.
@@ -58,7 +87,7 @@ namespace MindFusion.Diagramming
 
 		public TableNode CreateTableNode(float x, float y, float width, float height)
 		{
-			return Add(new TableNode(x, y, width, height, 2, 4));
+			return Add(diagram.CreateTable(new RectangleF(x, y, width, height)));
 		}
 
 		public ContainerNode CreateContainerNode(float x, float y, float width, float height)
@@ -108,7 +137,46 @@ namespace MindFusion.Diagramming
 			Links.Removed = link => Items.Remove(link);
 		}
 
+		/// <summary>Text centred both ways, the default TextFormat.</summary>
+		internal static readonly StringFormat CenteredText =
+			new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center };
+		const int TableRowCount = 4;
+
 		public Factory Factory { get; private set; }
+		public MindFusion.Drawing.Brush BackBrush { get; set; } = new MindFusion.Drawing.SolidBrush(Color.White);
+		public CellFrameStyle CellFrameStyle { get; set; }
+		/// <summary>The number of columns of new tables.</summary>
+		public int TableColumnCount { get; set; } = 2;
+		/// <summary>The style new tables take.</summary>
+		public TableNodeStyle TableNodeStyle { get; private set; } = new TableNodeStyle();
+		/// <summary>Whether new tables scroll their rows.</summary>
+		public bool TablesScrollable { get; set; }
+		/// <summary>How item texts are aligned in their bounds.</summary>
+		public StringFormat TextFormat { get; set; } = CenteredText;
+
+		/// <summary>Raised when the user has drawn a node.</summary>
+		public event EventHandler<NodeEventArgs> NodeCreated;
+		/// <summary>Raised when the user clicks a table cell.</summary>
+		public event EventHandler<CellEventArgs> CellClicked;
+
+		internal TableNode CreateTable(RectangleF bounds)
+		{
+			var table = new TableNode(bounds.X, bounds.Y, bounds.Width, bounds.Height, TableColumnCount, TableRowCount);
+			if (TableNodeStyle.Brush != null)
+				table.Brush = TableNodeStyle.Brush;
+			table.Scrollable = TablesScrollable;
+			return table;
+		}
+
+		internal void RaiseNodeCreated(DiagramNode node)
+		{
+			NodeCreated?.Invoke(this, new NodeEventArgs(node));
+		}
+
+		internal void RaiseCellClicked(TableNode table, int column, int row)
+		{
+			CellClicked?.Invoke(this, new CellEventArgs(table, column, row));
+		}
 		public DiagramItemCollection Items { get; private set; }
 		public DiagramNodeCollection Nodes { get; private set; }
 		public DiagramLinkCollection Links { get; private set; }
@@ -147,7 +215,7 @@ namespace MindFusion.Diagramming
 			using (var background = new GraphicsPath())
 			{
 				background.AddRectangle(bounds);
-				canvas.FillPath(background, new MindFusion.Drawing.SolidBrush(Color.White));
+				canvas.FillPath(background, BackBrush);
 			}
 			if (DrawBackground != null)
 				canvas.DrawCustom(bounds, g => DrawBackground(this, new DiagramEventArgs(g)));

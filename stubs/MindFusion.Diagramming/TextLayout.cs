@@ -68,7 +68,7 @@ namespace MindFusion.Diagramming
 		}
 
 		public static List<TextRun> Layout(string text, bool styled, Font font, Color color,
-			RectangleF rect, GraphicsPath outline)
+			RectangleF rect, GraphicsPath outline, StringFormat format)
 		{
 			var runs = new List<TextRun>();
 			if (string.IsNullOrEmpty(text) || font == null)
@@ -83,10 +83,16 @@ namespace MindFusion.Diagramming
 			FontFamily ff = font.FontFamily;
 			float lineHeight = em * ff.GetLineSpacing(font.Style) / ff.GetEmHeight(font.Style);
 
-			int lines = Place(pieces, rect, outline, rect.Top, lineHeight, space, family, em, null);
-			float top = rect.Top + Math.Max(0, (rect.Height - lines * lineHeight) / 2);
-			Place(pieces, rect, outline, top, lineHeight, space, family, em, runs);
+			int lines = Place(pieces, rect, outline, rect.Top, lineHeight, space, family, em, null, format.Alignment);
+			float top = rect.Top + Math.Max(0, (rect.Height - lines * lineHeight) * Share(format.LineAlignment));
+			Place(pieces, rect, outline, top, lineHeight, space, family, em, runs, format.Alignment);
 			return runs;
+		}
+
+		/// <summary>How much of the free space goes before the text: none, half or all.</summary>
+		static float Share(StringAlignment alignment)
+		{
+			return alignment == StringAlignment.Near ? 0 : alignment == StringAlignment.Center ? 0.5f : 1;
 		}
 
 		static float Measure(string s, string family, float em, FontStyle style)
@@ -150,7 +156,7 @@ namespace MindFusion.Diagramming
 
 		/// <summary>Wraps the pieces into lines from top down; returns the number of lines.</summary>
 		static int Place(List<Piece> pieces, RectangleF rect, GraphicsPath outline, float top,
-			float lineHeight, float space, string family, float em, List<TextRun> runs)
+			float lineHeight, float space, string family, float em, List<TextRun> runs, StringAlignment alignment)
 		{
 			int lines = 0, i = 0;
 			float y = top;
@@ -183,7 +189,7 @@ namespace MindFusion.Diagramming
 
 				if (runs != null)
 				{
-					float x = left + (right - left - width) / 2;
+					float x = left + (right - left - width) * Share(alignment);
 					for (int k = first; k < i; k++)
 					{
 						if (k > first && pieces[k].SpaceBefore)

@@ -2,8 +2,6 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Windows.Forms;
 using System.Xml.Linq;
 using MindFusion.Diagramming;
 using MindFusion.Diagramming.Export;
@@ -94,8 +92,7 @@ namespace Samples.Tests
 		[Fact]
 		public void MouseWheelZoomsByThreePercentANotch()
 		{
-			typeof(Control).GetMethod("OnMouseWheel", BindingFlags.NonPublic | BindingFlags.Instance)
-				.Invoke(view, new object[] { new MouseEventArgs(MouseButtons.None, 0, 10, 10, 120) });
+			Ui.Wheel(view, 120);
 			Assert.Equal(103, view.ZoomFactor);
 		}
 	}

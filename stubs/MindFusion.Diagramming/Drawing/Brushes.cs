@@ -18,6 +18,13 @@ namespace MindFusion.Drawing
 			Color = color;
 		}
 
+		/// <summary>A brush of the colour written as #AARRGGBB or #RRGGBB.</summary>
+		public SolidBrush(string color)
+		{
+			int argb = System.Convert.ToInt32(color.TrimStart('#'), 16);
+			Color = Color.FromArgb(color.Length <= 7 ? unchecked(argb | (int)0xFF000000) : argb);
+		}
+
 		public Color Color { get; set; }
 
 		internal override System.Drawing.Brush CreateGdiBrush(RectangleF bounds)
