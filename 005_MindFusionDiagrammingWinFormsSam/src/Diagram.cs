@@ -58,6 +58,8 @@ namespace MindFusion.Diagramming.WinForms.Samples.CS.SWDesigner
 				switch (reader.Name)
 				{
 					case "Name":
+						// An empty name is written as <Name />, which has no text to read past.
+						if (reader.IsEmptyElement) { _name = ""; break; }
 						reader.Read();
 						_name = reader.Value;
 						reader.Read();

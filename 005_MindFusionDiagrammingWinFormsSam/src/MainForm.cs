@@ -298,7 +298,8 @@ namespace MindFusion.Diagramming.WinForms.Samples.CS.SWDesigner
 			CreateProjectDialog createProject = new CreateProjectDialog();
 			if (createProject.ShowDialog(this) == DialogResult.OK)
 			{
-				CloseProject();
+				if (!CloseProject())
+					return;
 
 				_project = new Project();
 				// Example: title "My App" gives the folder Projects\My App\ beside the executable.
@@ -318,7 +319,8 @@ namespace MindFusion.Diagramming.WinForms.Samples.CS.SWDesigner
 
 			if (_dlgOpen.ShowDialog(this) == DialogResult.OK)
 			{
-				CloseProject();
+				if (!CloseProject())
+					return;
 				_project = new Project();
 				// Only the folder of the chosen file is used; Load always reads Project.cdp from
 				// it.
@@ -470,6 +472,7 @@ namespace MindFusion.Diagramming.WinForms.Samples.CS.SWDesigner
 			{
 				// Only the display name changes; the Id, and so the file, stays the same.
 				d.Name = add.DiagramName;
+				_tvProject.SelectedNode.Text = d.Name;
 
 				foreach(Form form in this.MdiChildren)
 				{ 
@@ -477,7 +480,6 @@ namespace MindFusion.Diagramming.WinForms.Samples.CS.SWDesigner
 					if (diagramForm.Diagram == d)
 					{
 						diagramForm.Text = "Class diagram - [" + d.Name + "]";
-						_tvProject.SelectedNode.Text = d.Name;
 						return;
 					}
 				}

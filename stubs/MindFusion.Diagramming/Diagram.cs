@@ -2,6 +2,7 @@
 // raises DrawBackground with a Graphics already in document units (millimetres).
 using System;
 using System.Drawing;
+using System.Collections.Generic;
 using System.Drawing.Drawing2D;
 
 namespace MindFusion.Diagramming
@@ -23,7 +24,18 @@ namespace MindFusion.Diagramming
 			Node = node;
 		}
 
+		internal NodeEventArgs(DiagramNode node, System.Windows.Forms.MouseButtons button, PointF position)
+		{
+			Node = node;
+			MouseButton = button;
+			MousePosition = position;
+		}
+
 		public DiagramNode Node { get; private set; }
+		/// <summary>The button of the click that raised the event.</summary>
+		public System.Windows.Forms.MouseButtons MouseButton { get; private set; }
+		/// <summary>Where the click was, in document units.</summary>
+		public PointF MousePosition { get; private set; }
 	}
 
 	public class CellEventArgs : EventArgs
@@ -87,7 +99,7 @@ namespace MindFusion.Diagramming
 
 		public TableNode CreateTableNode(float x, float y, float width, float height)
 		{
-			return Add(diagram.CreateTable(new RectangleF(x, y, width, height)));
+			return Add(new TableNode(diagram) { Bounds = new RectangleF(x, y, width, height) });
 		}
 
 		public ContainerNode CreateContainerNode(float x, float y, float width, float height)
@@ -97,11 +109,103 @@ namespace MindFusion.Diagramming
 
 		public DiagramLink CreateDiagramLink(DiagramNode origin, DiagramNode destination)
 		{
-			return Add(new DiagramLink(origin, destination));
+			return Add(new DiagramLink(diagram, origin, destination));
 		}
 	}
 
-	public class Diagram
+	public enum SelectionStyle
+	{
+		SemiTransparentRectangle
+	}
+
+	/// <summary>The items the user has selected.</summary>
+	public class Selection
+	{
+		public Selection()
+		{
+			Items = new DiagramItemCollection();
+		}
+
+		public DiagramItemCollection Items { get; private set; }
+		public SelectionStyle Style { get; set; }
+	}
+
+	public enum ShadowsStyle
+	{
+		OneLevel
+	}
+
+	public enum HandlesStyle
+	{
+		SquareHandles,
+		HatchHandles,
+		MoveOnly
+	}
+
+	public enum SnapToAnchor
+	{
+		OnCreate,
+		OnCreateOrModify
+	}
+
+	public enum TableConnectionStyle
+	{
+		Table
+	}
+
+	public enum SaveToStringFormat
+	{
+		Binary
+	}
+
+	/// <summary>Defaults of the diagram's items: the font and the shadows.</summary>
+	public class DiagramStyle
+	{
+		readonly Diagram diagram;
+		string fontFamily = "Microsoft Sans Serif";
+		float fontSize = 2.9f;
+		GraphicsUnit fontUnit = GraphicsUnit.World;
+
+		internal DiagramStyle(Diagram diagram)
+		{
+			this.diagram = diagram;
+			ShadowBrush = new MindFusion.Drawing.SolidBrush(Color.FromArgb(90, Color.Black));
+		}
+
+		public string FontFamily
+		{
+			get { return fontFamily; }
+			set { fontFamily = value; diagram.Font = new Font(fontFamily, fontSize, FontStyle.Regular, fontUnit); }
+		}
+
+		public float FontSize
+		{
+			get { return fontSize; }
+			set { fontSize = value; diagram.Font = new Font(fontFamily, fontSize, FontStyle.Regular, fontUnit); }
+		}
+
+		public GraphicsUnit FontUnit
+		{
+			get { return fontUnit; }
+			set { fontUnit = value; diagram.Font = new Font(fontFamily, fontSize, FontStyle.Regular, fontUnit); }
+		}
+
+		/// <summary>The shadow of nodes that have none of their own.</summary>
+		public MindFusion.Drawing.Brush ShadowBrush { get; set; }
+	}
+
+	/// <summary>Defaults of new links.</summary>
+	public class DiagramLinkStyle
+	{
+		public MindFusion.Drawing.Brush Brush { get; set; } = new MindFusion.Drawing.SolidBrush(Color.Black);
+	}
+
+	public class HandlesVisualStyle
+	{
+		public MindFusion.Drawing.Brush HandleBrush { get; set; } = new MindFusion.Drawing.SolidBrush(Color.Gray);
+	}
+
+	public partial class Diagram
 	{
 		const float Margin = 5;
 		Font font = new Font("Microsoft Sans Serif", 2.9f, FontStyle.Regular, GraphicsUnit.World);
@@ -120,17 +224,35 @@ namespace MindFusion.Diagramming
 					Nodes.Add((DiagramNode)item);
 				if (item is DiagramLink && !Links.Contains((DiagramLink)item))
 					Links.Add((DiagramLink)item);
-				Invalidate();
+				Invalidate(true);
 			};
 			Items.Removed = item =>
 			{
 				item.Parent = null;
-				if (item is DiagramNode)
-					Nodes.Remove((DiagramNode)item);
-				if (item is DiagramLink)
-					Links.Remove((DiagramLink)item);
-				Invalidate();
+				Selection.Items.Remove(item);
+				var node = item as DiagramNode;
+				if (node != null)
+				{
+					Nodes.Remove(node);
+					// The node's links go with it, and it leaves the group it was attached to.
+					foreach (DiagramLink link in new List<DiagramLink>(Links))
+						if (link.Origin == node || link.Destination == node)
+							Items.Remove(link);
+					foreach (DiagramNode other in Nodes)
+						other.SubordinateGroup?.Detach(node);
+				}
+				var removedLink = item as DiagramLink;
+				if (removedLink != null)
+				{
+					Links.Remove(removedLink);
+					LinkDeleted?.Invoke(this, new LinkEventArgs(removedLink));
+				}
+				Invalidate(true);
 			};
+			Selection = new Selection();
+			Selection.Items.Added = item => Invalidate(false);
+			Selection.Items.Removed = item => Invalidate(false);
+			DiagramStyle = new DiagramStyle(this);
 			Nodes.Added = node => { if (!Items.Contains(node)) Items.Add(node); };
 			Nodes.Removed = node => Items.Remove(node);
 			Links.Added = link => { if (!Items.Contains(link)) Items.Add(link); };
@@ -140,13 +262,49 @@ namespace MindFusion.Diagramming
 		/// <summary>Text centred both ways, the default TextFormat.</summary>
 		internal static readonly StringFormat CenteredText =
 			new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center };
-		const int TableRowCount = 4;
 
 		public Factory Factory { get; private set; }
 		public MindFusion.Drawing.Brush BackBrush { get; set; } = new MindFusion.Drawing.SolidBrush(Color.White);
 		public CellFrameStyle CellFrameStyle { get; set; }
 		/// <summary>The number of columns of new tables.</summary>
 		public int TableColumnCount { get; set; } = 2;
+		public int TableRowCount { get; set; } = 4;
+		public float TableRowHeight { get; set; } = 6;
+		public string TableCaption { get; set; } = "";
+		public float TableCaptionHeight { get; set; } = 5;
+		public TableConnectionStyle TableConnectionStyle { get; set; }
+		public HandlesStyle TableHandlesStyle { get; set; }
+		public HandlesStyle ShapeHandlesStyle { get; set; }
+		public bool ShowDisabledHandles { get; set; } = true;
+		/// <summary>How disabled handles are drawn when shown.</summary>
+		public HandlesVisualStyle DisabledHandlesStyle { get; private set; } = new HandlesVisualStyle();
+
+		public Selection Selection { get; private set; }
+		public DiagramStyle DiagramStyle { get; private set; }
+		public DiagramLinkStyle DiagramLinkStyle { get; private set; } = new DiagramLinkStyle();
+		public Image BackgroundImage { get; set; }
+		public MindFusion.Drawing.ImageAlign BackgroundImageAlign { get; set; }
+		public float ShadowOffsetX { get; set; } = 1;
+		public float ShadowOffsetY { get; set; } = 1;
+		public ShadowsStyle ShadowsStyle { get; set; }
+
+		/// <summary>The shape of nodes drawn with the mouse.</summary>
+		public Shape DefaultShape { get; set; } = Shape.Rectangle;
+
+		// Defaults of new links, and the rules for drawing them.
+		public Shape LinkHeadShape { get; set; } = Shape.Triangle;
+		public LinkShape LinkShape { get; set; }
+		public int LinkSegments { get; set; } = 1;
+		public Orientation LinkCascadeOrientation { get; set; }
+		public bool AllowLinksRepeat { get; set; } = true;
+		public bool AllowSelfLoops { get; set; } = true;
+		/// <summary>Links follow their nodes as they move.</summary>
+		public bool DynamicLinks { get; set; } = true;
+		public SnapToAnchor SnapToAnchor { get; set; }
+		public bool SelectAfterCreate { get; set; } = true;
+
+		/// <summary>Whether the diagram changed since it was last loaded or saved to a string.</summary>
+		public bool Dirty { get; private set; }
 		/// <summary>The style new tables take.</summary>
 		public TableNodeStyle TableNodeStyle { get; private set; } = new TableNodeStyle();
 		/// <summary>Whether new tables scroll their rows.</summary>
@@ -158,14 +316,33 @@ namespace MindFusion.Diagramming
 		public event EventHandler<NodeEventArgs> NodeCreated;
 		/// <summary>Raised when the user clicks a table cell.</summary>
 		public event EventHandler<CellEventArgs> CellClicked;
+		/// <summary>Raised when the user clicks a node, with any button.</summary>
+		public event EventHandler<NodeEventArgs> NodeClicked;
+		/// <summary>Raised when the user has drawn a link.</summary>
+		public event EventHandler<LinkEventArgs> LinkCreated;
+		/// <summary>Raised when a link leaves the diagram.</summary>
+		public event EventHandler<LinkEventArgs> LinkDeleted;
 
-		internal TableNode CreateTable(RectangleF bounds)
+		/// <summary>Whether the diagram's rules let a new link join the two nodes.</summary>
+		internal bool CanLink(DiagramNode origin, DiagramNode destination)
 		{
-			var table = new TableNode(bounds.X, bounds.Y, bounds.Width, bounds.Height, TableColumnCount, TableRowCount);
-			if (TableNodeStyle.Brush != null)
-				table.Brush = TableNodeStyle.Brush;
-			table.Scrollable = TablesScrollable;
-			return table;
+			if (origin == destination && !AllowSelfLoops)
+				return false;
+			if (!AllowLinksRepeat)
+				foreach (DiagramLink link in Links)
+					if (link.Origin == origin && link.Destination == destination)
+						return false;
+			return true;
+		}
+
+		internal void RaiseLinkCreated(DiagramLink link)
+		{
+			LinkCreated?.Invoke(this, new LinkEventArgs(link));
+		}
+
+		internal void RaiseNodeClicked(DiagramNode node, System.Windows.Forms.MouseButtons button, PointF position)
+		{
+			NodeClicked?.Invoke(this, new NodeEventArgs(node, button, position));
 		}
 
 		internal void RaiseNodeCreated(DiagramNode node)
@@ -185,7 +362,7 @@ namespace MindFusion.Diagramming
 		public Font Font
 		{
 			get { return font; }
-			set { font = value; Invalidate(); }
+			set { font = value; Invalidate(true); }
 		}
 
 		/// <summary>Raised each time the background is drawn: on screen, in images and in exports.</summary>
@@ -194,8 +371,10 @@ namespace MindFusion.Diagramming
 		/// <summary>Raised when something shown has changed.</summary>
 		internal event EventHandler Changed;
 
-		internal void Invalidate()
+		/// <summary>Tells the views to repaint; dirty when the diagram itself changed.</summary>
+		internal void Invalidate(bool dirty)
 		{
+			Dirty |= dirty;
 			Changed?.Invoke(this, EventArgs.Empty);
 		}
 
@@ -216,6 +395,13 @@ namespace MindFusion.Diagramming
 			{
 				background.AddRectangle(bounds);
 				canvas.FillPath(background, BackBrush);
+				if (BackgroundImage != null)
+				{
+					if (BackgroundImageAlign == MindFusion.Drawing.ImageAlign.Tile)
+						canvas.FillPath(background, new MindFusion.Drawing.TextureBrush(BackgroundImage));
+					else
+						canvas.DrawCustom(bounds, g => g.DrawImage(BackgroundImage, bounds));
+				}
 			}
 			if (DrawBackground != null)
 				canvas.DrawCustom(bounds, g => DrawBackground(this, new DiagramEventArgs(g)));

@@ -1,5 +1,5 @@
-// Part of the MindFusion.Diagramming stand-in: node shapes, built from element templates in a
-// 0..100 square that is stretched over the node's bounds.
+// Part of the MindFusion.Diagramming stand-in: node shapes and link heads, built from element
+// templates in a 0..100 square that is stretched over the node's bounds or the head's box.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -84,6 +84,8 @@ namespace MindFusion.Diagramming
 			var path = new GraphicsPath(fillMode);
 			foreach (ElementTemplate[] figure in outline)
 			{
+				if (figure.Length == 0)
+					continue;
 				path.StartFigure();
 				foreach (ElementTemplate e in figure)
 					e.AddTo(path, bounds);
@@ -92,7 +94,32 @@ namespace MindFusion.Diagramming
 			return path;
 		}
 
+		/// <summary>
+		/// The shape as a link head: its top edge at the tip, its height along the link
+		/// (length), its width across it.
+		/// </summary>
+		internal GraphicsPath CreateHeadPath(PointF tip, PointF direction, float length, float width)
+		{
+			GraphicsPath path = CreatePath(new RectangleF(0, 0, 100, 100));
+			var perpendicular = new PointF(-direction.Y, direction.X);
+			using (var m = new Matrix(perpendicular.X * width / 100, perpendicular.Y * width / 100,
+				-direction.X * length / 100, -direction.Y * length / 100,
+				tip.X - perpendicular.X * width / 2, tip.Y - perpendicular.Y * width / 2))
+				path.Transform(m);
+			return path;
+		}
+
+		internal bool IsEmpty
+		{
+			get { return Array.TrueForAll(outline, f => f.Length == 0); }
+		}
+
 		static Shape Polygon(string id, params float[] xy)
+		{
+			return new Shape(PolygonLines(xy), FillMode.Winding, id);
+		}
+
+		static ElementTemplate[] PolygonLines(params float[] xy)
 		{
 			var lines = new ElementTemplate[xy.Length / 2];
 			for (int i = 0; i < lines.Length; i++)
@@ -100,19 +127,72 @@ namespace MindFusion.Diagramming
 				int j = (i + 1) % lines.Length;
 				lines[i] = new LineTemplate(xy[2 * i], xy[2 * i + 1], xy[2 * j], xy[2 * j + 1]);
 			}
-			return new Shape(lines, FillMode.Winding, id);
+			return lines;
 		}
 
 		internal static readonly Shape Rectangle = Polygon("Rectangle", 0, 0, 100, 0, 100, 100, 0, 100);
 		internal static readonly Shape Ellipse = new Shape(new ElementTemplate[] { new ArcTemplate(0, 0, 100, 100, 0, 360) },
 			FillMode.Winding, "Ellipse");
+		internal static readonly Shape Triangle = Polygon("Triangle", 50, 0, 100, 100, 0, 100);
 		internal static readonly Shape RevTriangle = Polygon("RevTriangle", 0, 0, 100, 0, 50, 100);
+		internal static readonly Shape Rhombus = Polygon("Rhombus", 50, 0, 100, 50, 50, 100, 0, 50);
+		internal static readonly Shape None = new Shape(new ElementTemplate[0], FillMode.Winding, "None");
 		// A person: the head and the body with arms and legs.
 		internal static readonly Shape Actor = new Shape(new[]
 		{
 			new ElementTemplate[] { new ArcTemplate(35, 0, 30, 24, 0, 360) },
-			Polygon(null, 30, 27, 70, 27, 100, 55, 90, 62, 70, 45, 70, 60, 90, 100, 75, 100, 50, 68,
-				25, 100, 10, 100, 30, 60, 30, 45, 10, 62, 0, 55).outline[0]
+			PolygonLines(30, 27, 70, 27, 100, 55, 90, 62, 70, 45, 70, 60, 90, 100, 75, 100, 50, 68,
+				25, 100, 10, 100, 30, 60, 30, 45, 10, 62, 0, 55)
 		}, FillMode.Winding, "Actor");
+	}
+
+	/// <summary>The built-in node shapes.</summary>
+	public static class Shapes
+	{
+		public static Shape Rectangle { get { return Shape.Rectangle; } }
+	}
+
+	/// <summary>The built-in link heads: the same objects as the shapes of those ids.</summary>
+	public static class ArrowHeads
+	{
+		public static Shape None { get { return Shape.None; } }
+		public static Shape Triangle { get { return Shape.Triangle; } }
+		public static Shape RevTriangle { get { return Shape.RevTriangle; } }
+		public static Shape Rhombus { get { return Shape.Rhombus; } }
+	}
+
+	public class AnchorPoint
+	{
+		/// <summary>A point at x, y percent of the node's bounds.</summary>
+		public AnchorPoint(float x, float y, bool allowIncoming, bool allowOutgoing)
+		{
+			X = x;
+			Y = y;
+			AllowIncoming = allowIncoming;
+			AllowOutgoing = allowOutgoing;
+		}
+
+		public float X { get; set; }
+		public float Y { get; set; }
+		public bool AllowIncoming { get; set; }
+		public bool AllowOutgoing { get; set; }
+	}
+
+	/// <summary>The points of a node that links snap to.</summary>
+	public class AnchorPattern
+	{
+		public AnchorPattern(AnchorPoint[] points)
+		{
+			Points = new List<AnchorPoint>(points);
+		}
+
+		public List<AnchorPoint> Points { get; private set; }
+
+		/// <summary>Incoming links end at the top's middle; outgoing ones start at the bottom's middle.</summary>
+		public static readonly AnchorPattern TopInBottomOut = new AnchorPattern(new[]
+		{
+			new AnchorPoint(50, 0, true, false),
+			new AnchorPoint(50, 100, false, true)
+		});
 	}
 }

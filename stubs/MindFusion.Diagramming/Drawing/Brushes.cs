@@ -97,6 +97,25 @@ namespace MindFusion.Drawing
 	public enum ImageAlign
 	{
 		Center,
-		Stretch
+		Stretch,
+		Tile
+	}
+}
+
+namespace MindFusion.Drawing
+{
+	/// <summary>The colour and width of lines; a zero width draws the thinnest line.</summary>
+	public class Pen
+	{
+		public Pen(Color color, float width)
+		{
+			Color = color;
+			Width = width;
+		}
+
+		public Color Color { get; set; }
+		public float Width { get; set; }
+		/// <summary>Splits the line into parallel strokes, as fractions of its width.</summary>
+		public float[] CompoundArray { get; set; }
 	}
 }

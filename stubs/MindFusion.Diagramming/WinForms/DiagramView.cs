@@ -1,6 +1,6 @@
 // Part of the MindFusion.Diagramming stand-in: the WinForms control that shows a diagram,
-// scrolls over it and zooms it, and lets the user select, move, resize and draw items and
-// edit their text in place.
+// scrolls over it and zooms it, and lets the user select, move, resize and draw items, delete
+// them and edit their text in place.
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
@@ -8,11 +8,36 @@ using System.Windows.Forms;
 
 namespace MindFusion.Diagramming
 {
-	/// <summary>What dragging on an empty part of the view draws.</summary>
+	/// <summary>What dragging in the view draws: nodes and links, tables, or links only.</summary>
 	public enum Behavior
 	{
 		LinkShapes,
-		DrawTables
+		DrawTables,
+		DrawLinks
+	}
+
+	public enum ControlMouseAction
+	{
+		ForwardToControl
+	}
+
+	public enum DelKeyAction
+	{
+		None,
+		DeleteSelectedItems
+	}
+
+	public enum MouseButtonActions
+	{
+		None,
+		Cancel
+	}
+
+	/// <summary>AutoHandles: a node's handles work under the mouse; SelectedOnly: once it is selected.</summary>
+	public enum ModificationStart
+	{
+		AutoHandles,
+		SelectedOnly
 	}
 }
 
@@ -34,15 +59,17 @@ namespace MindFusion.Diagramming.WinForms
 	public class DiagramView : ScrollableControl
 	{
 		const float HandleSize = 2, MinimumSize = 3;
+		enum Gesture { None, Move, Resize, DrawNode, DrawLink }
 
 		Diagram diagram;
 		float zoomFactor = 100;
-		DiagramNode selected;
-		// The gesture under way: the point it started at, and the handle or the node dragged.
-		PointF start;
+		// The gesture under way: where it started, the node it started on and what it does.
+		Gesture gesture;
+		PointF start, current;
+		DiagramNode startNode;
 		int handle = -1;
-		RectangleF startBounds, drawn;
-		bool dragging, drawing, moved;
+		RectangleF startBounds;
+		bool moved;
 		InPlaceEditEventArgs edit;
 		TextBox ownEditor;
 
@@ -69,6 +96,14 @@ namespace MindFusion.Diagramming.WinForms
 		}
 
 		public Behavior Behavior { get; set; }
+		public bool AllowInplaceEdit { get; set; }
+		public Font InplaceEditFont { get; set; }
+		public DelKeyAction DelKeyAction { get; set; }
+		public ModificationStart ModificationStart { get; set; }
+		public MouseButtonActions RightButtonActions { get; set; }
+		public MouseButtonActions MiddleButtonActions { get; set; }
+		public HandlesStyle ControlHandlesStyle { get; set; }
+		public ControlMouseAction ControlMouseAction { get; set; }
 
 		public bool ShowScrollbars
 		{
@@ -105,6 +140,11 @@ namespace MindFusion.Diagramming.WinForms
 			return new PointF(o.X + (p.X - AutoScrollPosition.X) / PixelsPerMm, o.Y + (p.Y - AutoScrollPosition.Y) / PixelsPerMm);
 		}
 
+		public Point DocToClient(PointF p)
+		{
+			return DocToClient(new RectangleF(p, SizeF.Empty)).Location;
+		}
+
 		public Rectangle DocToClient(RectangleF r)
 		{
 			PointF o = Origin;
@@ -115,8 +155,6 @@ namespace MindFusion.Diagramming.WinForms
 
 		void OnDiagramChanged(object sender, EventArgs e)
 		{
-			if (selected != null && selected.Parent != diagram)
-				selected = null;
 			UpdateScrollSize();
 			Invalidate();
 		}
@@ -139,23 +177,53 @@ namespace MindFusion.Diagramming.WinForms
 			// The whole client area shows the diagram from the content's top left, scrolled.
 			var visible = new RectangleF(bounds.X - AutoScrollPosition.X / scale, bounds.Y - AutoScrollPosition.Y / scale,
 				Math.Max(bounds.Width, ClientSize.Width / scale), Math.Max(bounds.Height, ClientSize.Height / scale));
-			GdiCanvas.MapDocument(e.Graphics, new RectangleF(visible.X, visible.Y, 0, 0), scale);
-			diagram.Draw(new GdiCanvas(e.Graphics), new RectangleF(bounds.X, bounds.Y, visible.Right - bounds.X, visible.Bottom - bounds.Y));
+			Graphics g = e.Graphics;
+			GdiCanvas.MapDocument(g, new RectangleF(visible.X, visible.Y, 0, 0), scale);
+			diagram.Draw(new GdiCanvas(g), new RectangleF(bounds.X, bounds.Y, visible.Right - bounds.X, visible.Bottom - bounds.Y));
 
+			foreach (DiagramItem item in diagram.Selection.Items)
+				DrawSelection(g, item);
 			using (var pen = new Pen(Color.Black, 0) { DashStyle = DashStyle.Dash })
 			{
-				if (drawing)
-					e.Graphics.DrawRectangle(pen, drawn.X, drawn.Y, drawn.Width, drawn.Height);
-				if (selected != null)
+				if (gesture == Gesture.DrawNode)
 				{
-					RectangleF b = selected.Bounds;
-					e.Graphics.DrawRectangle(pen, b.X, b.Y, b.Width, b.Height);
-					for (int i = 0; i < 8; i++)
-					{
-						RectangleF h = HandleRect(b, i);
-						e.Graphics.FillRectangle(Brushes.White, h);
-						e.Graphics.DrawRectangle(Pens.Black, h.X, h.Y, h.Width, h.Height);
-					}
+					RectangleF r = Drawn;
+					g.DrawRectangle(pen, r.X, r.Y, r.Width, r.Height);
+				}
+				if (gesture == Gesture.DrawLink)
+					g.DrawLine(pen, startNode.Center, current);
+			}
+		}
+
+		void DrawSelection(Graphics g, DiagramItem item)
+		{
+			var node = item as DiagramNode;
+			if (node == null)
+			{
+				foreach (PointF p in ((DiagramLink)item).GetPoints())
+					g.FillRectangle(Brushes.Black, p.X - HandleSize / 4, p.Y - HandleSize / 4, HandleSize / 2, HandleSize / 2);
+				return;
+			}
+			RectangleF b = node.Bounds;
+			HandlesStyle style = node is TableNode ? diagram.TableHandlesStyle : diagram.ShapeHandlesStyle;
+			using (var tint = new SolidBrush(Color.FromArgb(40, SystemColors.Highlight)))
+				g.FillRectangle(tint, b);
+			if (style == HandlesStyle.HatchHandles)
+				using (var hatch = new HatchBrush(HatchStyle.Percent50, Color.Black, Color.Transparent))
+				using (var frame = new Pen(hatch, HandleSize / 2))
+					g.DrawRectangle(frame, b.X - HandleSize / 4, b.Y - HandleSize / 4, b.Width + HandleSize / 2, b.Height + HandleSize / 2);
+			bool resizable = (node.EnabledHandles & AdjustmentHandles.Resize) != 0;
+			if (style == HandlesStyle.MoveOnly || (!resizable && !diagram.ShowDisabledHandles))
+				return;
+			using (System.Drawing.Brush fill = resizable ? new SolidBrush(Color.White)
+				: diagram.DisabledHandlesStyle.HandleBrush.CreateGdiBrush(b) ?? new SolidBrush(Color.Gray))
+			using (var outline = new Pen(Color.Black, 0))
+			{
+				for (int i = 0; i < 8; i++)
+				{
+					RectangleF h = HandleRect(b, i);
+					g.FillRectangle(fill, h);
+					g.DrawRectangle(outline, h.X, h.Y, h.Width, h.Height);
 				}
 			}
 		}
@@ -178,6 +246,15 @@ namespace MindFusion.Diagramming.WinForms
 			return RectangleF.FromLTRB(l, t, r, bottom);
 		}
 
+		RectangleF Drawn
+		{
+			get
+			{
+				return RectangleF.FromLTRB(Math.Min(start.X, current.X), Math.Min(start.Y, current.Y),
+					Math.Max(start.X, current.X), Math.Max(start.Y, current.Y));
+			}
+		}
+
 		DiagramNode NodeAt(PointF p)
 		{
 			for (int i = diagram.Nodes.Count - 1; i >= 0; i--)
@@ -186,78 +263,181 @@ namespace MindFusion.Diagramming.WinForms
 			return null;
 		}
 
+		DiagramLink LinkAt(PointF p)
+		{
+			for (int i = diagram.Links.Count - 1; i >= 0; i--)
+				if (!diagram.Links[i].Locked && diagram.Links[i].HitTest(p))
+					return diagram.Links[i];
+			return null;
+		}
+
+		void Select(DiagramItem item)
+		{
+			diagram.Selection.Items.Clear();
+			if (item != null)
+				diagram.Selection.Items.Add(item);
+		}
+
+		/// <summary>The resize handle at p of a node whose handles are active, or -1.</summary>
+		int HandleAt(PointF p, out DiagramNode node)
+		{
+			foreach (DiagramItem item in diagram.Selection.Items)
+			{
+				node = item as DiagramNode;
+				if (node != null && (node.EnabledHandles & AdjustmentHandles.Resize) != 0)
+					for (int i = 0; i < 8; i++)
+						if (HandleRect(node.Bounds, i).Contains(p))
+							return i;
+			}
+			node = ModificationStart == ModificationStart.AutoHandles ? NodeAt(p) : null;
+			if (node != null && (node.EnabledHandles & AdjustmentHandles.Resize) != 0)
+				for (int i = 0; i < 8; i++)
+					if (HandleRect(node.Bounds, i).Contains(p))
+						return i;
+			return -1;
+		}
+
 		protected override void OnMouseDown(MouseEventArgs e)
 		{
 			Focus();
 			base.OnMouseDown(e);
 			EndEdit(true);
+			PointF p = ClientToDoc(e.Location);
+			if (e.Button == MouseButtons.Right)
+			{
+				if (gesture != Gesture.None && RightButtonActions == MouseButtonActions.Cancel)
+					Cancel();
+				DiagramNode clicked = NodeAt(p);
+				if (clicked != null)
+					diagram.RaiseNodeClicked(clicked, e.Button, p);
+				return;
+			}
 			if (e.Button != MouseButtons.Left)
 				return;
-			start = ClientToDoc(e.Location);
+			start = current = p;
 			moved = false;
-			handle = -1;
-			if (selected != null)
-				for (int i = 0; i < 8 && handle < 0; i++)
-					if (HandleRect(selected.Bounds, i).Contains(start))
-						handle = i;
-			if (handle < 0)
-				selected = NodeAt(start);
-			if (selected != null)
+			DiagramNode node;
+			handle = HandleAt(p, out node);
+			startNode = handle >= 0 ? node : NodeAt(p);
+			if (handle >= 0)
+				gesture = Gesture.Resize;
+			else if (startNode != null)
 			{
-				startBounds = selected.Bounds;
-				dragging = true;
+				bool drawsLinks = Behavior == Behavior.LinkShapes || Behavior == Behavior.DrawLinks;
+				if (drawsLinks && !diagram.Selection.Items.Contains(startNode))
+					gesture = Gesture.DrawLink;
+				else
+				{
+					Select(startNode);
+					gesture = (startNode.EnabledHandles & AdjustmentHandles.Move) != 0 ? Gesture.Move : Gesture.None;
+				}
 			}
 			else
 			{
-				drawing = Behavior == Behavior.DrawTables;
-				drawn = new RectangleF(start, SizeF.Empty);
+				Select(LinkAt(p));
+				gesture = diagram.Selection.Items.Count == 0 && Behavior != Behavior.DrawLinks ? Gesture.DrawNode : Gesture.None;
 			}
+			if (startNode != null)
+				startBounds = startNode.Bounds;
 			Capture = true;
+			Invalidate();
+		}
+
+		void Cancel()
+		{
+			if ((gesture == Gesture.Move || gesture == Gesture.Resize) && moved)
+				startNode.Bounds = startBounds;
+			gesture = Gesture.None;
+			startNode = null;
 			Invalidate();
 		}
 
 		protected override void OnMouseMove(MouseEventArgs e)
 		{
 			base.OnMouseMove(e);
-			PointF p = ClientToDoc(e.Location);
-			float dx = p.X - start.X, dy = p.Y - start.Y;
+			if (gesture == Gesture.None)
+				return;
+			current = ClientToDoc(e.Location);
+			float dx = current.X - start.X, dy = current.Y - start.Y;
 			if (Math.Abs(dx) * PixelsPerMm > 2 || Math.Abs(dy) * PixelsPerMm > 2)
 				moved = true;
-			if (dragging && moved)
-			{
-				selected.Bounds = handle >= 0 ? Resize(startBounds, handle, dx, dy)
-					: new RectangleF(startBounds.X + dx, startBounds.Y + dy, startBounds.Width, startBounds.Height);
-			}
-			else if (drawing)
-			{
-				drawn = RectangleF.FromLTRB(Math.Min(start.X, p.X), Math.Min(start.Y, p.Y), Math.Max(start.X, p.X), Math.Max(start.Y, p.Y));
-				Invalidate();
-			}
+			if (!moved)
+				return;
+			if (gesture == Gesture.Move)
+				startNode.Bounds = new RectangleF(startBounds.X + dx, startBounds.Y + dy, startBounds.Width, startBounds.Height);
+			else if (gesture == Gesture.Resize)
+				startNode.Bounds = Resize(startBounds, handle, dx, dy);
+			Invalidate();
 		}
 
 		protected override void OnMouseUp(MouseEventArgs e)
 		{
 			base.OnMouseUp(e);
+			if (e.Button != MouseButtons.Left)
+				return;
 			Capture = false;
-			if (dragging && !moved && handle < 0)
-				Clicked(selected, start);
-			if (drawing && drawn.Width >= MinimumSize && drawn.Height >= MinimumSize)
+			Gesture done = gesture;
+			gesture = Gesture.None;
+			if (!moved && startNode != null && done != Gesture.Resize)
 			{
-				TableNode table = diagram.CreateTable(drawn);
-				diagram.Nodes.Add(table);
-				selected = table;
-				diagram.RaiseNodeCreated(table);
+				Select(startNode);
+				diagram.RaiseNodeClicked(startNode, e.Button, start);
+				var table = startNode as TableNode;
+				int column, row;
+				if (table != null && !table.ScrollAt(start) && table.CellFromPoint(start, out row, out column))
+					diagram.RaiseCellClicked(table, column, row);
 			}
-			dragging = drawing = false;
+			else if (done == Gesture.DrawNode && Drawn.Width >= MinimumSize && Drawn.Height >= MinimumSize)
+			{
+				DiagramNode node = Behavior == Behavior.DrawTables ? (DiagramNode)new TableNode(diagram) : new ShapeNode(diagram);
+				node.Bounds = Drawn;
+				diagram.Nodes.Add(node);
+				if (diagram.SelectAfterCreate)
+					Select(node);
+				diagram.RaiseNodeCreated(node);
+			}
+			else if (done == Gesture.DrawLink && moved)
+			{
+				DiagramNode target = NodeAt(current);
+				if (target != null && diagram.CanLink(startNode, target))
+				{
+					var link = new DiagramLink(diagram, startNode, target);
+					diagram.Links.Add(link);
+					if (diagram.SelectAfterCreate)
+						Select(link);
+					diagram.RaiseLinkCreated(link);
+				}
+			}
+			startNode = null;
 			Invalidate();
 		}
 
-		void Clicked(DiagramNode node, PointF p)
+		protected override void OnDoubleClick(EventArgs e)
 		{
+			base.OnDoubleClick(e);
+			if (!AllowInplaceEdit)
+				return;
+			PointF p = ClientToDoc(PointToClient(MousePosition));
+			DiagramNode node = NodeAt(p);
 			var table = node as TableNode;
-			int column, row;
-			if (table != null && !table.ScrollAt(p) && table.CellFromPoint(p, out column, out row))
-				diagram.RaiseCellClicked(table, column, row);
+			int row, column;
+			if (table != null)
+			{
+				if (table.CellFromPoint(p, out row, out column))
+					BeginEdit(table[column, row]);
+				else
+					BeginEdit(table);
+			}
+			else if (node is ShapeNode)
+				BeginEdit((ShapeNode)node);
+		}
+
+		protected override void OnKeyDown(KeyEventArgs e)
+		{
+			base.OnKeyDown(e);
+			if (e.KeyCode == Keys.Delete && DelKeyAction == DelKeyAction.DeleteSelectedItems && edit == null)
+				while (diagram.Selection.Items.Count > 0)
+					diagram.Items.Remove(diagram.Selection.Items[0]);
 		}
 
 		/// <summary>Starts editing the item in place, with the handler's control or a text box.</summary>
@@ -270,6 +450,8 @@ namespace MindFusion.Diagramming.WinForms
 			{
 				ownEditor = new TextBox { Multiline = true, Text = item.GetTextToEdit(),
 					Bounds = DocToClient(item.GetEditRect(item as DiagramItem, PointF.Empty)) };
+				if (InplaceEditFont != null)
+					ownEditor.Font = InplaceEditFont;
 				Controls.Add(ownEditor);
 				edit.EditControl = ownEditor;
 			}
