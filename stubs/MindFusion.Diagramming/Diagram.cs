@@ -3,6 +3,7 @@
 using System;
 using System.Drawing;
 using System.Collections.Generic;
+using System.Linq;
 using System.Drawing.Drawing2D;
 
 namespace MindFusion.Diagramming
@@ -128,6 +129,11 @@ namespace MindFusion.Diagramming
 
 		public DiagramItemCollection Items { get; private set; }
 		public SelectionStyle Style { get; set; }
+
+		public void Clear()
+		{
+			Items.Clear();
+		}
 	}
 
 	public enum ShadowsStyle
@@ -192,6 +198,12 @@ namespace MindFusion.Diagramming
 
 		/// <summary>The shadow of nodes that have none of their own.</summary>
 		public MindFusion.Drawing.Brush ShadowBrush { get; set; }
+	}
+
+	/// <summary>Defaults of new shape nodes.</summary>
+	public class ShapeNodeStyle
+	{
+		public MindFusion.Drawing.Brush Brush { get; set; }
 	}
 
 	/// <summary>Defaults of new links.</summary>
@@ -282,6 +294,7 @@ namespace MindFusion.Diagramming
 		public Selection Selection { get; private set; }
 		public DiagramStyle DiagramStyle { get; private set; }
 		public DiagramLinkStyle DiagramLinkStyle { get; private set; } = new DiagramLinkStyle();
+		public ShapeNodeStyle ShapeNodeStyle { get; private set; } = new ShapeNodeStyle();
 		public Image BackgroundImage { get; set; }
 		public MindFusion.Drawing.ImageAlign BackgroundImageAlign { get; set; }
 		public float ShadowOffsetX { get; set; } = 1;
@@ -322,6 +335,37 @@ namespace MindFusion.Diagramming
 		public event EventHandler<LinkEventArgs> LinkCreated;
 		/// <summary>Raised when a link leaves the diagram.</summary>
 		public event EventHandler<LinkEventArgs> LinkDeleted;
+		/// <summary>Raised for each node pasted from the clipboard.</summary>
+		public event EventHandler<NodeEventArgs> NodePasted;
+
+		/// <summary>Removes every item.</summary>
+		public void ClearAll()
+		{
+			Items.Clear();
+		}
+
+		internal void NodeMoved(DiagramNode node, float dx, float dy)
+		{
+			foreach (DiagramLink link in Links)
+				if (link.Origin == node || link.Destination == node)
+					link.NodeMoved(node, dx, dy);
+		}
+
+		/// <summary>Adds copies of the items in xml, moved by dx, dy, as the new selection.</summary>
+		internal void Paste(System.Xml.Linq.XElement xml, float dx, float dy)
+		{
+			Selection.Clear();
+			List<DiagramItem> pasted = FromXml(xml);
+			foreach (DiagramItem item in pasted)
+			{
+				(item as DiagramNode)?.Offset(dx, dy);
+				(item as DiagramLink)?.Offset(dx, dy);
+				Selection.Items.Add(item);
+			}
+			foreach (DiagramNode node in pasted.OfType<DiagramNode>())
+				NodePasted?.Invoke(this, new NodeEventArgs(node));
+			Invalidate(true);
+		}
 
 		/// <summary>Whether the diagram's rules let a new link join the two nodes.</summary>
 		internal bool CanLink(DiagramNode origin, DiagramNode destination)

@@ -64,6 +64,21 @@ namespace MindFusion.Diagramming
 		/// <summary>A locked item cannot be selected, moved or edited.</summary>
 		public bool Locked { get; set; }
 
+		/// <summary>Whether the item is in its diagram's selection; setting it adds it there or takes it out.</summary>
+		public bool Selected
+		{
+			get { return Parent != null && Parent.Selection.Items.Contains(this); }
+			set
+			{
+				if (Parent == null || value == Selected)
+					return;
+				if (value)
+					Parent.Selection.Items.Add(this);
+				else
+					Parent.Selection.Items.Remove(this);
+			}
+		}
+
 		internal Color LineColor
 		{
 			get { return pen != null ? pen.Color : Color.Black; }
@@ -126,7 +141,9 @@ namespace MindFusion.Diagramming
 			set
 			{
 				float dx = value.X - bounds.X, dy = value.Y - bounds.Y;
+				PointF center = Center;
 				bounds = value;
+				Parent?.NodeMoved(this, Center.X - center.X, Center.Y - center.Y);
 				if (SubordinateGroup != null && (dx != 0 || dy != 0))
 					foreach (DiagramNode node in SubordinateGroup.Attached.ToArray())
 						node.Bounds = new RectangleF(node.bounds.X + dx, node.bounds.Y + dy, node.bounds.Width, node.bounds.Height);
@@ -161,6 +178,12 @@ namespace MindFusion.Diagramming
 		internal override RectangleF GetBounds()
 		{
 			return bounds;
+		}
+
+		/// <summary>Moves the node alone: not its links or the nodes attached to it.</summary>
+		internal void Offset(float dx, float dy)
+		{
+			bounds.Offset(dx, dy);
 		}
 
 		internal override bool HitTest(PointF p)
@@ -242,10 +265,18 @@ namespace MindFusion.Diagramming
 
 		internal ShapeNode(float x, float y, float width, float height) : base(x, y, width, height) { }
 
-		/// <summary>A node of the diagram's default shape, added to it later.</summary>
+		/// <summary>A node of the diagram's default shape and style, added to it later.</summary>
 		public ShapeNode(Diagram diagram) : this(0, 0, 20, 20)
 		{
 			shape = diagram.DefaultShape;
+			if (diagram.ShapeNodeStyle.Brush != null)
+				Brush = diagram.ShapeNodeStyle.Brush;
+		}
+
+		/// <summary>A copy of the node, not in any diagram.</summary>
+		public ShapeNode(ShapeNode prototype) : this(0, 0, 1, 1)
+		{
+			FromXml(prototype.ToXml(null));
 		}
 
 		public Shape Shape

@@ -19,6 +19,11 @@ namespace MindFusion.Diagramming
 		Vertical
 	}
 
+	public class PointCollection : List<PointF>
+	{
+		public PointCollection(IEnumerable<PointF> points) : base(points) { }
+	}
+
 	public class LinkEventArgs : EventArgs
 	{
 		public LinkEventArgs(DiagramLink link)
@@ -43,6 +48,58 @@ namespace MindFusion.Diagramming
 			SegmentCount = diagram.LinkSegments;
 			CascadeOrientation = diagram.LinkCascadeOrientation;
 			Brush = diagram.DiagramLinkStyle.Brush;
+		}
+
+		/// <summary>A copy of the link, with its points, between other nodes.</summary>
+		public DiagramLink(DiagramLink prototype, DiagramNode origin, DiagramNode destination)
+		{
+			Origin = origin;
+			Destination = destination;
+			FromXml(prototype.ToXml(new Dictionary<DiagramItem, int> { { prototype.Origin, 0 }, { prototype.Destination, 1 } }));
+			controlPoints = new PointCollection(prototype.GetPoints());
+			custom = true;
+		}
+
+		PointCollection controlPoints;
+		bool custom;
+
+		/// <summary>
+		/// The link's points; after changing them, UpdateFromPoints makes the link follow them, its
+		/// ends still following its nodes.
+		/// </summary>
+		public PointCollection ControlPoints
+		{
+			get
+			{
+				if (!custom)
+					controlPoints = new PointCollection(Route());
+				return controlPoints;
+			}
+		}
+
+		public void UpdateFromPoints()
+		{
+			controlPoints = ControlPoints;
+			custom = true;
+			Repaint();
+		}
+
+		/// <summary>Moves the end at node with it, when the link keeps its own points.</summary>
+		internal void NodeMoved(DiagramNode node, float dx, float dy)
+		{
+			if (!custom)
+				return;
+			int i = node == Origin ? 0 : controlPoints.Count - 1;
+			controlPoints[i] = new PointF(controlPoints[i].X + dx, controlPoints[i].Y + dy);
+			if (Origin == Destination)
+				controlPoints[controlPoints.Count - 1] = new PointF(controlPoints[controlPoints.Count - 1].X + dx, controlPoints[controlPoints.Count - 1].Y + dy);
+		}
+
+		internal void Offset(float dx, float dy)
+		{
+			if (custom)
+				for (int i = 0; i < controlPoints.Count; i++)
+					controlPoints[i] = new PointF(controlPoints[i].X + dx, controlPoints[i].Y + dy);
 		}
 
 		public DiagramNode Origin { get; private set; }
@@ -73,6 +130,11 @@ namespace MindFusion.Diagramming
 
 		/// <summary>The link's points from origin to destination.</summary>
 		internal PointF[] GetPoints()
+		{
+			return custom ? controlPoints.ToArray() : Route();
+		}
+
+		PointF[] Route()
 		{
 			if (Origin == Destination)
 			{

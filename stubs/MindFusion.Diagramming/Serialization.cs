@@ -26,31 +26,69 @@ namespace MindFusion.Diagramming
 		public void LoadFromString(string data)
 		{
 			string xml = data.TrimStart().StartsWith("<") ? data : Encoding.UTF8.GetString(Convert.FromBase64String(data));
+			ClearAll();
 			FromXml(XElement.Parse(xml));
+			Dirty = false;
+			Invalidate(false);
+		}
+
+		/// <summary>Writes the diagram to a file that LoadFromFile reads.</summary>
+		public void SaveToFile(string path, bool clearDirty)
+		{
+			ToXml().Save(path);
+			if (clearDirty)
+				Dirty = false;
+		}
+
+		/// <summary>Replaces the diagram's items with a file's; FileLoadException when it holds no diagram.</summary>
+		public void LoadFromFile(string path)
+		{
+			XElement root;
+			try
+			{
+				root = XElement.Load(path);
+			}
+			catch (System.Xml.XmlException e)
+			{
+				throw new FileLoadException("The file is not a diagram: " + e.Message, path);
+			}
+			if (root.Name != "Diagram")
+				throw new FileLoadException("The file is not a diagram.", path);
+			ClearAll();
+			FromXml(root);
 			Dirty = false;
 			Invalidate(false);
 		}
 
 		internal XElement ToXml()
 		{
+			return ToXml(Items);
+		}
+
+		/// <summary>The items as XML, with the links between them and their attachments.</summary>
+		internal static XElement ToXml(IEnumerable<DiagramItem> items)
+		{
 			var root = new XElement("Diagram", new XAttribute("Version", 1));
 			var index = new Dictionary<DiagramItem, int>();
-			foreach (DiagramItem item in Items)
+			foreach (DiagramNode node in items.OfType<DiagramNode>())
 			{
-				index[item] = index.Count;
-				root.Add(item.ToXml(index));
+				index[node] = index.Count;
+				root.Add(node.ToXml(index));
 			}
-			foreach (DiagramNode node in Nodes.Where(n => n.SubordinateGroup != null))
+			foreach (DiagramLink link in items.OfType<DiagramLink>())
+				if (index.ContainsKey(link.Origin) && index.ContainsKey(link.Destination))
+					root.Add(link.ToXml(index));
+			foreach (DiagramNode node in items.OfType<DiagramNode>().Where(n => n.SubordinateGroup != null))
 				root.Add(new XElement("Group", new XAttribute("Main", index[node]),
-					node.SubordinateGroup.Attached.Select(a => new XElement("Attached", index[a]))));
+					node.SubordinateGroup.Attached.Where(index.ContainsKey).Select(a => new XElement("Attached", index[a]))));
 			return root;
 		}
 
-		internal void FromXml(XElement root)
+		/// <summary>Adds the items in the XML; returns them.</summary>
+		internal List<DiagramItem> FromXml(XElement root)
 		{
 			if (root.Name != "Diagram")
 				throw new FormatException("Not a diagram.");
-			Items.Clear();
 			var loaded = new List<DiagramItem>();
 			foreach (XElement e in root.Elements())
 			{
@@ -75,6 +113,7 @@ namespace MindFusion.Diagramming
 				loaded.Add(item);
 				Items.Add(item);
 			}
+			return loaded;
 		}
 	}
 
@@ -85,7 +124,7 @@ namespace MindFusion.Diagramming
 
 		public static string Rect(RectangleF r)
 		{
-			return string.Format(C, "{0} {1} {2} {3}", r.X, r.Y, r.Width, r.Height);
+			return string.Format(C, "{0:R} {1:R} {2:R} {3:R}", r.X, r.Y, r.Width, r.Height);
 		}
 
 		public static RectangleF Rect(string s)
@@ -293,6 +332,9 @@ namespace MindFusion.Diagramming
 			e.Add(new XAttribute("Origin", index[Origin]), new XAttribute("Destination", index[Destination]),
 				new XAttribute("Head", HeadShape?.Id ?? "None"), new XAttribute("Shape", Shape),
 				new XAttribute("Segments", SegmentCount), new XAttribute("Orientation", CascadeOrientation));
+			if (custom)
+				e.Add(new XElement("Points", string.Join(" ", controlPoints.Select(p =>
+					p.X.ToString("R", CultureInfo.InvariantCulture) + " " + p.Y.ToString("R", CultureInfo.InvariantCulture)))));
 			return e;
 		}
 
@@ -303,6 +345,13 @@ namespace MindFusion.Diagramming
 			Shape = XmlValues.Enum(e, "Shape", LinkShape.Polyline);
 			SegmentCount = (int)e.Attribute("Segments");
 			CascadeOrientation = XmlValues.Enum(e, "Orientation", Orientation.Vertical);
+			XElement points = e.Element("Points");
+			if (points != null)
+			{
+				float[] v = points.Value.Split(' ').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();
+				controlPoints = new PointCollection(Enumerable.Range(0, v.Length / 2).Select(i => new PointF(v[2 * i], v[2 * i + 1])));
+				custom = true;
+			}
 		}
 	}
 }

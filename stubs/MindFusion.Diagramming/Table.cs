@@ -114,6 +114,12 @@ namespace MindFusion.Diagramming
 				rows.Add(NewRow());
 		}
 
+		/// <summary>A copy of the table, not in any diagram.</summary>
+		public TableNode(TableNode prototype) : this(null, null)
+		{
+			FromXml(prototype.ToXml(null));
+		}
+
 		Cell[] NewRow()
 		{
 			var row = new Cell[columns.Count];

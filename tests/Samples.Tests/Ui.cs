@@ -111,6 +111,16 @@ namespace Samples.Tests
 			}) { IsBackground = true }.Start();
 		}
 
+		/// <summary>Keeps a message box's text, then closes it with OK.</summary>
+		public static Action<Form> Read(Action<string> message)
+		{
+			return f =>
+			{
+				message(Field<string>(f, "msgbox_text"));
+				Press("OK")(f);
+			};
+		}
+
 		/// <summary>Clicks the dialog's button with that text.</summary>
 		public static Action<Form> Press(string text)
 		{

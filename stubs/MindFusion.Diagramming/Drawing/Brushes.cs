@@ -54,6 +54,11 @@ namespace MindFusion.Drawing
 
 	public class LinearGradientBrush : Brush
 	{
+		/// <summary>A gradient from left to right.</summary>
+		public LinearGradientBrush(Color color1, Color color2) : this(color1, color2, 0)
+		{
+		}
+
 		public LinearGradientBrush(Color color1, Color color2, float angle)
 		{
 			Color1 = color1;
@@ -107,6 +112,11 @@ namespace MindFusion.Drawing
 	/// <summary>The colour and width of lines; a zero width draws the thinnest line.</summary>
 	public class Pen
 	{
+		/// <summary>A pen of the thinnest width.</summary>
+		public Pen(Color color) : this(color, 0)
+		{
+		}
+
 		public Pen(Color color, float width)
 		{
 			Color = color;

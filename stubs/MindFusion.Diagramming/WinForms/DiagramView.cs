@@ -59,7 +59,9 @@ namespace MindFusion.Diagramming.WinForms
 	public class DiagramView : ScrollableControl
 	{
 		const float HandleSize = 2, MinimumSize = 3;
-		enum Gesture { None, Move, Resize, DrawNode, DrawLink }
+		enum Gesture { None, Move, Resize, DrawNode, DrawLink, Select }
+		// The clipboard of every view in the program: the copied items as XML.
+		static System.Xml.Linq.XElement clipboard;
 
 		Diagram diagram;
 		float zoomFactor = 100;
@@ -103,6 +105,7 @@ namespace MindFusion.Diagramming.WinForms
 		public MouseButtonActions RightButtonActions { get; set; }
 		public MouseButtonActions MiddleButtonActions { get; set; }
 		public HandlesStyle ControlHandlesStyle { get; set; }
+		public SmoothingMode SmoothingMode { get; set; } = SmoothingMode.AntiAlias;
 		public ControlMouseAction ControlMouseAction { get; set; }
 
 		public bool ShowScrollbars
@@ -179,13 +182,15 @@ namespace MindFusion.Diagramming.WinForms
 				Math.Max(bounds.Width, ClientSize.Width / scale), Math.Max(bounds.Height, ClientSize.Height / scale));
 			Graphics g = e.Graphics;
 			GdiCanvas.MapDocument(g, new RectangleF(visible.X, visible.Y, 0, 0), scale);
-			diagram.Draw(new GdiCanvas(g), new RectangleF(bounds.X, bounds.Y, visible.Right - bounds.X, visible.Bottom - bounds.Y));
+			var canvas = new GdiCanvas(g);
+			g.SmoothingMode = SmoothingMode;
+			diagram.Draw(canvas, new RectangleF(bounds.X, bounds.Y, visible.Right - bounds.X, visible.Bottom - bounds.Y));
 
 			foreach (DiagramItem item in diagram.Selection.Items)
 				DrawSelection(g, item);
 			using (var pen = new Pen(Color.Black, 0) { DashStyle = DashStyle.Dash })
 			{
-				if (gesture == Gesture.DrawNode)
+				if (gesture == Gesture.DrawNode || gesture == Gesture.Select)
 				{
 					RectangleF r = Drawn;
 					g.DrawRectangle(pen, r.X, r.Y, r.Width, r.Height);
@@ -321,6 +326,12 @@ namespace MindFusion.Diagramming.WinForms
 			startNode = handle >= 0 ? node : NodeAt(p);
 			if (handle >= 0)
 				gesture = Gesture.Resize;
+			else if (startNode != null && ModifierKeys == Keys.Control)
+			{
+				startNode.Selected = !startNode.Selected;
+				startNode = null;
+				gesture = Gesture.None;
+			}
 			else if (startNode != null)
 			{
 				bool drawsLinks = Behavior == Behavior.LinkShapes || Behavior == Behavior.DrawLinks;
@@ -332,10 +343,16 @@ namespace MindFusion.Diagramming.WinForms
 					gesture = (startNode.EnabledHandles & AdjustmentHandles.Move) != 0 ? Gesture.Move : Gesture.None;
 				}
 			}
-			else
+			else if (LinkAt(p) != null)
 			{
 				Select(LinkAt(p));
-				gesture = diagram.Selection.Items.Count == 0 && Behavior != Behavior.DrawLinks ? Gesture.DrawNode : Gesture.None;
+				gesture = Gesture.None;
+			}
+			else
+			{
+				// Empty space: Ctrl, or a behavior that draws no nodes, drags a selection rectangle.
+				Select(null);
+				gesture = ModifierKeys == Keys.Control || Behavior == Behavior.DrawLinks ? Gesture.Select : Gesture.DrawNode;
 			}
 			if (startNode != null)
 				startBounds = startNode.Bounds;
@@ -396,6 +413,12 @@ namespace MindFusion.Diagramming.WinForms
 					Select(node);
 				diagram.RaiseNodeCreated(node);
 			}
+			else if (done == Gesture.Select)
+			{
+				foreach (DiagramItem item in diagram.Items)
+					if (!item.Locked && Drawn.Contains(item.GetBounds()))
+						diagram.Selection.Items.Add(item);
+			}
 			else if (done == Gesture.DrawLink && moved)
 			{
 				DiagramNode target = NodeAt(current);
@@ -438,6 +461,27 @@ namespace MindFusion.Diagramming.WinForms
 			if (e.KeyCode == Keys.Delete && DelKeyAction == DelKeyAction.DeleteSelectedItems && edit == null)
 				while (diagram.Selection.Items.Count > 0)
 					diagram.Items.Remove(diagram.Selection.Items[0]);
+		}
+
+		/// <summary>Copies the selected nodes and the links between them to the clipboard.</summary>
+		public void CopyToClipboard(bool persist)
+		{
+			clipboard = Diagram.ToXml(diagram.Selection.Items);
+		}
+
+		/// <summary>Copies the selection to the clipboard, then removes it.</summary>
+		public void CutToClipboard(bool persist)
+		{
+			CopyToClipboard(persist);
+			while (diagram.Selection.Items.Count > 0)
+				diagram.Items.Remove(diagram.Selection.Items[0]);
+		}
+
+		/// <summary>Adds copies of the clipboard's items moved by dx, dy, and selects them.</summary>
+		public void PasteFromClipboard(float dx, float dy, bool unconnectedLinks)
+		{
+			if (clipboard != null)
+				diagram.Paste(clipboard, dx, dy);
 		}
 
 		/// <summary>Starts editing the item in place, with the handler's control or a text box.</summary>

@@ -1,0 +1,13 @@
+namespace MindFusion.Diagramming.WinForms.Samples.VB.CopyPaste {
+
+    using System;
+    using System.Windows.Forms;
+
+    static class Program {
+
+        [STAThread]
+        static void Main() {
+            Application.Run(new MainForm());
+        }
+    }
+}
