@@ -575,7 +575,7 @@ namespace MindFusion.Diagramming.WinForms.Samples.VB.Genealogy
 			{
 				MemoryStream stream = new MemoryStream();
 				prsn.Photo.Save(stream, ImageFormat.Jpeg);
-				memBytes = stream.GetBuffer();
+				memBytes = stream.ToArray();
 			}
 
 			// Every Person's Id must have a row in personSet, or row is null here.

@@ -39,6 +39,26 @@ namespace MindFusion.Diagramming
 		public PointF MousePosition { get; private set; }
 	}
 
+	/// <summary>Asks whether a node may be deleted; Cancel keeps it.</summary>
+	public class NodeValidationEventArgs : NodeEventArgs
+	{
+		public NodeValidationEventArgs(DiagramNode node) : base(node)
+		{
+		}
+
+		public bool Cancel { get; set; }
+	}
+
+	/// <summary>Asks whether a link may be deleted; Cancel keeps it.</summary>
+	public class LinkValidationEventArgs : LinkEventArgs
+	{
+		public LinkValidationEventArgs(DiagramLink link) : base(link)
+		{
+		}
+
+		public bool Cancel { get; set; }
+	}
+
 	public class CellEventArgs : EventArgs
 	{
 		public CellEventArgs(TableNode table, int column, int row)
@@ -98,6 +118,11 @@ namespace MindFusion.Diagramming
 			return Add(new ShapeNode(x, y, width, height));
 		}
 
+		public ShapeNode CreateShapeNode(RectangleF bounds)
+		{
+			return CreateShapeNode(bounds.X, bounds.Y, bounds.Width, bounds.Height);
+		}
+
 		public TableNode CreateTableNode(float x, float y, float width, float height)
 		{
 			return Add(new TableNode(diagram) { Bounds = new RectangleF(x, y, width, height) });
@@ -145,7 +170,8 @@ namespace MindFusion.Diagramming
 	{
 		SquareHandles,
 		HatchHandles,
-		MoveOnly
+		MoveOnly,
+		InvisibleSquares
 	}
 
 	public enum SnapToAnchor
@@ -161,7 +187,8 @@ namespace MindFusion.Diagramming
 
 	public enum SaveToStringFormat
 	{
-		Binary
+		Binary,
+		Xml
 	}
 
 	/// <summary>Defaults of the diagram's items: the font and the shadows.</summary>
@@ -314,6 +341,10 @@ namespace MindFusion.Diagramming
 		/// <summary>Links follow their nodes as they move.</summary>
 		public bool DynamicLinks { get; set; } = true;
 		public SnapToAnchor SnapToAnchor { get; set; }
+		/// <summary>Whether the user may drag link ends off their nodes; this stand-in never lets them.</summary>
+		public bool LinkEndsMovable { get; set; }
+		/// <summary>Whether the user may split link segments; this stand-in never lets them.</summary>
+		public bool AllowSplitLinks { get; set; }
 		public bool SelectAfterCreate { get; set; } = true;
 
 		/// <summary>Whether the diagram changed since it was last loaded or saved to a string.</summary>
@@ -337,11 +368,60 @@ namespace MindFusion.Diagramming
 		public event EventHandler<LinkEventArgs> LinkDeleted;
 		/// <summary>Raised for each node pasted from the clipboard.</summary>
 		public event EventHandler<NodeEventArgs> NodePasted;
+		/// <summary>Raised after the user has moved or resized a node.</summary>
+		public event EventHandler<NodeEventArgs> NodeModified;
+		/// <summary>Raised before the user deletes a node; the handler may cancel.</summary>
+		public event EventHandler<NodeValidationEventArgs> NodeDeleting;
+		/// <summary>Raised before the user deletes a link; the handler may cancel.</summary>
+		public event EventHandler<LinkValidationEventArgs> LinkDeleting;
+
+		internal void RaiseNodeModified(DiagramNode node)
+		{
+			NodeModified?.Invoke(this, new NodeEventArgs(node));
+		}
+
+		/// <summary>Whether the handlers let the user delete the item.</summary>
+		internal bool CanDelete(DiagramItem item)
+		{
+			var node = item as DiagramNode;
+			if (node != null)
+			{
+				var e = new NodeValidationEventArgs(node);
+				NodeDeleting?.Invoke(this, e);
+				return !e.Cancel;
+			}
+			var link = new LinkValidationEventArgs((DiagramLink)item);
+			LinkDeleting?.Invoke(this, link);
+			return !link.Cancel;
+		}
+
+		/// <summary>The first node whose Tag equals tag, or null.</summary>
+		public DiagramNode FindNode(object tag)
+		{
+			return Nodes.FirstOrDefault(n => Equals(n.Tag, tag));
+		}
+
+		/// <summary>Makes the diagram's area that of its items, with a margin around them.</summary>
+		public void ResizeToFitItems(float margin, bool onlyVisible)
+		{
+			RectangleF? items = null;
+			foreach (DiagramItem item in Items)
+				items = items.HasValue ? RectangleF.Union(items.Value, item.GetBounds()) : item.GetBounds();
+			if (items.HasValue)
+			{
+				RectangleF r = items.Value;
+				r.Inflate(margin, margin);
+				fitted = r;
+				Invalidate(false);
+			}
+		}
+		RectangleF? fitted;
 
 		/// <summary>Removes every item.</summary>
 		public void ClearAll()
 		{
 			Items.Clear();
+			fitted = null;
 		}
 
 		internal void NodeMoved(DiagramNode node, float dx, float dy)
@@ -425,11 +505,14 @@ namespace MindFusion.Diagramming
 		/// <summary>The area the diagram covers: its origin and all its items, with a margin.</summary>
 		internal RectangleF GetContentBounds()
 		{
-			RectangleF r = new RectangleF(0, 0, 1, 1);
+			RectangleF r = fitted ?? new RectangleF(0, 0, 1, 1);
 			foreach (DiagramItem item in Items)
 				r = RectangleF.Union(r, item.GetBounds());
-			r.Width += Margin;
-			r.Height += Margin;
+			if (!fitted.HasValue)
+			{
+				r.Width += Margin;
+				r.Height += Margin;
+			}
 			return r;
 		}
 

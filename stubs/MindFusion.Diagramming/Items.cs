@@ -61,6 +61,9 @@ namespace MindFusion.Diagramming
 			set { pen = value; Repaint(); }
 		}
 
+		/// <summary>Any object the program keeps with the item; saved with it when serializable.</summary>
+		public object Tag { get; set; }
+
 		/// <summary>A locked item cannot be selected, moved or edited.</summary>
 		public bool Locked { get; set; }
 
@@ -162,6 +165,28 @@ namespace MindFusion.Diagramming
 
 		/// <summary>Which of the move and resize handles the user may drag.</summary>
 		public AdjustmentHandles EnabledHandles { get; set; }
+
+		/// <summary>The links that start at this node.</summary>
+		public DiagramLinkCollection OutgoingLinks
+		{
+			get { return Links(l => l.Origin == this); }
+		}
+
+		/// <summary>The links that end at this node.</summary>
+		public DiagramLinkCollection IncomingLinks
+		{
+			get { return Links(l => l.Destination == this); }
+		}
+
+		DiagramLinkCollection Links(Predicate<DiagramLink> match)
+		{
+			var links = new DiagramLinkCollection();
+			if (Parent != null)
+				foreach (DiagramLink link in Parent.Links)
+					if (match(link))
+						links.Add(link);
+			return links;
+		}
 
 		/// <summary>The group of nodes attached to this one; null while there are none.</summary>
 		public Group SubordinateGroup { get; internal set; }
@@ -311,6 +336,14 @@ namespace MindFusion.Diagramming
 			set { textFormat = value; Repaint(); }
 		}
 
+		/// <summary>A picture drawn inside the node, placed by ImageAlign.</summary>
+		public Image Image
+		{
+			get { return image; }
+			set { image = value; Repaint(); }
+		}
+		Image image;
+
 		public MindFusion.Drawing.ImageAlign ImageAlign { get; set; }
 
 		/// <summary>A transparent node shows only its text: no fill, frame or shadow.</summary>
@@ -334,12 +367,39 @@ namespace MindFusion.Diagramming
 				if (!Transparent)
 				{
 					canvas.FillPath(path, Brush);
+					if (image != null)
+						DrawImage(canvas, path);
 					canvas.DrawPath(path, LineColor, LineWidth);
 				}
 				RectangleF r = Bounds;
 				r.Inflate(-1, -1);
 				DrawText(canvas, Text, r, enableStyledText, polygonalTextLayout ? path : null, textFormat, FontStyle.Regular);
 			}
+		}
+
+		void DrawImage(ICanvas canvas, GraphicsPath clip)
+		{
+			RectangleF b = Bounds;
+			if (ImageAlign == MindFusion.Drawing.ImageAlign.Tile)
+			{
+				canvas.FillPath(clip, new MindFusion.Drawing.TextureBrush(image));
+				return;
+			}
+			SizeF pixel = MindFusion.Drawing.TextureBrush.PixelSize(image);
+			SizeF size = new SizeF(image.Width * pixel.Width, image.Height * pixel.Height);
+			if (ImageAlign == MindFusion.Drawing.ImageAlign.Stretch)
+				size = b.Size;
+			else if (ImageAlign == MindFusion.Drawing.ImageAlign.Fit)
+			{
+				float scale = Math.Min(b.Width / size.Width, b.Height / size.Height);
+				size = new SizeF(size.Width * scale, size.Height * scale);
+			}
+			var r = new RectangleF(b.X + (b.Width - size.Width) / 2, b.Y + (b.Height - size.Height) / 2, size.Width, size.Height);
+			canvas.DrawCustom(b, g =>
+			{
+				g.SetClip(clip);
+				g.DrawImage(image, r);
+			});
 		}
 
 		public RectangleF GetEditRect(DiagramItem diagramItem, PointF mousePosition)

@@ -205,6 +205,19 @@ namespace MindFusion.Diagramming
 				e.Add(new XElement("Font", new XAttribute("Family", font.FontFamily.Name), new XAttribute("Size", font.Size),
 					new XAttribute("Style", font.Style), new XAttribute("Unit", font.Unit)));
 			e.Add(XmlValues.Brush("Brush", Brush));
+			if (Tag != null)
+			{
+				// The tag is kept as its own XML, under its type's name; a tag XML cannot hold stays out.
+				var text = new StringWriter();
+				try
+				{
+					new System.Xml.Serialization.XmlSerializer(Tag.GetType()).Serialize(text, Tag);
+					e.Add(new XElement("Tag", new XAttribute("Type", Tag.GetType().AssemblyQualifiedName), XElement.Parse(text.ToString())));
+				}
+				catch (InvalidOperationException)
+				{
+				}
+			}
 			if (pen != null)
 				e.Add(new XElement("Pen", new XAttribute("Color", XmlValues.Color(pen.Color)), new XAttribute("Width", pen.Width),
 					pen.CompoundArray == null ? null : new XAttribute("Compound", string.Join(" ",
@@ -222,6 +235,11 @@ namespace MindFusion.Diagramming
 				font = new Font((string)f.Attribute("Family"), (float)f.Attribute("Size"),
 					XmlValues.Enum(f, "Style", FontStyle.Regular), XmlValues.Enum(f, "Unit", GraphicsUnit.World));
 			brush = e.Element("Brush") != null ? XmlValues.Brush(e.Element("Brush")) : null;
+			XElement tag = e.Element("Tag");
+			Type tagType = tag != null ? Type.GetType((string)tag.Attribute("Type")) : null;
+			if (tagType != null)
+				using (var reader = tag.Elements().First().CreateReader())
+					Tag = new System.Xml.Serialization.XmlSerializer(tagType).Deserialize(reader);
 			XElement p = e.Element("Pen");
 			if (p != null)
 			{
@@ -271,6 +289,13 @@ namespace MindFusion.Diagramming
 				new XAttribute("Styled", enableStyledText), new XAttribute("Transparent", Transparent));
 			if (textFormat != null)
 				e.Add(new XAttribute("Align", textFormat.Alignment), new XAttribute("LineAlign", textFormat.LineAlignment));
+			e.Add(new XAttribute("ImageAlign", ImageAlign));
+			if (image != null)
+				using (var stream = new MemoryStream())
+				{
+					image.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+					e.Add(new XElement("Image", Convert.ToBase64String(stream.ToArray())));
+				}
 			return e;
 		}
 
@@ -281,6 +306,9 @@ namespace MindFusion.Diagramming
 			polygonalTextLayout = (bool)e.Attribute("Polygonal");
 			enableStyledText = (bool)e.Attribute("Styled");
 			Transparent = (bool)e.Attribute("Transparent");
+			ImageAlign = XmlValues.Enum(e, "ImageAlign", MindFusion.Drawing.ImageAlign.Fit);
+			if (e.Element("Image") != null)
+				image = Image.FromStream(new MemoryStream(Convert.FromBase64String(e.Element("Image").Value)));
 			if (e.Attribute("Align") != null)
 				textFormat = new StringFormat { Alignment = XmlValues.Enum(e, "Align", StringAlignment.Center),
 					LineAlignment = XmlValues.Enum(e, "LineAlign", StringAlignment.Center) };

@@ -136,6 +136,7 @@ namespace MindFusion.Diagramming
 		internal static readonly Shape Triangle = Polygon("Triangle", 50, 0, 100, 100, 0, 100);
 		internal static readonly Shape RevTriangle = Polygon("RevTriangle", 0, 0, 100, 0, 50, 100);
 		internal static readonly Shape Rhombus = Polygon("Rhombus", 50, 0, 100, 50, 50, 100, 0, 50);
+		internal static readonly Shape PointerArrow = Polygon("PointerArrow", 50, 0, 100, 100, 50, 75, 0, 100);
 		internal static readonly Shape None = new Shape(new ElementTemplate[0], FillMode.Winding, "None");
 		// A person: the head and the body with arms and legs.
 		internal static readonly Shape Actor = new Shape(new[]
@@ -159,6 +160,7 @@ namespace MindFusion.Diagramming
 		public static Shape Triangle { get { return Shape.Triangle; } }
 		public static Shape RevTriangle { get { return Shape.RevTriangle; } }
 		public static Shape Rhombus { get { return Shape.Rhombus; } }
+		public static Shape PointerArrow { get { return Shape.PointerArrow; } }
 	}
 
 	public class AnchorPoint

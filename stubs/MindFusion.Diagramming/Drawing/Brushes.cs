@@ -94,13 +94,24 @@ namespace MindFusion.Drawing
 			var brush = new System.Drawing.TextureBrush(Image, WrapMode.Tile);
 			// One image pixel is drawn at its own resolution, converted to millimetres.
 			brush.TranslateTransform(bounds.X, bounds.Y);
-			brush.ScaleTransform(25.4f / Image.HorizontalResolution, 25.4f / Image.VerticalResolution);
+			SizeF pixel = PixelSize(Image);
+			brush.ScaleTransform(pixel.Width, pixel.Height);
 			return brush;
+		}
+
+		/// <summary>The size of an image's pixel in millimetres; 96 dpi when the image gives none.</summary>
+		internal static SizeF PixelSize(Image image)
+		{
+			float x = image.HorizontalResolution > 0 ? image.HorizontalResolution : 96;
+			float y = image.VerticalResolution > 0 ? image.VerticalResolution : 96;
+			return new SizeF(25.4f / x, 25.4f / y);
 		}
 	}
 
+	/// <summary>How an image fills a rectangle: scaled to fit it whole, at its own size in the middle, stretched, or tiled.</summary>
 	public enum ImageAlign
 	{
+		Fit,
 		Center,
 		Stretch,
 		Tile

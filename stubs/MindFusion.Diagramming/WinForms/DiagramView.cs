@@ -80,6 +80,7 @@ namespace MindFusion.Diagramming.WinForms
 			SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer |
 				ControlStyles.ResizeRedraw | ControlStyles.UserPaint | ControlStyles.Selectable, true);
 			BackColor = Color.White;
+			AutoScroll = true;
 			Diagram = new Diagram();
 		}
 
@@ -100,7 +101,7 @@ namespace MindFusion.Diagramming.WinForms
 		public Behavior Behavior { get; set; }
 		public bool AllowInplaceEdit { get; set; }
 		public Font InplaceEditFont { get; set; }
-		public DelKeyAction DelKeyAction { get; set; }
+		public DelKeyAction DelKeyAction { get; set; } = DelKeyAction.DeleteSelectedItems;
 		public ModificationStart ModificationStart { get; set; }
 		public MouseButtonActions RightButtonActions { get; set; }
 		public MouseButtonActions MiddleButtonActions { get; set; }
@@ -218,7 +219,7 @@ namespace MindFusion.Diagramming.WinForms
 				using (var frame = new Pen(hatch, HandleSize / 2))
 					g.DrawRectangle(frame, b.X - HandleSize / 4, b.Y - HandleSize / 4, b.Width + HandleSize / 2, b.Height + HandleSize / 2);
 			bool resizable = (node.EnabledHandles & AdjustmentHandles.Resize) != 0;
-			if (style == HandlesStyle.MoveOnly || (!resizable && !diagram.ShowDisabledHandles))
+			if (style == HandlesStyle.MoveOnly || style == HandlesStyle.InvisibleSquares || (!resizable && !diagram.ShowDisabledHandles))
 				return;
 			using (System.Drawing.Brush fill = resizable ? new SolidBrush(Color.White)
 				: diagram.DisabledHandlesStyle.HandleBrush.CreateGdiBrush(b) ?? new SolidBrush(Color.Gray))
@@ -413,6 +414,8 @@ namespace MindFusion.Diagramming.WinForms
 					Select(node);
 				diagram.RaiseNodeCreated(node);
 			}
+			else if ((done == Gesture.Move || done == Gesture.Resize) && moved)
+				diagram.RaiseNodeModified(startNode);
 			else if (done == Gesture.Select)
 			{
 				foreach (DiagramItem item in diagram.Items)
@@ -459,8 +462,20 @@ namespace MindFusion.Diagramming.WinForms
 		{
 			base.OnKeyDown(e);
 			if (e.KeyCode == Keys.Delete && DelKeyAction == DelKeyAction.DeleteSelectedItems && edit == null)
-				while (diagram.Selection.Items.Count > 0)
-					diagram.Items.Remove(diagram.Selection.Items[0]);
+				foreach (DiagramItem item in new System.Collections.Generic.List<DiagramItem>(diagram.Selection.Items))
+					if (item.Parent == diagram && diagram.CanDelete(item))
+						diagram.Items.Remove(item);
+		}
+
+		/// <summary>Scrolls the view so that the item shows.</summary>
+		public void BringIntoView(DiagramItem item)
+		{
+			Rectangle r = DocToClient(item.GetBounds());
+			if (ClientRectangle.Contains(r))
+				return;
+			Point scroll = new Point(-AutoScrollPosition.X, -AutoScrollPosition.Y);
+			AutoScrollPosition = new Point(Math.Max(0, scroll.X + r.X - 10), Math.Max(0, scroll.Y + r.Y - 10));
+			Invalidate();
 		}
 
 		/// <summary>Copies the selected nodes and the links between them to the clipboard.</summary>

@@ -1,0 +1,14 @@
+namespace MindFusion.Diagramming.WinForms.Samples.VB.Genealogy
+{
+	using System;
+	using System.Windows.Forms;
+
+	static class Program
+	{
+		[STAThread]
+		static void Main()
+		{
+			Application.Run(new MainForm());
+		}
+	}
+}
