@@ -113,14 +113,30 @@ namespace MindFusion.Diagramming
 			return item;
 		}
 
+		/// <summary>A node of the diagram's default shape and style.</summary>
 		public ShapeNode CreateShapeNode(float x, float y, float width, float height)
 		{
-			return Add(new ShapeNode(x, y, width, height));
+			return Add(new ShapeNode(diagram) { Bounds = new RectangleF(x, y, width, height) });
 		}
 
 		public ShapeNode CreateShapeNode(RectangleF bounds)
 		{
 			return CreateShapeNode(bounds.X, bounds.Y, bounds.Width, bounds.Height);
+		}
+
+		public ShapeNode CreateShapeNode(float x, float y, float width, float height, Shape shape)
+		{
+			ShapeNode node = CreateShapeNode(x, y, width, height);
+			node.Shape = shape;
+			return node;
+		}
+
+		/// <summary>The group of nodes that follow the main node.</summary>
+		public Group CreateGroup(DiagramNode mainItem)
+		{
+			if (mainItem.SubordinateGroup == null)
+				mainItem.SubordinateGroup = new Group(mainItem);
+			return mainItem.SubordinateGroup;
 		}
 
 		public TableNode CreateTableNode(float x, float y, float width, float height)
@@ -225,6 +241,44 @@ namespace MindFusion.Diagramming
 
 		/// <summary>The shadow of nodes that have none of their own.</summary>
 		public MindFusion.Drawing.Brush ShadowBrush { get; set; }
+
+		/// <summary>Effects drawn over every shape node.</summary>
+		public List<NodeEffect> NodeEffects { get; private set; } = new List<NodeEffect>();
+	}
+
+	/// <summary>Something drawn over a node's interior.</summary>
+	public abstract class NodeEffect
+	{
+		internal abstract void Draw(ICanvas canvas, GraphicsPath outline);
+	}
+
+	public enum GlassEffectType
+	{
+		Type1,
+		Type2
+	}
+
+	/// <summary>A glossy light falling from the top of the node.</summary>
+	public class GlassEffect : NodeEffect
+	{
+		public GlassEffectType Type { get; set; }
+
+		internal override void Draw(ICanvas canvas, GraphicsPath outline)
+		{
+			// Type1 fades over the whole height; Type2 is a brighter gloss on the upper half.
+			RectangleF b = outline.GetBounds();
+			if (Type == GlassEffectType.Type2)
+				b.Height /= 2;
+			using (var gloss = new GraphicsPath())
+			using (var region = new Region(outline))
+			{
+				region.Intersect(b);
+				foreach (RectangleF r in region.GetRegionScans(new Matrix()))
+					gloss.AddRectangle(r);
+				canvas.FillPath(gloss, new MindFusion.Drawing.LinearGradientBrush(Color.FromArgb(Type == GlassEffectType.Type2 ? 150 : 110, Color.White),
+					Color.FromArgb(10, Color.White), 90));
+			}
+		}
 	}
 
 	/// <summary>Defaults of new shape nodes.</summary>
@@ -518,6 +572,24 @@ namespace MindFusion.Diagramming
 
 		internal void Draw(ICanvas canvas, RectangleF bounds)
 		{
+			Draw(canvas, bounds, true, true, true);
+		}
+
+		/// <summary>Draws the diagram; without interior, items show only their lines and texts.</summary>
+		internal void Draw(ICanvas canvas, RectangleF bounds, bool background, bool shadows, bool interior)
+		{
+			if (background)
+				DrawBackgroundLayer(canvas, bounds);
+			if (shadows)
+				foreach (DiagramItem item in Items)
+					item.DrawShadow(canvas);
+			ICanvas items = interior ? canvas : new OutlineCanvas(canvas);
+			foreach (DiagramItem item in Items)
+				item.Draw(items);
+		}
+
+		void DrawBackgroundLayer(ICanvas canvas, RectangleF bounds)
+		{
 			using (var background = new GraphicsPath())
 			{
 				background.AddRectangle(bounds);
@@ -532,10 +604,6 @@ namespace MindFusion.Diagramming
 			}
 			if (DrawBackground != null)
 				canvas.DrawCustom(bounds, g => DrawBackground(this, new DiagramEventArgs(g)));
-			foreach (DiagramItem item in Items)
-				item.DrawShadow(canvas);
-			foreach (DiagramItem item in Items)
-				item.Draw(canvas);
 		}
 
 		/// <summary>A bitmap of the whole diagram at the screen's resolution.</summary>

@@ -122,6 +122,13 @@ namespace MindFusion.Diagramming
 		{
 			Attached.Remove(node);
 		}
+
+		/// <summary>Attaches the node, to follow the main node; corner 0-3 from top left clockwise.</summary>
+		public bool AttachToCorner(DiagramNode node, int corner)
+		{
+			node.AttachTo(MainItem, AttachToNode.TopLeft);
+			return true;
+		}
 	}
 
 	public abstract partial class DiagramNode : DiagramItem
@@ -367,6 +374,9 @@ namespace MindFusion.Diagramming
 				if (!Transparent)
 				{
 					canvas.FillPath(path, Brush);
+					if (Parent != null)
+						foreach (NodeEffect effect in Parent.DiagramStyle.NodeEffects)
+							effect.Draw(canvas, path);
 					if (image != null)
 						DrawImage(canvas, path);
 					canvas.DrawPath(path, LineColor, LineWidth);

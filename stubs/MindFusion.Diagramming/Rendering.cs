@@ -77,6 +77,22 @@ namespace MindFusion.Diagramming
 		}
 	}
 
+	/// <summary>A surface that passes on only lines and texts.</summary>
+	internal class OutlineCanvas : ICanvas
+	{
+		readonly ICanvas canvas;
+
+		public OutlineCanvas(ICanvas canvas)
+		{
+			this.canvas = canvas;
+		}
+
+		public void FillPath(GraphicsPath path, MindFusion.Drawing.Brush brush) { }
+		public void DrawCustom(RectangleF bounds, Action<Graphics> draw) { }
+		public void DrawPath(GraphicsPath path, Color color, float width) { canvas.DrawPath(path, color, width); }
+		public void DrawText(TextRun run) { canvas.DrawText(run); }
+	}
+
 	/// <summary>
 	/// Base of the PDF and SVG surfaces: solid fills and text stay vectors; other brushes and
 	/// custom GDI+ drawing are drawn into images.

@@ -2,6 +2,7 @@
 // templates in a 0..100 square that is stretched over the node's bounds or the head's box.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 
@@ -51,6 +52,7 @@ namespace MindFusion.Diagramming
 	public class Shape
 	{
 		static readonly Dictionary<string, Shape> shapes = new Dictionary<string, Shape>();
+		static readonly List<Shape> all = new List<Shape>();
 
 		readonly ElementTemplate[][] outline;
 		readonly FillMode fillMode;
@@ -66,7 +68,22 @@ namespace MindFusion.Diagramming
 			this.fillMode = fillMode;
 			Id = id;
 			if (id != null && !shapes.ContainsKey(id))
+			{
 				shapes[id] = this;
+				all.Add(this);
+			}
+		}
+
+		/// <summary>The built-in shapes and those created with an id, in the order they came.</summary>
+		public static IEnumerable<Shape> Shapes
+		{
+			get { return all.AsReadOnly(); }
+		}
+
+		/// <summary>The elements of the shape's outline.</summary>
+		public ElementTemplate[] Outline
+		{
+			get { return outline.SelectMany(f => f).ToArray(); }
 		}
 
 		public string Id { get; set; }
@@ -137,6 +154,31 @@ namespace MindFusion.Diagramming
 		internal static readonly Shape RevTriangle = Polygon("RevTriangle", 0, 0, 100, 0, 50, 100);
 		internal static readonly Shape Rhombus = Polygon("Rhombus", 50, 0, 100, 50, 50, 100, 0, 50);
 		internal static readonly Shape PointerArrow = Polygon("PointerArrow", 50, 0, 100, 100, 50, 75, 0, 100);
+		static readonly Shape RoundRect = new Shape(new ElementTemplate[]
+		{
+			new LineTemplate(10, 0, 90, 0), new ArcTemplate(80, 0, 20, 20, 270, 90),
+			new LineTemplate(100, 10, 100, 90), new ArcTemplate(80, 80, 20, 20, 0, 90),
+			new LineTemplate(90, 100, 10, 100), new ArcTemplate(0, 80, 20, 20, 90, 90),
+			new LineTemplate(0, 90, 0, 10), new ArcTemplate(0, 0, 20, 20, 180, 90)
+		}, FillMode.Winding, "RoundRect");
+		static readonly Shape Pentagon = Polygon("Pentagon", 50, 0, 100, 38, 81, 100, 19, 100, 0, 38);
+		static readonly Shape Hexagon = Polygon("Hexagon", 25, 0, 75, 0, 100, 50, 75, 100, 25, 100, 0, 50);
+		static readonly Shape Octagon = Polygon("Octagon", 30, 0, 70, 0, 100, 30, 100, 70, 70, 100, 30, 100, 0, 70, 0, 30);
+		static readonly Shape Trapezoid = Polygon("Trapezoid", 20, 0, 80, 0, 100, 100, 0, 100);
+		static readonly Shape Parallelogram = Polygon("Parallelogram", 25, 0, 100, 0, 75, 100, 0, 100);
+		static readonly Shape Star = Polygon("Star", 50, 2, 61.8f, 35.8f, 97.6f, 36.5f, 69, 58.2f, 79.4f, 92.5f, 50, 72, 20.6f, 92.5f, 31, 58.2f, 2.4f, 36.5f, 38.2f, 35.8f);
+		static readonly Shape Cross = Polygon("Cross", 35, 0, 65, 0, 65, 35, 100, 35, 100, 65, 65, 65, 65, 100, 35, 100, 35, 65, 0, 65, 0, 35, 35, 35);
+		static readonly Shape RightArrow = Polygon("RightArrow", 0, 30, 60, 30, 60, 0, 100, 50, 60, 100, 60, 70, 0, 70);
+		internal static readonly Shape RevWithCirc = new Shape(new[]
+		{
+			PolygonLines(0, 0, 100, 0, 50, 60),
+			new ElementTemplate[] { new ArcTemplate(30, 60, 40, 40, 0, 360) }
+		}, FillMode.Winding, "RevWithCirc");
+		internal static readonly Shape DoubleArrow = new Shape(new[]
+		{
+			PolygonLines(50, 0, 100, 50, 0, 50),
+			PolygonLines(50, 50, 100, 100, 0, 100)
+		}, FillMode.Winding, "DoubleArrow");
 		internal static readonly Shape None = new Shape(new ElementTemplate[0], FillMode.Winding, "None");
 		// A person: the head and the body with arms and legs.
 		internal static readonly Shape Actor = new Shape(new[]
@@ -161,6 +203,8 @@ namespace MindFusion.Diagramming
 		public static Shape RevTriangle { get { return Shape.RevTriangle; } }
 		public static Shape Rhombus { get { return Shape.Rhombus; } }
 		public static Shape PointerArrow { get { return Shape.PointerArrow; } }
+		public static Shape RevWithCirc { get { return Shape.RevWithCirc; } }
+		public static Shape DoubleArrow { get { return Shape.DoubleArrow; } }
 	}
 
 	public class AnchorPoint

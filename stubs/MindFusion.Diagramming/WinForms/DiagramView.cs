@@ -56,7 +56,7 @@ namespace MindFusion.Diagramming.WinForms
 		public Control EditControl { get; set; }
 	}
 
-	public class DiagramView : ScrollableControl
+	public partial class DiagramView : ScrollableControl
 	{
 		const float HandleSize = 2, MinimumSize = 3;
 		enum Gesture { None, Move, Resize, DrawNode, DrawLink, Select }
