@@ -2,6 +2,9 @@
 using System;
 using System.Collections.ObjectModel;
 
+// The shape designer stand-in edits shapes' elements in place.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("MindFusion.Tools.ShapeDesignerCtrl")]
+
 namespace MindFusion.Collections
 {
 	/// <summary>A list that tells its owner of every item added or removed.</summary>

@@ -300,7 +300,7 @@ namespace MindFusion.Diagramming
 		/// <summary>A node of the diagram's default shape and style, added to it later.</summary>
 		public ShapeNode(Diagram diagram) : this(0, 0, 20, 20)
 		{
-			shape = diagram.DefaultShape;
+			shape = diagram.DefaultShape ?? Shape.Rectangle;
 			if (diagram.ShapeNodeStyle.Brush != null)
 				Brush = diagram.ShapeNodeStyle.Brush;
 		}
@@ -380,10 +380,14 @@ namespace MindFusion.Diagramming
 					if (image != null)
 						DrawImage(canvas, path);
 					canvas.DrawPath(path, LineColor, LineWidth);
+					using (GraphicsPath decorations = shape.CreateDecorationPath(Bounds))
+						if (decorations.PointCount > 0)
+							canvas.DrawPath(decorations, LineColor, LineWidth);
 				}
 				RectangleF r = Bounds;
 				r.Inflate(-1, -1);
-				DrawText(canvas, Text, r, enableStyledText, polygonalTextLayout ? path : null, textFormat, FontStyle.Regular);
+				using (GraphicsPath textArea = shape.CreateTextAreaPath(Bounds))
+					DrawText(canvas, Text, r, enableStyledText, polygonalTextLayout ? textArea : null, textFormat, FontStyle.Regular);
 			}
 		}
 

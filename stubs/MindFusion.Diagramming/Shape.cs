@@ -8,64 +8,129 @@ using System.Drawing.Drawing2D;
 
 namespace MindFusion.Diagramming
 {
+	/// <summary>A piece of a shape's outline in its 0..100 square: a line or an arc.</summary>
 	public abstract class ElementTemplate
 	{
+		// The numbers the element was built from, in its constructor's order.
+		internal float[] Values;
+
 		internal abstract void AddTo(GraphicsPath path, RectangleF r);
+
+		/// <summary>The points the user can drag in a shape designer.</summary>
+		internal abstract PointF[] Points { get; }
+		internal abstract void MovePoint(int index, PointF to);
 
 		internal static PointF Map(RectangleF r, float x, float y)
 		{
 			return new PointF(r.X + r.Width * x / 100, r.Y + r.Height * y / 100);
 		}
+
+		internal ElementTemplate Clone()
+		{
+			var copy = (ElementTemplate)MemberwiseClone();
+			copy.Values = (float[])Values.Clone();
+			return copy;
+		}
+
+		/// <summary>The code that builds the element, in C# or Visual Basic.</summary>
+		internal string Code(bool visualBasic)
+		{
+			return (visualBasic ? "New " : "new ") + GetType().Name + "(" +
+				string.Join(", ", Values.Select(v => v.ToString(System.Globalization.CultureInfo.InvariantCulture))) + ")";
+		}
+
+		/// <summary>The element from its type's name and its values.</summary>
+		internal static ElementTemplate Create(string typeName, float[] values)
+		{
+			if (typeName == typeof(ArcTemplate).Name)
+				return new ArcTemplate(values[0], values[1], values[2], values[3], values[4], values[5]);
+			return new LineTemplate(values[0], values[1], values[2], values[3]);
+		}
 	}
 
 	public class LineTemplate : ElementTemplate
 	{
-		readonly float x1, y1, x2, y2;
-
 		public LineTemplate(float x1, float y1, float x2, float y2)
 		{
-			this.x1 = x1; this.y1 = y1; this.x2 = x2; this.y2 = y2;
+			Values = new[] { x1, y1, x2, y2 };
 		}
 
 		internal override void AddTo(GraphicsPath path, RectangleF r)
 		{
-			path.AddLine(Map(r, x1, y1), Map(r, x2, y2));
+			path.AddLine(Map(r, Values[0], Values[1]), Map(r, Values[2], Values[3]));
+		}
+
+		internal override PointF[] Points
+		{
+			get { return new[] { new PointF(Values[0], Values[1]), new PointF(Values[2], Values[3]) }; }
+		}
+
+		internal override void MovePoint(int index, PointF to)
+		{
+			Values[2 * index] = to.X;
+			Values[2 * index + 1] = to.Y;
 		}
 	}
 
 	public class ArcTemplate : ElementTemplate
 	{
-		readonly float x, y, w, h, start, sweep;
-
 		public ArcTemplate(float x, float y, float w, float h, float startAngle, float sweepAngle)
 		{
-			this.x = x; this.y = y; this.w = w; this.h = h; start = startAngle; sweep = sweepAngle;
+			Values = new[] { x, y, w, h, startAngle, sweepAngle };
 		}
 
 		internal override void AddTo(GraphicsPath path, RectangleF r)
 		{
-			PointF p = Map(r, x, y), q = Map(r, x + w, y + h);
-			path.AddArc(p.X, p.Y, Math.Max(q.X - p.X, 0.01f), Math.Max(q.Y - p.Y, 0.01f), start, sweep);
+			PointF p = Map(r, Values[0], Values[1]), q = Map(r, Values[0] + Values[2], Values[1] + Values[3]);
+			path.AddArc(p.X, p.Y, Math.Max(q.X - p.X, 0.01f), Math.Max(q.Y - p.Y, 0.01f), Values[4], Values[5]);
+		}
+
+		/// <summary>The corners of the ellipse the arc lies on.</summary>
+		internal override PointF[] Points
+		{
+			get { return new[] { new PointF(Values[0], Values[1]), new PointF(Values[0] + Values[2], Values[1] + Values[3]) }; }
+		}
+
+		internal override void MovePoint(int index, PointF to)
+		{
+			PointF[] p = Points;
+			p[index] = to;
+			Values[0] = p[0].X;
+			Values[1] = p[0].Y;
+			Values[2] = p[1].X - p[0].X;
+			Values[3] = p[1].Y - p[0].Y;
 		}
 	}
 
-	public class Shape
+	public class Shape : ICloneable
 	{
 		static readonly Dictionary<string, Shape> shapes = new Dictionary<string, Shape>();
 		static readonly List<Shape> all = new List<Shape>();
 
-		readonly ElementTemplate[][] outline;
-		readonly FillMode fillMode;
+		// The outline's figures, each a closed run of elements; lines drawn over the fill; and the
+		// region text is laid out in (null: the outline's).
+		internal ElementTemplate[][] Figures;
+		internal ElementTemplate[] Decorations;
+		internal ElementTemplate[] TextArea;
+		internal readonly FillMode FillMode;
 
 		public Shape(ElementTemplate[] outline, FillMode fillMode, string id)
 			: this(new[] { outline }, fillMode, id)
 		{
 		}
 
+		public Shape(ElementTemplate[] outline, ElementTemplate[] decorations, ElementTemplate[] textArea, FillMode fillMode, string id)
+			: this(new[] { outline }, fillMode, id)
+		{
+			Decorations = decorations;
+			TextArea = textArea;
+		}
+
 		Shape(ElementTemplate[][] outline, FillMode fillMode, string id)
 		{
-			this.outline = outline;
-			this.fillMode = fillMode;
+			Figures = outline;
+			Decorations = new ElementTemplate[0];
+			FillMode = fillMode;
 			Id = id;
 			if (id != null && !shapes.ContainsKey(id))
 			{
@@ -83,10 +148,24 @@ namespace MindFusion.Diagramming
 		/// <summary>The elements of the shape's outline.</summary>
 		public ElementTemplate[] Outline
 		{
-			get { return outline.SelectMany(f => f).ToArray(); }
+			get { return Figures.SelectMany(f => f).ToArray(); }
 		}
 
 		public string Id { get; set; }
+
+		/// <summary>The name shown for the shape; its Id when it has none.</summary>
+		public string DisplayName { get; set; }
+
+		/// <summary>A copy with copies of the elements, so editing it leaves this shape as it is.</summary>
+		public object Clone()
+		{
+			Func<ElementTemplate[], ElementTemplate[]> copy = e => e?.Select(x => x.Clone()).ToArray();
+			var clone = (Shape)MemberwiseClone();
+			clone.Figures = Figures.Select(copy).ToArray();
+			clone.Decorations = copy(Decorations);
+			clone.TextArea = copy(TextArea);
+			return clone;
+		}
 
 		/// <summary>The built-in or created shape with that id, or null.</summary>
 		public static Shape FromId(string id)
@@ -98,8 +177,31 @@ namespace MindFusion.Diagramming
 		/// <summary>The outline over bounds: one closed figure for each group of elements.</summary>
 		internal GraphicsPath CreatePath(RectangleF bounds)
 		{
-			var path = new GraphicsPath(fillMode);
-			foreach (ElementTemplate[] figure in outline)
+			return CreatePath(bounds, Figures);
+		}
+
+		/// <summary>The decoration lines over bounds, each its own open figure.</summary>
+		internal GraphicsPath CreateDecorationPath(RectangleF bounds)
+		{
+			var path = new GraphicsPath();
+			foreach (ElementTemplate e in Decorations ?? new ElementTemplate[0])
+			{
+				path.StartFigure();
+				e.AddTo(path, bounds);
+			}
+			return path;
+		}
+
+		/// <summary>The region text is laid out in over bounds.</summary>
+		internal GraphicsPath CreateTextAreaPath(RectangleF bounds)
+		{
+			return TextArea != null && TextArea.Length > 0 ? CreatePath(bounds, new[] { TextArea }) : CreatePath(bounds);
+		}
+
+		GraphicsPath CreatePath(RectangleF bounds, ElementTemplate[][] figures)
+		{
+			var path = new GraphicsPath(FillMode);
+			foreach (ElementTemplate[] figure in figures)
 			{
 				if (figure.Length == 0)
 					continue;
@@ -128,7 +230,7 @@ namespace MindFusion.Diagramming
 
 		internal bool IsEmpty
 		{
-			get { return Array.TrueForAll(outline, f => f.Length == 0); }
+			get { return Array.TrueForAll(Figures, f => f.Length == 0); }
 		}
 
 		static Shape Polygon(string id, params float[] xy)

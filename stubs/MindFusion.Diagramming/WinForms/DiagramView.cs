@@ -107,6 +107,8 @@ namespace MindFusion.Diagramming.WinForms
 		public MouseButtonActions MiddleButtonActions { get; set; }
 		public HandlesStyle ControlHandlesStyle { get; set; }
 		public SmoothingMode SmoothingMode { get; set; } = SmoothingMode.AntiAlias;
+		/// <summary>Whether items' tooltips show; this stand-in's items have none.</summary>
+		public bool ShowToolTips { get; set; }
 		public ControlMouseAction ControlMouseAction { get; set; }
 
 		public bool ShowScrollbars
