@@ -3,6 +3,8 @@ using System.Drawing;
 using MindFusion.Diagramming;
 using MindFusion.Diagramming.WinForms;
 using MindFusion.Diagramming.WinForms.Behaviors;
+// System.Action, now in mscorlib, would otherwise make Action ambiguous.
+using Action = MindFusion.Diagramming.Action;
 
 namespace FloorplanDesigner
 {

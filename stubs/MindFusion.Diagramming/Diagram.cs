@@ -182,12 +182,14 @@ namespace MindFusion.Diagramming
 		OneLevel
 	}
 
+	/// <summary>How a selected node's handles look; Custom leaves drawing and finding them to the node.</summary>
 	public enum HandlesStyle
 	{
 		SquareHandles,
 		HatchHandles,
 		MoveOnly,
-		InvisibleSquares
+		InvisibleSquares,
+		Custom
 	}
 
 	public enum SnapToAnchor
@@ -296,6 +298,7 @@ namespace MindFusion.Diagramming
 	public class HandlesVisualStyle
 	{
 		public MindFusion.Drawing.Brush HandleBrush { get; set; } = new MindFusion.Drawing.SolidBrush(Color.Gray);
+		public MindFusion.Drawing.Pen HandlePen { get; set; } = new MindFusion.Drawing.Pen(Color.Black, 0);
 	}
 
 	public partial class Diagram
@@ -447,6 +450,22 @@ namespace MindFusion.Diagramming
 			var link = new LinkValidationEventArgs((DiagramLink)item);
 			LinkDeleting?.Invoke(this, link);
 			return !link.Cancel;
+		}
+
+		/// <summary>The side of a node's square handles.</summary>
+		public float AdjustmentHandlesSize { get; } = 2;
+
+		/// <summary>The top node at the point, or within tolerance of its bounds; null where there is none.</summary>
+		public DiagramNode GetNodeAt(PointF point, float tolerance)
+		{
+			for (int i = Nodes.Count - 1; i >= 0; i--)
+			{
+				RectangleF r = Nodes[i].Bounds;
+				r.Inflate(tolerance, tolerance);
+				if (r.Contains(point))
+					return Nodes[i];
+			}
+			return null;
 		}
 
 		/// <summary>The first node whose Tag equals tag, or null.</summary>

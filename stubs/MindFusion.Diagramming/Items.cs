@@ -22,7 +22,8 @@ namespace MindFusion.Diagramming
 
 	public abstract partial class DiagramItem
 	{
-		internal Diagram Parent;
+		/// <summary>The diagram the item belongs to; null while it is in none.</summary>
+		public Diagram Parent { get; internal set; }
 		string text = "";
 		Font font;
 		Color textColor = Color.Black;
@@ -259,7 +260,8 @@ namespace MindFusion.Diagramming
 			return best;
 		}
 
-		internal override void DrawShadow(ICanvas canvas)
+		/// <summary>Fills the outline, moved by the diagram's shadow offset, with the shadow brush.</summary>
+		internal void FillShadow(ICanvas canvas)
 		{
 			MindFusion.Drawing.Brush brush = ShadowBrush;
 			if (brush == null || Parent == null)

@@ -32,30 +32,79 @@ namespace MindFusion.Diagramming
 			Invalidate(false);
 		}
 
-		/// <summary>Writes the diagram to a file that LoadFromFile reads.</summary>
+		const string BinaryMark = "MindFusion.Diagramming stand-in diagram";
+
+		/// <summary>
+		/// Writes the diagram to a binary file that LoadFromFile reads: nodes of a program's own
+		/// classes through their SaveTo, the others and the links as their XML.
+		/// </summary>
 		public void SaveToFile(string path, bool clearDirty)
 		{
-			ToXml().Save(path);
+			using (var writer = new BinaryWriter(File.Create(path)))
+			{
+				writer.Write(BinaryMark);
+				XElement xml = ToXml();
+				List<DiagramNode> nodes = Items.OfType<DiagramNode>().ToList();
+				writer.Write(nodes.Count);
+				foreach (DiagramNode node in nodes)
+				{
+					writer.Write(node.IsCustom ? node.GetType().AssemblyQualifiedName : "");
+					if (node.IsCustom)
+						node.Save(writer);
+					else
+						writer.Write(xml.Elements().ElementAt(nodes.IndexOf(node)).ToString(SaveOptions.DisableFormatting));
+				}
+				writer.Write(new XElement("Diagram", xml.Elements().Skip(nodes.Count)).ToString(SaveOptions.DisableFormatting));
+			}
 			if (clearDirty)
 				Dirty = false;
 		}
 
-		/// <summary>Replaces the diagram's items with a file's; FileLoadException when it holds no diagram.</summary>
+		/// <summary>Replaces the diagram's items with those of a file SaveToFile wrote; FileLoadException for other files.</summary>
 		public void LoadFromFile(string path)
 		{
-			XElement root;
-			try
+			using (var reader = new BinaryReader(File.OpenRead(path)))
 			{
-				root = XElement.Load(path);
+				try
+				{
+					if (reader.ReadString() != BinaryMark)
+						throw new FormatException();
+					ClearAll();
+					var loaded = new List<DiagramItem>();
+					for (int count = reader.ReadInt32(); count > 0; count--)
+					{
+						string type = reader.ReadString();
+						if (type.Length == 0)
+						{
+							FromXml(new XElement("Diagram", XElement.Parse(reader.ReadString())), loaded);
+							continue;
+						}
+						var node = (DiagramNode)Activator.CreateInstance(Type.GetType(type, true), true);
+						node.Load(reader);
+						loaded.Add(node);
+						Items.Add(node);
+					}
+					FromXml(XElement.Parse(reader.ReadString()), loaded);
+				}
+				catch (Exception e) when (e is FormatException || e is EndOfStreamException || e is IOException || e is System.Xml.XmlException)
+				{
+					throw new FileLoadException("The file is not a diagram.", path);
+				}
 			}
-			catch (System.Xml.XmlException e)
-			{
-				throw new FileLoadException("The file is not a diagram: " + e.Message, path);
-			}
-			if (root.Name != "Diagram")
-				throw new FileLoadException("The file is not a diagram.", path);
+			Dirty = false;
+			Invalidate(false);
+		}
+
+		/// <summary>Writes the diagram as XML: nodes of a program's own classes through their SaveToXml.</summary>
+		public void SaveToXml(string path)
+		{
+			ToXml().Save(path);
+		}
+
+		public void LoadFromXml(string path)
+		{
 			ClearAll();
-			FromXml(root);
+			FromXml(XElement.Load(path));
 			Dirty = false;
 			Invalidate(false);
 		}
@@ -73,7 +122,7 @@ namespace MindFusion.Diagramming
 			foreach (DiagramNode node in items.OfType<DiagramNode>())
 			{
 				index[node] = index.Count;
-				root.Add(node.ToXml(index));
+				root.Add(node.IsCustom ? node.ToCustomXml() : node.ToXml(index));
 			}
 			foreach (DiagramLink link in items.OfType<DiagramLink>())
 				if (index.ContainsKey(link.Origin) && index.ContainsKey(link.Destination))
@@ -84,17 +133,22 @@ namespace MindFusion.Diagramming
 			return root;
 		}
 
-		/// <summary>Adds the items in the XML; returns them.</summary>
-		internal List<DiagramItem> FromXml(XElement root)
+		/// <summary>Adds the items in the XML, after those already loaded that links refer to by index.</summary>
+		internal List<DiagramItem> FromXml(XElement root, List<DiagramItem> loaded = null)
 		{
 			if (root.Name != "Diagram")
 				throw new FormatException("Not a diagram.");
-			var loaded = new List<DiagramItem>();
+			loaded = loaded ?? new List<DiagramItem>();
 			foreach (XElement e in root.Elements())
 			{
 				DiagramItem item;
 				switch (e.Name.LocalName)
 				{
+					case "Node":
+						item = DiagramNode.FromCustomXml(e);
+						loaded.Add(item);
+						Items.Add(item);
+						continue;
 					case "ShapeNode": item = new ShapeNode(this); break;
 					case "TableNode": item = new TableNode(this, e); break;
 					case "ContainerNode": item = new ContainerNode(0, 0, 1, 1); break;

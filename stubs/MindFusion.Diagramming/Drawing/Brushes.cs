@@ -138,5 +138,11 @@ namespace MindFusion.Drawing
 		public float Width { get; set; }
 		/// <summary>Splits the line into parallel strokes, as fractions of its width.</summary>
 		public float[] CompoundArray { get; set; }
+
+		/// <summary>A GDI+ pen of this colour and width; the caller disposes it.</summary>
+		public System.Drawing.Pen CreateGdiPen()
+		{
+			return new System.Drawing.Pen(Color, Width);
+		}
 	}
 }

@@ -59,7 +59,7 @@ namespace MindFusion.Diagramming.WinForms
 	public partial class DiagramView : ScrollableControl
 	{
 		const float HandleSize = 2, MinimumSize = 3;
-		enum Gesture { None, Move, Resize, DrawNode, DrawLink, Select }
+		enum Gesture { None, Move, Resize, DrawNode, DrawLink, Select, Create }
 		// The clipboard of every view in the program: the copied items as XML.
 		static System.Xml.Linq.XElement clipboard;
 
@@ -99,6 +99,9 @@ namespace MindFusion.Diagramming.WinForms
 		}
 
 		public Behavior Behavior { get; set; }
+
+		/// <summary>A program's own mouse handling, used instead of Behavior while set.</summary>
+		public MindFusion.Diagramming.WinForms.Behaviors.BehaviorBase CustomBehavior { get; set; }
 		public bool AllowInplaceEdit { get; set; }
 		public Font InplaceEditFont { get; set; }
 		public DelKeyAction DelKeyAction { get; set; } = DelKeyAction.DeleteSelectedItems;
@@ -213,7 +216,12 @@ namespace MindFusion.Diagramming.WinForms
 				return;
 			}
 			RectangleF b = node.Bounds;
-			HandlesStyle style = node is TableNode ? diagram.TableHandlesStyle : diagram.ShapeHandlesStyle;
+			HandlesStyle style = node.HandlesStyle;
+			if (style == HandlesStyle.Custom)
+			{
+				node.DrawHandles(new CanvasGraphics(new GdiCanvas(g)), new HandlesVisualStyle(), new RenderOptions());
+				return;
+			}
 			using (var tint = new SolidBrush(Color.FromArgb(40, SystemColors.Highlight)))
 				g.FillRectangle(tint, b);
 			if (style == HandlesStyle.HatchHandles)
@@ -236,12 +244,9 @@ namespace MindFusion.Diagramming.WinForms
 			}
 		}
 
-		/// <summary>Handle i of bounds: 0-3 the corners clockwise from top left, 4-7 the sides' middles.</summary>
-		static RectangleF HandleRect(RectangleF b, int i)
+		RectangleF HandleRect(RectangleF b, int i)
 		{
-			float[] xs = { b.Left, b.Right, b.Right, b.Left, b.Left + b.Width / 2, b.Right, b.Left + b.Width / 2, b.Left };
-			float[] ys = { b.Top, b.Top, b.Bottom, b.Bottom, b.Top, b.Top + b.Height / 2, b.Bottom, b.Top + b.Height / 2 };
-			return new RectangleF(xs[i] - HandleSize / 2, ys[i] - HandleSize / 2, HandleSize, HandleSize);
+			return DiagramNode.HandleRect(b, i, diagram.AdjustmentHandlesSize);
 		}
 
 		static RectangleF Resize(RectangleF b, int i, float dx, float dy)
@@ -324,6 +329,15 @@ namespace MindFusion.Diagramming.WinForms
 				return;
 			start = current = p;
 			moved = false;
+			if (CustomBehavior != null)
+			{
+				// The second press of a double click only edits; it draws nothing.
+				if (e.Clicks == 1)
+					StartCustom(CustomBehavior.StartDraw(p), p);
+				Capture = true;
+				Invalidate();
+				return;
+			}
 			DiagramNode node;
 			handle = HandleAt(p, out node);
 			startNode = handle >= 0 ? node : NodeAt(p);
@@ -363,6 +377,41 @@ namespace MindFusion.Diagramming.WinForms
 			Invalidate();
 		}
 
+		/// <summary>Runs what the custom behavior handed back: creating a node, changing it by a handle, or selecting.</summary>
+		void StartCustom(InteractionState state, PointF p)
+		{
+			startNode = state.Item as DiagramNode;
+			gesture = Gesture.None;
+			if (state.Action == Action.Create && startNode != null && startNode.CanCreate(p, state))
+			{
+				diagram.Nodes.Add(startNode);
+				startNode.BeginCreate(p);
+				gesture = Gesture.Create;
+			}
+			else if (state.Action == Action.Modify && startNode != null && state.AdjustmentHandle != null && startNode.CanModify(p, state))
+			{
+				handle = state.AdjustmentHandle.Index;
+				startBounds = startNode.Bounds;
+				gesture = handle == 8 ? Gesture.Move : handle >= 0 && handle < 8 ? Gesture.Resize : Gesture.None;
+			}
+			else
+				Select(diagram.GetNodeAt(p, 0));
+		}
+
+		static Cursor ToCursor(CursorHint hint)
+		{
+			switch (hint)
+			{
+				case CursorHint.Move: return Cursors.SizeAll;
+				case CursorHint.Rotate: return Cursors.Hand;
+				case CursorHint.ResizeDiagonal1: return Cursors.SizeNWSE;
+				case CursorHint.ResizeDiagonal2: return Cursors.SizeNESW;
+				case CursorHint.ResizeVertical: return Cursors.SizeNS;
+				case CursorHint.ResizeHorizontal: return Cursors.SizeWE;
+				default: return Cursors.Default;
+			}
+		}
+
 		void Cancel()
 		{
 			if ((gesture == Gesture.Move || gesture == Gesture.Resize) && moved)
@@ -376,14 +425,21 @@ namespace MindFusion.Diagramming.WinForms
 		{
 			base.OnMouseMove(e);
 			if (gesture == Gesture.None)
+			{
+				bool startInteraction;
+				if (CustomBehavior != null && e.Button == MouseButtons.None)
+					Cursor = ToCursor(CustomBehavior.SetMouseCursor(ClientToDoc(e.Location), out startInteraction));
 				return;
+			}
 			current = ClientToDoc(e.Location);
 			float dx = current.X - start.X, dy = current.Y - start.Y;
 			if (Math.Abs(dx) * PixelsPerMm > 2 || Math.Abs(dy) * PixelsPerMm > 2)
 				moved = true;
 			if (!moved)
 				return;
-			if (gesture == Gesture.Move)
+			if (gesture == Gesture.Create)
+				startNode.Bounds = Drawn;
+			else if (gesture == Gesture.Move)
 				startNode.Bounds = new RectangleF(startBounds.X + dx, startBounds.Y + dy, startBounds.Width, startBounds.Height);
 			else if (gesture == Gesture.Resize)
 				startNode.Bounds = Resize(startBounds, handle, dx, dy);
@@ -398,7 +454,19 @@ namespace MindFusion.Diagramming.WinForms
 			Capture = false;
 			Gesture done = gesture;
 			gesture = Gesture.None;
-			if (!moved && startNode != null && done != Gesture.Resize)
+			if (done == Gesture.Create)
+			{
+				startNode.EndCreate(current);
+				if (diagram.SelectAfterCreate)
+					Select(startNode);
+				diagram.RaiseNodeCreated(startNode);
+			}
+			else if (CustomBehavior != null)
+			{
+				if ((done == Gesture.Move || done == Gesture.Resize) && moved)
+					diagram.RaiseNodeModified(startNode);
+			}
+			else if (!moved && startNode != null && done != Gesture.Resize)
 			{
 				Select(startNode);
 				diagram.RaiseNodeClicked(startNode, e.Button, start);
@@ -456,8 +524,8 @@ namespace MindFusion.Diagramming.WinForms
 				else
 					BeginEdit(table);
 			}
-			else if (node is ShapeNode)
-				BeginEdit((ShapeNode)node);
+			else if (node is InplaceEditable)
+				BeginEdit((InplaceEditable)node);
 		}
 
 		protected override void OnKeyDown(KeyEventArgs e)
