@@ -23,6 +23,11 @@ namespace MindFusion.Diagramming.WinForms.Samples.CS.LogicGates
         /// </summary>
         public static DataTable GeneratedTruthTable;
         /// <summary>
+        /// The working table the last circuitCalculator run built from the diagram, one row per
+        /// box; TruthTablePrepare takes it.
+        /// </summary>
+        public static DataTable TransactionTable;
+        /// <summary>
         /// Working grid for the transposed table. There are 11 rows for up to 10 inputs plus the
         /// result, and 1024 columns for the 2^10 combinations. Row indexes come from input
         /// positions and column indexes from Truth row indexes.
@@ -495,6 +500,7 @@ namespace MindFusion.Diagramming.WinForms.Samples.CS.LogicGates
                 }
             }
            
+            TransactionTable = dT;
             int result = CircuitResultBuilder(ref dT);
 
             return result;
@@ -679,7 +685,8 @@ namespace MindFusion.Diagramming.WinForms.Samples.CS.LogicGates
             int SecondInput = Convert.ToInt32(row[10]);
             if (!(row["StarterID"] is DBNull))
             {
-                int StartID = Convert.ToInt32(row["StarterID"]);
+                int StartID;
+                int.TryParse(row["StarterID"].ToString(), out StartID);
 
             }
             string BoxText = row["BoxText"].ToString();
@@ -701,7 +708,7 @@ namespace MindFusion.Diagramming.WinForms.Samples.CS.LogicGates
             else if (FirstSourceType == 7)
             {
                 row.BeginEdit();
-                row["FirstInput"] = circuitBoxResult(FirstSourceID, ref dT);
+                row["FirstInput"] = Convert.ToInt32(GetTypeValue(FirstSourceType));
                 row.EndEdit();
             }
             if (SecondSourceType == 8 || SecondSourceType == 9)
@@ -713,7 +720,7 @@ namespace MindFusion.Diagramming.WinForms.Samples.CS.LogicGates
             else if (SecondSourceType == 7)
             {
                 row.BeginEdit();
-                row["SecondInput"] = circuitBoxResult(SecondSourceID, ref dT);
+                row["SecondInput"] = Convert.ToInt32(GetTypeValue(SecondSourceType));
                 row.EndEdit();
             }
             bool result;
@@ -1068,9 +1075,9 @@ namespace MindFusion.Diagramming.WinForms.Samples.CS.LogicGates
 
         /// <summary>
         /// Transposes Truth into tmpTruthTable: input column j goes to grid row j, and the last
-        /// column (Result) goes to grid row inputsCounter. Result is handled last in each row, so
-        /// it overwrites what the unused input column at the same index wrote. Values go through
-        /// Convert.ToChar(string), which accepts only a one-character string.
+        /// column (Result) goes to grid row inputsCounter. Unused input columns are skipped: they
+        /// may hold -1 from initializeTmpArray, and values go through Convert.ToChar(string), which
+        /// accepts only a one-character string.
         /// </summary>
         private static void reverser(ref DataTable Truth, int inputsCounter)
         {
@@ -1079,8 +1086,10 @@ namespace MindFusion.Diagramming.WinForms.Samples.CS.LogicGates
                 for (int j = 0; j < Truth.Columns.Count; j++)
                 {
                     
-                    int _tempResult = Convert.ToInt32(Truth.Rows[i][j]);
                     int TempNextR = j + 1;
+                    if (j >= inputsCounter && TempNextR != Truth.Columns.Count)
+                        continue;
+                    int _tempResult = Convert.ToInt32(Truth.Rows[i][j]);
                     int resultRow = inputsCounter;
                     if (TempNextR == Truth.Columns.Count)
                     {
@@ -1194,7 +1203,7 @@ namespace MindFusion.Diagramming.WinForms.Samples.CS.LogicGates
                     dr.EndEdit();
                 }
 
-                if (currentCount != inputsCounter)
+                if (currentCount < inputsCounter)
                 {
                     TruthTableBuilder(currentCount + 1, inputsCounter, ref Truth, ref dr);
                 }

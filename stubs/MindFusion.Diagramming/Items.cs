@@ -369,6 +369,16 @@ namespace MindFusion.Diagramming
 				base.DrawShadow(canvas);
 		}
 
+		void DrawAnchorMarks(ICanvas canvas)
+		{
+			if (AnchorPattern == null)
+				return;
+			foreach (AnchorPoint a in AnchorPattern.Points)
+				using (GraphicsPath mark = a.CreateMark(new PointF(Bounds.X + Bounds.Width * a.X / 100, Bounds.Y + Bounds.Height * a.Y / 100)))
+					if (mark.PointCount > 0)
+						canvas.FillPath(mark, new MindFusion.Drawing.SolidBrush(a.Color));
+		}
+
 		internal override void Draw(ICanvas canvas)
 		{
 			using (GraphicsPath path = CreateOutline())
@@ -385,6 +395,7 @@ namespace MindFusion.Diagramming
 					using (GraphicsPath decorations = shape.CreateDecorationPath(Bounds))
 						if (decorations.PointCount > 0)
 							canvas.DrawPath(decorations, LineColor, LineWidth);
+					DrawAnchorMarks(canvas);
 				}
 				RectangleF r = Bounds;
 				r.Inflate(-1, -1);

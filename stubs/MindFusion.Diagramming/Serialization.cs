@@ -315,7 +315,8 @@ namespace MindFusion.Diagramming
 			if (AnchorPattern != null)
 				e.Add(new XElement("Anchors", AnchorPattern.Points.Select(a => new XElement("Point",
 					new XAttribute("X", a.X), new XAttribute("Y", a.Y),
-					new XAttribute("In", a.AllowIncoming), new XAttribute("Out", a.AllowOutgoing)))));
+					new XAttribute("In", a.AllowIncoming), new XAttribute("Out", a.AllowOutgoing),
+					new XAttribute("Mark", a.MarkStyle), new XAttribute("Color", XmlValues.Color(a.Color))))));
 			return e;
 		}
 
@@ -330,7 +331,8 @@ namespace MindFusion.Diagramming
 			XElement anchors = e.Element("Anchors");
 			if (anchors != null)
 				AnchorPattern = new AnchorPattern(anchors.Elements("Point").Select(a => new AnchorPoint((float)a.Attribute("X"),
-					(float)a.Attribute("Y"), (bool)a.Attribute("In"), (bool)a.Attribute("Out"))).ToArray());
+					(float)a.Attribute("Y"), (bool)a.Attribute("In"), (bool)a.Attribute("Out"),
+					XmlValues.Enum(a, "Mark", MarkStyle.None), XmlValues.Color((string)a.Attribute("Color")))).ToArray());
 		}
 	}
 

@@ -309,26 +309,67 @@ namespace MindFusion.Diagramming
 		public static Shape DoubleArrow { get { return Shape.DoubleArrow; } }
 	}
 
+	/// <summary>How an anchor point is marked on its node.</summary>
+	public enum MarkStyle
+	{
+		None,
+		Rectangle,
+		Arrow
+	}
+
 	public class AnchorPoint
 	{
 		/// <summary>A point at x, y percent of the node's bounds.</summary>
 		public AnchorPoint(float x, float y, bool allowIncoming, bool allowOutgoing)
+			: this(x, y, allowIncoming, allowOutgoing, MarkStyle.None)
+		{
+		}
+
+		public AnchorPoint(float x, float y, bool allowIncoming, bool allowOutgoing, MarkStyle markStyle)
+			: this(x, y, allowIncoming, allowOutgoing, markStyle, Color.Black)
+		{
+		}
+
+		public AnchorPoint(float x, float y, bool allowIncoming, bool allowOutgoing, MarkStyle markStyle, Color color)
 		{
 			X = x;
 			Y = y;
 			AllowIncoming = allowIncoming;
 			AllowOutgoing = allowOutgoing;
+			MarkStyle = markStyle;
+			Color = color;
 		}
 
 		public float X { get; set; }
 		public float Y { get; set; }
 		public bool AllowIncoming { get; set; }
 		public bool AllowOutgoing { get; set; }
+		public MarkStyle MarkStyle { get; set; }
+		public Color Color { get; set; }
+
+		/// <summary>The point's mark at p: a small square, or an arrow pointing the way links go.</summary>
+		internal GraphicsPath CreateMark(PointF p)
+		{
+			const float s = 1;
+			var path = new GraphicsPath();
+			if (MarkStyle == MarkStyle.Rectangle)
+				path.AddRectangle(new RectangleF(p.X - s, p.Y - s, 2 * s, 2 * s));
+			else if (MarkStyle == MarkStyle.Arrow)
+				path.AddPolygon(AllowIncoming
+					? new[] { new PointF(p.X - s, p.Y - s), new PointF(p.X + s, p.Y - s), new PointF(p.X, p.Y + s) }
+					: new[] { new PointF(p.X - s, p.Y + s), new PointF(p.X + s, p.Y + s), new PointF(p.X, p.Y - s) });
+			return path;
+		}
 	}
 
 	/// <summary>The points of a node that links snap to.</summary>
 	public class AnchorPattern
 	{
+		public AnchorPattern()
+		{
+			Points = new List<AnchorPoint>();
+		}
+
 		public AnchorPattern(AnchorPoint[] points)
 		{
 			Points = new List<AnchorPoint>(points);
