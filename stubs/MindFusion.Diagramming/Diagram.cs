@@ -189,7 +189,15 @@ namespace MindFusion.Diagramming
 		HatchHandles,
 		MoveOnly,
 		InvisibleSquares,
+		InvisibleMove,
 		Custom
+	}
+
+	/// <summary>How Route lays links out.</summary>
+	public class RoutingOptions
+	{
+		public Orientation StartOrientation { get; set; }
+		public Orientation EndOrientation { get; set; }
 	}
 
 	public enum SnapToAnchor
@@ -385,6 +393,22 @@ namespace MindFusion.Diagramming
 		public float ShadowOffsetY { get; set; } = 1;
 		public ShadowsStyle ShadowsStyle { get; set; }
 
+		public RoutingOptions RoutingOptions { get; } = new RoutingOptions();
+
+		/// <summary>Effects drawn over every shape node, beside the diagram style's.</summary>
+		public List<NodeEffect> NodeEffects { get; } = new List<NodeEffect>();
+
+		/// <summary>Repaints the views of the diagram.</summary>
+		public void Invalidate()
+		{
+			Invalidate(false);
+		}
+
+		public void Invalidate(RectangleF area)
+		{
+			Invalidate(false);
+		}
+
 		/// <summary>The shape of nodes drawn with the mouse.</summary>
 		public Shape DefaultShape { get; set; } = Shape.Rectangle;
 
@@ -523,6 +547,8 @@ namespace MindFusion.Diagramming
 		/// <summary>Whether the diagram's rules let a new link join the two nodes.</summary>
 		internal bool CanLink(DiagramNode origin, DiagramNode destination)
 		{
+			if (!origin.AllowOutgoingLinks || !destination.AllowIncomingLinks)
+				return false;
 			if (origin == destination && !AllowSelfLoops)
 				return false;
 			if (!AllowLinksRepeat)

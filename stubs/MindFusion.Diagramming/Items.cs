@@ -1,18 +1,41 @@
 // Part of the MindFusion.Diagramming stand-in: the diagram's items and how each draws itself.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 
 namespace MindFusion.Diagramming
 {
+	/// <summary>A node's handles: the corners from top left clockwise, the sides' middles from the top clockwise, and moving.</summary>
 	[Flags]
 	public enum AdjustmentHandles
 	{
 		None = 0,
-		Move = 1,
-		Resize = 2,
-		All = Move | Resize
+		ResizeTopLeft = 1,
+		ResizeTopRight = 2,
+		ResizeBottomRight = 4,
+		ResizeBottomLeft = 8,
+		ResizeTopCenter = 16,
+		ResizeMiddleRight = 32,
+		ResizeBottomCenter = 64,
+		ResizeMiddleLeft = 128,
+		Move = 256,
+		Resize = 255,
+		All = Resize | Move
+	}
+
+	public enum DirectionConstraint
+	{
+		None,
+		Horizontal,
+		Vertical
+	}
+
+	/// <summary>Limits on how the user may change a node.</summary>
+	public class NodeConstraints
+	{
+		public DirectionConstraint MoveDirection { get; set; }
 	}
 
 	public enum AttachToNode
@@ -173,6 +196,19 @@ namespace MindFusion.Diagramming
 
 		/// <summary>Which of the move and resize handles the user may drag.</summary>
 		public AdjustmentHandles EnabledHandles { get; set; }
+
+		/// <summary>Whether resize handle i (0-7, as AdjustmentHandles orders them) is enabled.</summary>
+		internal bool HandleEnabled(int i)
+		{
+			return (EnabledHandles & (AdjustmentHandles)(1 << i)) != 0;
+		}
+
+		public NodeConstraints Constraints { get; } = new NodeConstraints();
+
+		/// <summary>Whether links may end here.</summary>
+		public bool AllowIncomingLinks { get; set; } = true;
+		/// <summary>Whether links may start here.</summary>
+		public bool AllowOutgoingLinks { get; set; } = true;
 
 		/// <summary>The links that start at this node.</summary>
 		public DiagramLinkCollection OutgoingLinks
@@ -387,7 +423,7 @@ namespace MindFusion.Diagramming
 				{
 					canvas.FillPath(path, Brush);
 					if (Parent != null)
-						foreach (NodeEffect effect in Parent.DiagramStyle.NodeEffects)
+						foreach (NodeEffect effect in Parent.DiagramStyle.NodeEffects.Concat(Parent.NodeEffects))
 							effect.Draw(canvas, path);
 					if (image != null)
 						DrawImage(canvas, path);

@@ -72,9 +72,55 @@ namespace MindFusion.Diagramming
 			get
 			{
 				if (!custom)
-					controlPoints = new PointCollection(Route());
+				{
+					controlPoints = new PointCollection(AutoPoints());
+					custom = true;
+				}
 				return controlPoints;
 			}
+		}
+
+		/// <summary>Whether the link finds its own way between its ends.</summary>
+		public bool AutoRoute { get; set; } = true;
+
+		/// <summary>Lays the link out again between its first and last control points, as its shape says.</summary>
+		public void Route()
+		{
+			PointCollection points = ControlPoints;
+			controlPoints = new PointCollection(Between(points[0], points[points.Count - 1], true));
+			Repaint();
+		}
+
+		/// <summary>
+		/// The points from s to e: cascading turns at right angles (the diagram's routing orientation
+		/// when routed, else the link's, fixes the first segment); a polyline is cut into its segments.
+		/// </summary>
+		PointF[] Between(PointF s, PointF e, bool routed = false)
+		{
+			// Routing a cascade takes the segments it needs.
+			int n = routed && shape == LinkShape.Cascading ? 3 : Math.Max(1, SegmentCount);
+			if (shape == LinkShape.Cascading && n > 1)
+			{
+				bool vertical = routed && Parent != null ? Parent.RoutingOptions.StartOrientation == Orientation.Vertical : Vertical;
+				if (n == 2)
+					return vertical ? new[] { s, new PointF(s.X, e.Y), e } : new[] { s, new PointF(e.X, s.Y), e };
+				float m = vertical ? (s.Y + e.Y) / 2 : (s.X + e.X) / 2;
+				return vertical
+					? new[] { s, new PointF(s.X, m), new PointF(e.X, m), e }
+					: new[] { s, new PointF(m, s.Y), new PointF(m, e.Y), e };
+			}
+			var points = new PointF[n + 1];
+			for (int i = 0; i <= n; i++)
+				points[i] = new PointF(s.X + (e.X - s.X) * i / n, s.Y + (e.Y - s.Y) * i / n);
+			return points;
+		}
+
+		/// <summary>Keeps the ends of a link with its own points and lays out the rest again.</summary>
+		void Reshape()
+		{
+			if (custom)
+				controlPoints = new PointCollection(Between(controlPoints[0], controlPoints[controlPoints.Count - 1]));
+			Repaint();
 		}
 
 		public void UpdateFromPoints()
@@ -105,8 +151,19 @@ namespace MindFusion.Diagramming
 		public DiagramNode Origin { get; private set; }
 		public DiagramNode Destination { get; private set; }
 		public Shape HeadShape { get; set; }
-		public LinkShape Shape { get; set; }
-		public int SegmentCount { get; set; }
+		public LinkShape Shape
+		{
+			get { return shape; }
+			set { shape = value; Reshape(); }
+		}
+		LinkShape shape;
+
+		public int SegmentCount
+		{
+			get { return segmentCount; }
+			set { segmentCount = value; Reshape(); }
+		}
+		int segmentCount;
 		public Orientation CascadeOrientation { get; set; }
 
 		bool Vertical
@@ -131,10 +188,11 @@ namespace MindFusion.Diagramming
 		/// <summary>The link's points from origin to destination.</summary>
 		internal PointF[] GetPoints()
 		{
-			return custom ? controlPoints.ToArray() : Route();
+			return custom ? controlPoints.ToArray() : AutoPoints();
 		}
 
-		PointF[] Route()
+		/// <summary>The points of a link that follows its nodes.</summary>
+		PointF[] AutoPoints()
 		{
 			if (Origin == Destination)
 			{
@@ -143,21 +201,7 @@ namespace MindFusion.Diagramming
 				return new[] { new PointF(b.Right - b.Width / 4, b.Top), new PointF(b.Right - b.Width / 4, b.Top - 5),
 					new PointF(b.Right + 5, b.Top - 5), new PointF(b.Right + 5, b.Top + b.Height / 4), new PointF(b.Right, b.Top + b.Height / 4) };
 			}
-			PointF s = End(Origin, Destination, true), e = End(Destination, Origin, false);
-			int n = Math.Max(1, SegmentCount);
-			if (Shape == LinkShape.Cascading && n > 1)
-			{
-				if (n == 2)
-					return Vertical ? new[] { s, new PointF(s.X, e.Y), e } : new[] { s, new PointF(e.X, s.Y), e };
-				float m = Vertical ? (s.Y + e.Y) / 2 : (s.X + e.X) / 2;
-				return Vertical
-					? new[] { s, new PointF(s.X, m), new PointF(e.X, m), e }
-					: new[] { s, new PointF(m, s.Y), new PointF(m, e.Y), e };
-			}
-			var points = new PointF[n + 1];
-			for (int i = 0; i <= n; i++)
-				points[i] = new PointF(s.X + (e.X - s.X) * i / n, s.Y + (e.Y - s.Y) * i / n);
-			return points;
+			return Between(End(Origin, Destination, true), End(Destination, Origin, false));
 		}
 
 		internal override RectangleF GetBounds()

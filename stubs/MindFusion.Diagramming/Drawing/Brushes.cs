@@ -54,6 +54,15 @@ namespace MindFusion.Drawing
 
 	public class LinearGradientBrush : Brush
 	{
+		/// <summary>A gradient written as "angle;#AARRGGBB;#AARRGGBB;...".</summary>
+		public LinearGradientBrush(string brush)
+		{
+			string[] parts = brush.Split(';');
+			Angle = float.Parse(parts[0], System.Globalization.CultureInfo.InvariantCulture);
+			Color1 = new SolidBrush(parts[1]).Color;
+			Color2 = new SolidBrush(parts[2]).Color;
+		}
+
 		/// <summary>A gradient from left to right.</summary>
 		public LinearGradientBrush(Color color1, Color color2) : this(color1, color2, 0)
 		{

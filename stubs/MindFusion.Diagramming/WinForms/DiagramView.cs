@@ -222,23 +222,27 @@ namespace MindFusion.Diagramming.WinForms
 				node.DrawHandles(new CanvasGraphics(new GdiCanvas(g)), new HandlesVisualStyle(), new RenderOptions());
 				return;
 			}
-			using (var tint = new SolidBrush(Color.FromArgb(40, SystemColors.Highlight)))
-				g.FillRectangle(tint, b);
+			if (style != HandlesStyle.InvisibleMove)
+				using (var tint = new SolidBrush(Color.FromArgb(40, SystemColors.Highlight)))
+					g.FillRectangle(tint, b);
 			if (style == HandlesStyle.HatchHandles)
 				using (var hatch = new HatchBrush(HatchStyle.Percent50, Color.Black, Color.Transparent))
 				using (var frame = new Pen(hatch, HandleSize / 2))
 					g.DrawRectangle(frame, b.X - HandleSize / 4, b.Y - HandleSize / 4, b.Width + HandleSize / 2, b.Height + HandleSize / 2);
-			bool resizable = (node.EnabledHandles & AdjustmentHandles.Resize) != 0;
-			if (style == HandlesStyle.MoveOnly || style == HandlesStyle.InvisibleSquares || (!resizable && !diagram.ShowDisabledHandles))
+			if (style == HandlesStyle.MoveOnly || style == HandlesStyle.InvisibleSquares)
 				return;
-			using (System.Drawing.Brush fill = resizable ? new SolidBrush(Color.White)
-				: diagram.DisabledHandlesStyle.HandleBrush.CreateGdiBrush(b) ?? new SolidBrush(Color.Gray))
+			// Enabled handles are white; disabled ones show in their own brush, if at all.
+			bool showDisabled = diagram.ShowDisabledHandles && style != HandlesStyle.InvisibleMove;
+			using (var enabled = new SolidBrush(Color.White))
+			using (System.Drawing.Brush disabled = diagram.DisabledHandlesStyle.HandleBrush.CreateGdiBrush(b) ?? new SolidBrush(Color.Gray))
 			using (var outline = new Pen(Color.Black, 0))
 			{
 				for (int i = 0; i < 8; i++)
 				{
+					if (!node.HandleEnabled(i) && !showDisabled)
+						continue;
 					RectangleF h = HandleRect(b, i);
-					g.FillRectangle(fill, h);
+					g.FillRectangle(node.HandleEnabled(i) ? enabled : disabled, h);
 					g.DrawRectangle(outline, h.X, h.Y, h.Width, h.Height);
 				}
 			}
@@ -297,15 +301,15 @@ namespace MindFusion.Diagramming.WinForms
 			foreach (DiagramItem item in diagram.Selection.Items)
 			{
 				node = item as DiagramNode;
-				if (node != null && (node.EnabledHandles & AdjustmentHandles.Resize) != 0)
+				if (node != null)
 					for (int i = 0; i < 8; i++)
-						if (HandleRect(node.Bounds, i).Contains(p))
+						if (node.HandleEnabled(i) && HandleRect(node.Bounds, i).Contains(p))
 							return i;
 			}
 			node = ModificationStart == ModificationStart.AutoHandles ? NodeAt(p) : null;
-			if (node != null && (node.EnabledHandles & AdjustmentHandles.Resize) != 0)
+			if (node != null)
 				for (int i = 0; i < 8; i++)
-					if (HandleRect(node.Bounds, i).Contains(p))
+					if (node.HandleEnabled(i) && HandleRect(node.Bounds, i).Contains(p))
 						return i;
 			return -1;
 		}
@@ -440,7 +444,11 @@ namespace MindFusion.Diagramming.WinForms
 			if (gesture == Gesture.Create)
 				startNode.Bounds = Drawn;
 			else if (gesture == Gesture.Move)
-				startNode.Bounds = new RectangleF(startBounds.X + dx, startBounds.Y + dy, startBounds.Width, startBounds.Height);
+			{
+				DirectionConstraint direction = startNode.Constraints.MoveDirection;
+				startNode.Bounds = new RectangleF(startBounds.X + (direction == DirectionConstraint.Vertical ? 0 : dx),
+					startBounds.Y + (direction == DirectionConstraint.Horizontal ? 0 : dy), startBounds.Width, startBounds.Height);
+			}
 			else if (gesture == Gesture.Resize)
 				startNode.Bounds = Resize(startBounds, handle, dx, dy);
 			Invalidate();
@@ -535,6 +543,27 @@ namespace MindFusion.Diagramming.WinForms
 				foreach (DiagramItem item in new System.Collections.Generic.List<DiagramItem>(diagram.Selection.Items))
 					if (item.Parent == diagram && diagram.CanDelete(item))
 						diagram.Items.Remove(item);
+		}
+
+		protected override void OnDragOver(DragEventArgs e)
+		{
+			base.OnDragOver(e);
+			e.Effect = e.Data.GetDataPresent(typeof(Shape)) ? DragDropEffects.Copy : DragDropEffects.None;
+		}
+
+		/// <summary>A shape dropped from a ShapeListBox becomes a node of that shape at the drop point.</summary>
+		protected override void OnDragDrop(DragEventArgs e)
+		{
+			base.OnDragDrop(e);
+			var shape = e.Data.GetData(typeof(Shape)) as Shape;
+			if (shape == null)
+				return;
+			PointF p = ClientToDoc(PointToClient(new Point(e.X, e.Y)));
+			var node = new ShapeNode(diagram) { Shape = shape, Bounds = new RectangleF(p.X, p.Y, 20, 20) };
+			diagram.Nodes.Add(node);
+			if (diagram.SelectAfterCreate)
+				Select(node);
+			diagram.RaiseNodeCreated(node);
 		}
 
 		/// <summary>Scrolls the view so that the item shows.</summary>

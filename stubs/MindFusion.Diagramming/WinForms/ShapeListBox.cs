@@ -107,6 +107,15 @@ namespace MindFusion.Diagramming.WinForms
 					new StringFormat { LineAlignment = StringAlignment.Center, Trimming = StringTrimming.EllipsisCharacter });
 		}
 
+		/// <summary>Dragging an item carries its shape, for a DiagramView to drop.</summary>
+		protected override void OnMouseMove(MouseEventArgs e)
+		{
+			base.OnMouseMove(e);
+			int index = IndexFromPoint(e.Location);
+			if (e.Button == MouseButtons.Left && index >= 0 && renameBox == null)
+				DoDragDrop(GetShapeAt(index), DragDropEffects.Copy);
+		}
+
 		protected override void OnKeyDown(KeyEventArgs e)
 		{
 			base.OnKeyDown(e);
