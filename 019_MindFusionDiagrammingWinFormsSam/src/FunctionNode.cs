@@ -113,8 +113,8 @@ namespace MindFusion.Diagramming.WinForms.Samples.CS.Scripting
 		}
 
 		/// <summary>
-		/// Greedy match from the first '(' to the last ')'; "f(a, b)" yields "a" and " b" with the
-		/// inner space kept, "f()" yields an empty array, and no parentheses yields null.
+		/// Greedy match from the first '(' to the last ')'; "f(a, b)" yields "a" and "b" with the
+		/// spaces trimmed, "f()" yields an empty array, and no parentheses yields null.
 		/// </summary>
 		public string[] ParameterNames
 		{
@@ -131,7 +131,7 @@ namespace MindFusion.Diagramming.WinForms.Samples.CS.Scripting
 					// Drops the enclosing parentheses before splitting.
 					parms = parms.Substring(1, parms.Length - 2).Trim();
 					var names = parms.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-					return names;
+					return Array.ConvertAll(names, name => name.Trim());
 				}
 
 				return null;

@@ -33,6 +33,13 @@ namespace MindFusion.Collections
 			Removed?.Invoke(item);
 		}
 
+		/// <summary>Puts the item last, telling no one: it stays in the collection.</summary>
+		internal void MoveToEnd(T item)
+		{
+			if (Items.Remove(item))
+				Items.Add(item);
+		}
+
 		protected override void ClearItems()
 		{
 			while (Count > 0)

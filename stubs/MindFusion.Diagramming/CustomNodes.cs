@@ -11,7 +11,7 @@ using System.Xml.Linq;
 namespace MindFusion.Drawing
 {
 	/// <summary>The surface a node draws itself on, in document units.</summary>
-	public interface IGraphics
+	public interface IGraphics : IDisposable
 	{
 		void DrawRectangle(System.Drawing.Pen pen, float x, float y, float width, float height);
 		void DrawLine(System.Drawing.Pen pen, float x1, float y1, float x2, float y2);
@@ -29,6 +29,10 @@ namespace MindFusion.Diagramming
 		public CanvasGraphics(ICanvas canvas)
 		{
 			Canvas = canvas;
+		}
+
+		public void Dispose()
+		{
 		}
 
 		public void DrawRectangle(System.Drawing.Pen pen, float x, float y, float width, float height)
@@ -91,6 +95,16 @@ namespace MindFusion.Diagramming
 		public void WriteBool(bool value, string name, XmlElement parent)
 		{
 			WriteString(XmlConvert.ToString(value), name, parent);
+		}
+
+		public void WriteInt(int value, string name, XmlElement parent)
+		{
+			WriteString(XmlConvert.ToString(value), name, parent);
+		}
+
+		public int ReadInt(string name, XmlElement parent)
+		{
+			return XmlConvert.ToInt32(ReadString(name, parent));
 		}
 
 		public bool ReadBool(string name, XmlElement parent)
@@ -306,6 +320,8 @@ namespace MindFusion.Diagramming
 			XElement brush = XmlValues.Brush("Brush", Brush);
 			if (brush != null)
 				context.WriteString(brush.ToString(), "Brush", element);
+			context.WriteBool(Visible, "Visible", element);
+			context.WriteBool(Locked, "Locked", element);
 		}
 
 		protected virtual void LoadFromXml(XmlElement element, XmlPersistContext context)
@@ -316,6 +332,10 @@ namespace MindFusion.Diagramming
 				Pen = new MindFusion.Drawing.Pen(XmlValues.Color(context.ReadString("PenColor", element)), context.ReadFloat("PenWidth", element));
 			if (element["Brush"] != null)
 				Brush = XmlValues.Brush(XElement.Parse(context.ReadString("Brush", element)));
+			if (element["Visible"] != null)
+				Visible = context.ReadBool("Visible", element);
+			if (element["Locked"] != null)
+				Locked = context.ReadBool("Locked", element);
 		}
 
 		internal void Save(BinaryWriter writer) { SaveTo(writer, new PersistContext()); }
@@ -326,20 +346,28 @@ namespace MindFusion.Diagramming
 		{
 			var document = new XmlDocument();
 			XmlElement element = document.CreateElement("Node");
-			element.SetAttribute("Class", GetType().AssemblyQualifiedName);
+			element.SetAttribute("Class", Diagram.ClassName(GetType()));
 			document.AppendChild(element);
 			SaveToXml(element, new XmlPersistContext());
 			return XElement.Parse(element.OuterXml);
 		}
 
 		/// <summary>A node of a program's class, made by its class and filled by its LoadFromXml.</summary>
-		internal static DiagramNode FromCustomXml(XElement xml)
+		internal static DiagramNode FromCustomXml(XElement xml, Diagram diagram)
 		{
 			var document = new XmlDocument();
 			document.LoadXml(xml.ToString());
-			var node = (DiagramNode)Activator.CreateInstance(Type.GetType((string)xml.Attribute("Class"), true), true);
+			DiagramNode node = Create(Diagram.ClassType((string)xml.Attribute("Class")), diagram);
 			node.LoadFromXml(document.DocumentElement, new XmlPersistContext());
 			return node;
+		}
+
+		/// <summary>A node of the class, through its constructor taking the diagram, else its parameterless one.</summary>
+		internal static DiagramNode Create(Type type, Diagram diagram)
+		{
+			return type.GetConstructor(new[] { typeof(Diagram) }) != null
+				? (DiagramNode)Activator.CreateInstance(type, diagram)
+				: (DiagramNode)Activator.CreateInstance(type, true);
 		}
 	}
 }

@@ -39,6 +39,64 @@ namespace MindFusion.Diagramming
 		public PointF MousePosition { get; private set; }
 	}
 
+	/// <summary>
+	/// The older name of the node event handler type: it converts to EventHandler&lt;NodeEventArgs&gt;,
+	/// so handlers wired in either form are called.
+	/// </summary>
+	public sealed class NodeEventHandler
+	{
+		readonly EventHandler<NodeEventArgs> handler;
+
+		public NodeEventHandler(EventHandler<NodeEventArgs> handler)
+		{
+			this.handler = handler;
+		}
+
+		public static implicit operator EventHandler<NodeEventArgs>(NodeEventHandler h)
+		{
+			return h.handler;
+		}
+	}
+
+	public class DrawAnchorPointEventArgs : EventArgs
+	{
+		internal DrawAnchorPointEventArgs(Graphics graphics, AnchorPattern pattern, int index, PointF location)
+		{
+			Graphics = graphics;
+			AnchorPattern = pattern;
+			AnchorIndex = index;
+			Location = location;
+		}
+
+		public Graphics Graphics { get; private set; }
+		public AnchorPattern AnchorPattern { get; private set; }
+		public int AnchorIndex { get; private set; }
+		public PointF Location { get; private set; }
+	}
+
+	public delegate void DrawAnchorPointEventHandler(object sender, DrawAnchorPointEventArgs e);
+
+	public class DrawLinkEventArgs : EventArgs
+	{
+		internal DrawLinkEventArgs(Graphics graphics, DiagramLink link)
+		{
+			Graphics = graphics;
+			Link = link;
+			Points = new PointCollection(link.GetPoints());
+		}
+
+		public Graphics Graphics { get; private set; }
+		public DiagramLink Link { get; private set; }
+		public PointCollection Points { get; private set; }
+	}
+
+	public delegate void DrawLinkEventHandler(object sender, DrawLinkEventArgs e);
+	public delegate void LinkValidationEventHandler(object sender, LinkValidationEventArgs e);
+
+	public enum ShowAnchors { Always, None }
+	public enum LinkStyle { Polyline, CurveStraight }
+	public enum CustomDraw { None, After }
+
 	/// <summary>Asks whether a node may be deleted; Cancel keeps it.</summary>
 	public class NodeValidationEventArgs : NodeEventArgs
 	{
@@ -49,7 +107,7 @@ namespace MindFusion.Diagramming
 		public bool Cancel { get; set; }
 	}
 
-	/// <summary>Asks whether a link may be deleted; Cancel keeps it.</summary>
+	/// <summary>Asks whether a link may be made or deleted; Cancel refuses.</summary>
 	public class LinkValidationEventArgs : LinkEventArgs
 	{
 		public LinkValidationEventArgs(DiagramLink link) : base(link)
@@ -57,6 +115,8 @@ namespace MindFusion.Diagramming
 		}
 
 		public bool Cancel { get; set; }
+		public DiagramNode Origin { get { return Link.Origin; } }
+		public DiagramNode Destination { get { return Link.Destination; } }
 	}
 
 	public class CellEventArgs : EventArgs
@@ -175,6 +235,13 @@ namespace MindFusion.Diagramming
 		{
 			Items.Clear();
 		}
+
+		/// <summary>Makes the item the only selected one.</summary>
+		public void Change(DiagramItem item)
+		{
+			Clear();
+			Items.Add(item);
+		}
 	}
 
 	public enum ShadowsStyle
@@ -185,11 +252,13 @@ namespace MindFusion.Diagramming
 	/// <summary>How a selected node's handles look; Custom leaves drawing and finding them to the node.</summary>
 	public enum HandlesStyle
 	{
+		None,
 		SquareHandles,
 		HatchHandles,
 		MoveOnly,
 		InvisibleSquares,
 		InvisibleMove,
+		InplaceSegmentMove,
 		Custom
 	}
 
@@ -354,8 +423,18 @@ namespace MindFusion.Diagramming
 				Invalidate(true);
 			};
 			Selection = new Selection();
-			Selection.Items.Added = item => Invalidate(false);
-			Selection.Items.Removed = item => Invalidate(false);
+			Selection.Items.Added = item =>
+			{
+				if (item is DiagramNode)
+					NodeSelected?.Invoke(this, new NodeEventArgs((DiagramNode)item));
+				Invalidate(false);
+			};
+			Selection.Items.Removed = item =>
+			{
+				if (item is DiagramNode)
+					NodeDeselected?.Invoke(this, new NodeEventArgs((DiagramNode)item));
+				Invalidate(false);
+			};
 			DiagramStyle = new DiagramStyle(this);
 			Nodes.Added = node => { if (!Items.Contains(node)) Items.Add(node); };
 			Nodes.Removed = node => Items.Remove(node);
@@ -447,6 +526,72 @@ namespace MindFusion.Diagramming
 		public event EventHandler<LinkEventArgs> LinkCreated;
 		/// <summary>Raised when a link leaves the diagram.</summary>
 		public event EventHandler<LinkEventArgs> LinkDeleted;
+		public event EventHandler<NodeEventArgs> NodeSelected;
+		public event EventHandler<NodeEventArgs> NodeDeselected;
+		/// <summary>Raised to draw each anchor point of each node on screen.</summary>
+		public event DrawAnchorPointEventHandler DrawAnchorPoint;
+		/// <summary>Raised after each link is drawn on screen, when LinkCustomDraw is After.</summary>
+		public event DrawLinkEventHandler DrawLink;
+		/// <summary>Raised before a link the user drew is added; the handler may cancel.</summary>
+		public event LinkValidationEventHandler LinkCreating;
+
+		internal bool RaiseLinkCreating(DiagramLink link)
+		{
+			var e = new LinkValidationEventArgs(link);
+			LinkCreating?.Invoke(this, e);
+			return !e.Cancel;
+		}
+
+		public ShowAnchors ShowAnchors { get; set; }
+		public LinkStyle LinkStyle { get; set; }
+		public CustomDraw LinkCustomDraw { get; set; }
+		public HandlesStyle LinkHandlesStyle { get; set; }
+		public bool RouteLinks { get; set; }
+		public bool RoundedLinks { get; set; }
+		public bool SelectionOnTop { get; set; }
+		/// <summary>The length of new links' heads.</summary>
+		public float LinkHeadShapeSize { get; set; } = 3;
+
+		/// <summary>The brush of new links.</summary>
+		public MindFusion.Drawing.Brush LinkBrush
+		{
+			get { return DiagramLinkStyle.Brush; }
+			set { DiagramLinkStyle.Brush = value; }
+		}
+
+		/// <summary>The component the keyboard edits; null ends any editing.</summary>
+		public Components.ComponentBase FocusedComponent
+		{
+			get { return focusedComponent; }
+			set { focusedComponent = value; Invalidate(false); }
+		}
+		Components.ComponentBase focusedComponent;
+
+		/// <summary>A surface to measure text and components on.</summary>
+		public MindFusion.Drawing.IGraphics CreateMeasureGraphics()
+		{
+			return new CanvasGraphics(new GdiCanvas(Graphics.FromImage(new Bitmap(1, 1))));
+		}
+
+		static readonly Dictionary<string, Type> itemClasses = new Dictionary<string, Type>();
+
+		/// <summary>Lets files name the item class by className.</summary>
+		public static void RegisterItemClass(Type type, string className, int version)
+		{
+			itemClasses[className] = type;
+		}
+
+		internal static string ClassName(Type type)
+		{
+			return itemClasses.FirstOrDefault(c => c.Value == type).Key ?? type.AssemblyQualifiedName;
+		}
+
+		internal static Type ClassType(string name)
+		{
+			Type type;
+			return itemClasses.TryGetValue(name, out type) ? type : Type.GetType(name, true);
+		}
+
 		/// <summary>Raised for each node pasted from the clipboard.</summary>
 		public event EventHandler<NodeEventArgs> NodePasted;
 		/// <summary>Raised after the user has moved or resized a node.</summary>
@@ -626,11 +771,21 @@ namespace MindFusion.Diagramming
 			if (background)
 				DrawBackgroundLayer(canvas, bounds);
 			if (shadows)
-				foreach (DiagramItem item in Items)
+				foreach (DiagramItem item in Items.Where(i => i.Visible))
 					item.DrawShadow(canvas);
 			ICanvas items = interior ? canvas : new OutlineCanvas(canvas);
-			foreach (DiagramItem item in Items)
+			Graphics screen = (canvas as GdiCanvas)?.Graphics;
+			foreach (DiagramItem item in Items.Where(i => i.Visible))
+			{
 				item.Draw(items);
+				var link = item as DiagramLink;
+				if (screen != null && link != null && LinkCustomDraw == CustomDraw.After)
+					DrawLink?.Invoke(this, new DrawLinkEventArgs(screen, link));
+				var node = item as DiagramNode;
+				if (screen != null && node?.AnchorPattern != null && DrawAnchorPoint != null)
+					for (int i = 0; i < node.AnchorPattern.Points.Count; i++)
+						DrawAnchorPoint(this, new DrawAnchorPointEventArgs(screen, node.AnchorPattern, i, node.AnchorLocation(i)));
+			}
 		}
 
 		void DrawBackgroundLayer(ICanvas canvas, RectangleF bounds)

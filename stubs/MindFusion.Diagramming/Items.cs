@@ -88,6 +88,20 @@ namespace MindFusion.Diagramming
 		/// <summary>Any object the program keeps with the item; saved with it when serializable.</summary>
 		public object Tag { get; set; }
 
+		/// <summary>A hidden item is neither drawn nor found by the mouse.</summary>
+		public bool Visible { get; set; } = true;
+
+		/// <summary>Brings the item in front of all others.</summary>
+		public void ZTop()
+		{
+			if (Parent == null)
+				return;
+			Parent.Items.MoveToEnd(this);
+			if (this is DiagramNode)
+				Parent.Nodes.MoveToEnd((DiagramNode)this);
+			Parent.Invalidate(false);
+		}
+
 		/// <summary>A locked item cannot be selected, moved or edited.</summary>
 		public bool Locked { get; set; }
 
@@ -271,6 +285,33 @@ namespace MindFusion.Diagramming
 		internal PointF Center
 		{
 			get { return new PointF(bounds.X + bounds.Width / 2, bounds.Y + bounds.Height / 2); }
+		}
+
+		internal PointF AnchorLocation(int index)
+		{
+			AnchorPoint a = AnchorPattern.Points[index];
+			return new PointF(bounds.X + bounds.Width * a.X / 100, bounds.Y + bounds.Height * a.Y / 100);
+		}
+
+		/// <summary>The index of the anchor point nearest to toward that lets links out (or in); -1 without one.</summary>
+		internal int NearestAnchor(bool outgoing, PointF toward)
+		{
+			int best = -1;
+			float distance = float.MaxValue;
+			for (int i = 0; AnchorPattern != null && i < AnchorPattern.Points.Count; i++)
+			{
+				AnchorPoint a = AnchorPattern.Points[i];
+				if (outgoing ? !a.AllowOutgoing : !a.AllowIncoming)
+					continue;
+				PointF p = AnchorLocation(i);
+				float d = (p.X - toward.X) * (p.X - toward.X) + (p.Y - toward.Y) * (p.Y - toward.Y);
+				if (d < distance)
+				{
+					distance = d;
+					best = i;
+				}
+			}
+			return best;
 		}
 
 		/// <summary>The anchor point nearest to toward that lets links out (or in); null without one.</summary>

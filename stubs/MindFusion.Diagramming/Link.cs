@@ -22,6 +22,11 @@ namespace MindFusion.Diagramming
 	public class PointCollection : List<PointF>
 	{
 		public PointCollection(IEnumerable<PointF> points) : base(points) { }
+
+		public PointF[] GetArray()
+		{
+			return ToArray();
+		}
 	}
 
 	public class LinkEventArgs : EventArgs
@@ -148,6 +153,11 @@ namespace MindFusion.Diagramming
 					controlPoints[i] = new PointF(controlPoints[i].X + dx, controlPoints[i].Y + dy);
 		}
 
+		/// <summary>The index of the origin's anchor point the link starts at; -1 for none.</summary>
+		public int OriginAnchor { get; set; } = -1;
+		/// <summary>The index of the destination's anchor point the link ends at; -1 for none.</summary>
+		public int DestinationAnchor { get; set; } = -1;
+
 		public DiagramNode Origin { get; private set; }
 		public DiagramNode Destination { get; private set; }
 		public Shape HeadShape { get; set; }
@@ -174,6 +184,9 @@ namespace MindFusion.Diagramming
 		/// <summary>Where the link leaves (or reaches) a node: its anchor, a side's middle or its outline.</summary>
 		PointF End(DiagramNode node, DiagramNode other, bool outgoing)
 		{
+			int fixedAnchor = outgoing ? OriginAnchor : DestinationAnchor;
+			if (node.AnchorPattern != null && fixedAnchor >= 0 && fixedAnchor < node.AnchorPattern.Points.Count)
+				return node.AnchorLocation(fixedAnchor);
 			PointF? anchor = node.GetAnchor(outgoing, other.Center);
 			if (anchor.HasValue)
 				return anchor.Value;

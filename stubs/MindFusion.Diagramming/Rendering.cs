@@ -20,6 +20,11 @@ namespace MindFusion.Diagramming
 	{
 		readonly Graphics g;
 
+		internal Graphics Graphics
+		{
+			get { return g; }
+		}
+
 		public GdiCanvas(Graphics graphics)
 		{
 			g = graphics;

@@ -48,7 +48,7 @@ namespace MindFusion.Diagramming
 				writer.Write(nodes.Count);
 				foreach (DiagramNode node in nodes)
 				{
-					writer.Write(node.IsCustom ? node.GetType().AssemblyQualifiedName : "");
+					writer.Write(node.IsCustom ? ClassName(node.GetType()) : "");
 					if (node.IsCustom)
 						node.Save(writer);
 					else
@@ -79,7 +79,7 @@ namespace MindFusion.Diagramming
 							FromXml(new XElement("Diagram", XElement.Parse(reader.ReadString())), loaded);
 							continue;
 						}
-						var node = (DiagramNode)Activator.CreateInstance(Type.GetType(type, true), true);
+						DiagramNode node = DiagramNode.Create(ClassType(type), this);
 						node.Load(reader);
 						loaded.Add(node);
 						Items.Add(node);
@@ -103,8 +103,18 @@ namespace MindFusion.Diagramming
 
 		public void LoadFromXml(string path)
 		{
+			LoadFromXml(XElement.Load(path));
+		}
+
+		public void LoadFromXml(System.Xml.XmlDocument document)
+		{
+			LoadFromXml(XElement.Parse(document.OuterXml));
+		}
+
+		void LoadFromXml(XElement root)
+		{
 			ClearAll();
-			FromXml(XElement.Load(path));
+			FromXml(root);
 			Dirty = false;
 			Invalidate(false);
 		}
@@ -145,7 +155,7 @@ namespace MindFusion.Diagramming
 				switch (e.Name.LocalName)
 				{
 					case "Node":
-						item = DiagramNode.FromCustomXml(e);
+						item = DiagramNode.FromCustomXml(e, this);
 						loaded.Add(item);
 						Items.Add(item);
 						continue;
@@ -415,7 +425,8 @@ namespace MindFusion.Diagramming
 			XElement e = base.ToXml(index);
 			e.Add(new XAttribute("Origin", index[Origin]), new XAttribute("Destination", index[Destination]),
 				new XAttribute("Head", HeadShape?.Id ?? "None"), new XAttribute("Shape", Shape),
-				new XAttribute("Segments", SegmentCount), new XAttribute("Orientation", CascadeOrientation));
+				new XAttribute("Segments", SegmentCount), new XAttribute("Orientation", CascadeOrientation),
+				new XAttribute("OriginAnchor", OriginAnchor), new XAttribute("DestinationAnchor", DestinationAnchor));
 			if (custom)
 				e.Add(new XElement("Points", string.Join(" ", controlPoints.Select(p =>
 					p.X.ToString("R", CultureInfo.InvariantCulture) + " " + p.Y.ToString("R", CultureInfo.InvariantCulture)))));
@@ -429,6 +440,8 @@ namespace MindFusion.Diagramming
 			Shape = XmlValues.Enum(e, "Shape", LinkShape.Polyline);
 			SegmentCount = (int)e.Attribute("Segments");
 			CascadeOrientation = XmlValues.Enum(e, "Orientation", Orientation.Vertical);
+			OriginAnchor = (int?)e.Attribute("OriginAnchor") ?? -1;
+			DestinationAnchor = (int?)e.Attribute("DestinationAnchor") ?? -1;
 			XElement points = e.Element("Points");
 			if (points != null)
 			{

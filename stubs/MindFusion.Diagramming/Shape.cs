@@ -346,6 +346,8 @@ namespace MindFusion.Diagramming
 		public bool AllowOutgoing { get; set; }
 		public MarkStyle MarkStyle { get; set; }
 		public Color Color { get; set; }
+		/// <summary>Any object the program keeps with the point.</summary>
+		public object Tag { get; set; }
 
 		/// <summary>The point's mark at p: a small square, or an arrow pointing the way links go.</summary>
 		internal GraphicsPath CreateMark(PointF p)

@@ -2,6 +2,7 @@
 // shape's outline for polygonal layout), with the <b>, <i> and <color=#RRGGBB> tags of styled text.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Text.RegularExpressions;
@@ -87,6 +88,16 @@ namespace MindFusion.Diagramming
 			float top = rect.Top + Math.Max(0, (rect.Height - lines * lineHeight) * Share(format.LineAlignment));
 			Place(pieces, rect, outline, top, lineHeight, space, family, em, runs, format.Alignment);
 			return runs;
+		}
+
+		/// <summary>The size of the text's lines, unwrapped, in the font.</summary>
+		public static SizeF MeasureBlock(string text, Font font)
+		{
+			float em = EmSize(font);
+			FontFamily ff = font.FontFamily;
+			float lineHeight = em * ff.GetLineSpacing(font.Style) / ff.GetEmHeight(font.Style);
+			string[] lines = (text ?? "").Split('\n');
+			return new SizeF(lines.Max(l => Measure(l, ff.Name, em, font.Style)), lines.Length * lineHeight);
 		}
 
 		/// <summary>How much of the free space goes before the text: none, half or all.</summary>

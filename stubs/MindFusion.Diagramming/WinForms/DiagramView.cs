@@ -13,7 +13,8 @@ namespace MindFusion.Diagramming
 	{
 		LinkShapes,
 		DrawTables,
-		DrawLinks
+		DrawLinks,
+		Designer
 	}
 
 	public enum ControlMouseAction
@@ -143,6 +144,32 @@ namespace MindFusion.Diagramming.WinForms
 			get { RectangleF b = diagram.GetContentBounds(); return new PointF(b.X, b.Y); }
 		}
 
+		/// <summary>Raised when the view scrolls.</summary>
+		public event EventHandler ScrollChanged;
+
+		protected override void OnScroll(ScrollEventArgs se)
+		{
+			base.OnScroll(se);
+			ScrollChanged?.Invoke(this, EventArgs.Empty);
+		}
+
+		/// <summary>The document point shown at the view's top left.</summary>
+		public float ScrollX
+		{
+			get { return ClientToDoc(Point.Empty).X; }
+		}
+
+		public float ScrollY
+		{
+			get { return ClientToDoc(Point.Empty).Y; }
+		}
+
+		public RectangleF ClientToDoc(Rectangle r)
+		{
+			PointF a = ClientToDoc(r.Location), b = ClientToDoc(new Point(r.Right, r.Bottom));
+			return RectangleF.FromLTRB(a.X, a.Y, b.X, b.Y);
+		}
+
 		public PointF ClientToDoc(Point p)
 		{
 			PointF o = Origin;
@@ -217,6 +244,8 @@ namespace MindFusion.Diagramming.WinForms
 			}
 			RectangleF b = node.Bounds;
 			HandlesStyle style = node.HandlesStyle;
+			if (style == HandlesStyle.None)
+				return;
 			if (style == HandlesStyle.Custom)
 			{
 				node.DrawHandles(new CanvasGraphics(new GdiCanvas(g)), new HandlesVisualStyle(), new RenderOptions());
@@ -275,7 +304,7 @@ namespace MindFusion.Diagramming.WinForms
 		DiagramNode NodeAt(PointF p)
 		{
 			for (int i = diagram.Nodes.Count - 1; i >= 0; i--)
-				if (!diagram.Nodes[i].Locked && diagram.Nodes[i].HitTest(p))
+				if (!diagram.Nodes[i].Locked && diagram.Nodes[i].Visible && diagram.Nodes[i].HitTest(p))
 					return diagram.Nodes[i];
 			return null;
 		}
@@ -303,13 +332,13 @@ namespace MindFusion.Diagramming.WinForms
 				node = item as DiagramNode;
 				if (node != null)
 					for (int i = 0; i < 8; i++)
-						if (node.HandleEnabled(i) && HandleRect(node.Bounds, i).Contains(p))
+						if (node.HandleEnabled(i) && node.HandlesStyle != HandlesStyle.None && HandleRect(node.Bounds, i).Contains(p))
 							return i;
 			}
 			node = ModificationStart == ModificationStart.AutoHandles ? NodeAt(p) : null;
 			if (node != null)
 				for (int i = 0; i < 8; i++)
-					if (node.HandleEnabled(i) && HandleRect(node.Bounds, i).Contains(p))
+					if (node.HandleEnabled(i) && node.HandlesStyle != HandlesStyle.None && HandleRect(node.Bounds, i).Contains(p))
 						return i;
 			return -1;
 		}
@@ -353,9 +382,18 @@ namespace MindFusion.Diagramming.WinForms
 				startNode = null;
 				gesture = Gesture.None;
 			}
+			else if ((startNode as CompositeNode)?.ComponentAt(p) is Components.EditComponent)
+			{
+				// A click into a node's editable text edits it.
+				var text = (Components.EditComponent)((CompositeNode)startNode).ComponentAt(p);
+				Select(startNode);
+				BeginEdit(text);
+				diagram.FocusedComponent = text;
+				gesture = Gesture.None;
+			}
 			else if (startNode != null)
 			{
-				bool drawsLinks = Behavior == Behavior.LinkShapes || Behavior == Behavior.DrawLinks;
+				bool drawsLinks = Behavior == Behavior.LinkShapes || Behavior == Behavior.DrawLinks || Behavior == Behavior.Designer;
 				if (drawsLinks && !diagram.Selection.Items.Contains(startNode))
 					gesture = Gesture.DrawLink;
 				else
@@ -373,7 +411,7 @@ namespace MindFusion.Diagramming.WinForms
 			{
 				// Empty space: Ctrl, or a behavior that draws no nodes, drags a selection rectangle.
 				Select(null);
-				gesture = ModifierKeys == Keys.Control || Behavior == Behavior.DrawLinks ? Gesture.Select : Gesture.DrawNode;
+				gesture = ModifierKeys == Keys.Control || Behavior == Behavior.DrawLinks || Behavior == Behavior.Designer ? Gesture.Select : Gesture.DrawNode;
 			}
 			if (startNode != null)
 				startBounds = startNode.Bounds;
@@ -505,7 +543,17 @@ namespace MindFusion.Diagramming.WinForms
 				DiagramNode target = NodeAt(current);
 				if (target != null && diagram.CanLink(startNode, target))
 				{
-					var link = new DiagramLink(diagram, startNode, target);
+					var link = new DiagramLink(diagram, startNode, target)
+					{
+						OriginAnchor = startNode.NearestAnchor(true, start),
+						DestinationAnchor = target.NearestAnchor(false, current)
+					};
+					if (!diagram.RaiseLinkCreating(link))
+					{
+						startNode = null;
+						Invalidate();
+						return;
+					}
 					diagram.Links.Add(link);
 					if (diagram.SelectAfterCreate)
 						Select(link);
@@ -574,6 +622,7 @@ namespace MindFusion.Diagramming.WinForms
 				return;
 			Point scroll = new Point(-AutoScrollPosition.X, -AutoScrollPosition.Y);
 			AutoScrollPosition = new Point(Math.Max(0, scroll.X + r.X - 10), Math.Max(0, scroll.Y + r.Y - 10));
+			ScrollChanged?.Invoke(this, EventArgs.Empty);
 			Invalidate();
 		}
 
@@ -606,7 +655,7 @@ namespace MindFusion.Diagramming.WinForms
 			CreateEditControl?.Invoke(this, edit);
 			if (edit.EditControl == null)
 			{
-				ownEditor = new TextBox { Multiline = true, Text = item.GetTextToEdit(),
+				ownEditor = new TextBox { Multiline = true, AcceptsReturn = true, Text = item.GetTextToEdit(),
 					Bounds = DocToClient(item.GetEditRect(item as DiagramItem, PointF.Empty)) };
 				if (InplaceEditFont != null)
 					ownEditor.Font = InplaceEditFont;
@@ -636,6 +685,8 @@ namespace MindFusion.Diagramming.WinForms
 				ownEditor = null;
 			}
 			DestroyEditControl?.Invoke(this, ended);
+			if (ended.Item is Components.EditComponent)
+				diagram.FocusedComponent = null;
 			Invalidate();
 		}
 
