@@ -482,6 +482,7 @@ namespace MindFusion.Diagramming.WinForms.Samples.CS.Scripting
 		{
 			// clear old values
 			variableListNode.Clear();
+			evaluationContext.LocalVars.Clear();
 
 			// validate the process
 			if (!ValidateProcess())
@@ -513,6 +514,7 @@ namespace MindFusion.Diagramming.WinForms.Samples.CS.Scripting
 			if (!tracing)
 			{
 				variableListNode.Clear();
+				evaluationContext.LocalVars.Clear();
 
 				if (!ValidateProcess())
 					return;
@@ -531,6 +533,7 @@ namespace MindFusion.Diagramming.WinForms.Samples.CS.Scripting
 				runButton.Enabled = false;
 				saveButton.Enabled = false;
 				loadButton.Enabled = false;
+				examplesListBox.Enabled = false;
 				stepRunButton.Text = "Next";
 				stopButton.Enabled = true;
 
@@ -593,6 +596,7 @@ namespace MindFusion.Diagramming.WinForms.Samples.CS.Scripting
 			runButton.Enabled = true;
 			saveButton.Enabled = true;
 			loadButton.Enabled = true;
+			examplesListBox.Enabled = true;
 			stepRunButton.Text = "Step by step";
 			stopButton.Enabled = false;
 		}

@@ -69,8 +69,11 @@ namespace Samples.Tests
 		}
 
 		[Fact]
-		public void StepByStepShowsTheVariablesUntilStopped()
+		public void StepByStepShowsTheVariablesOfThisRunUntilStopped()
 		{
+			OpenExample("Gcd");
+			Ui.Answer(Ui.Type("4", "OK"), Ui.Type("2", "OK"), Read);
+			Ui.Handler(form, "runButton_Click");
 			OpenExample("Factorial");
 			Button step = Ui.Field<Button>(form, "stepRunButton");
 			VariableListNode variables = Ui.Field<VariableListNode>(form, "variableListNode");
@@ -78,6 +81,7 @@ namespace Samples.Tests
 			Assert.Equal("Next", step.Text);
 			Assert.True(variables.Visible);
 			Assert.False(Ui.Field<Button>(form, "runButton").Enabled);
+			Assert.False(Ui.Field<ListBox>(form, "examplesListBox").Enabled);
 			Ui.Handler(form, "stepRunButton_Click");
 			Ui.Answer(Ui.Type("3", "OK"));
 			Ui.Handler(form, "stepRunButton_Click");
