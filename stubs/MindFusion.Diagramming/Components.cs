@@ -178,7 +178,7 @@ namespace MindFusion.Diagramming.Components
 			var needs = new float[count];
 			for (int i = 0; i < count; i++)
 			{
-				string size = rows ? (i < Rows.Count ? Rows[i].Height : null) : (i < Columns.Count ? Columns[i].Width : null);
+				string size = SizeOf(rows, i);
 				float fixedSize;
 				if (size != null && size != "Auto" && float.TryParse(size, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out fixedSize))
 					needs[i] = fixedSize;
@@ -192,10 +192,15 @@ namespace MindFusion.Diagramming.Components
 			return needs;
 		}
 
+		/// <summary>The row's height or the column's width as written; null for one that is not written.</summary>
+		string SizeOf(bool rows, int i)
+		{
+			return rows ? (i < Rows.Count ? Rows[i].Height : null) : (i < Columns.Count ? Columns[i].Width : null);
+		}
+
 		bool Shares(bool rows, int i)
 		{
-			string size = rows ? (i < Rows.Count ? Rows[i].Height : null) : (i < Columns.Count ? Columns[i].Width : null);
-			return size == null;
+			return SizeOf(rows, i) == null;
 		}
 
 		public override SizeF GetDesiredSize(SizeF availableSize, MindFusion.Drawing.IGraphics graphics)

@@ -211,10 +211,11 @@ namespace MindFusion.Diagramming
 		/// <summary>Which of the move and resize handles the user may drag.</summary>
 		public AdjustmentHandles EnabledHandles { get; set; }
 
-		/// <summary>Whether resize handle i (0-7, as AdjustmentHandles orders them) is enabled.</summary>
+		/// <summary>Whether resize handle i (0-7, as AdjustmentHandles orders them) is enabled; a node
+		/// whose HandlesStyle is None has no handles.</summary>
 		internal bool HandleEnabled(int i)
 		{
-			return (EnabledHandles & (AdjustmentHandles)(1 << i)) != 0;
+			return HandlesStyle != HandlesStyle.None && (EnabledHandles & (AdjustmentHandles)(1 << i)) != 0;
 		}
 
 		public NodeConstraints Constraints { get; } = new NodeConstraints();

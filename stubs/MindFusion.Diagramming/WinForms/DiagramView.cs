@@ -327,19 +327,21 @@ namespace MindFusion.Diagramming.WinForms
 		/// <summary>The resize handle at p of a node whose handles are active, or -1.</summary>
 		int HandleAt(PointF p, out DiagramNode node)
 		{
+			var candidates = new System.Collections.Generic.List<DiagramNode>();
 			foreach (DiagramItem item in diagram.Selection.Items)
-			{
-				node = item as DiagramNode;
-				if (node != null)
-					for (int i = 0; i < 8; i++)
-						if (node.HandleEnabled(i) && node.HandlesStyle != HandlesStyle.None && HandleRect(node.Bounds, i).Contains(p))
-							return i;
-			}
-			node = ModificationStart == ModificationStart.AutoHandles ? NodeAt(p) : null;
-			if (node != null)
+				if (item is DiagramNode)
+					candidates.Add((DiagramNode)item);
+			DiagramNode hovered = ModificationStart == ModificationStart.AutoHandles ? NodeAt(p) : null;
+			if (hovered != null)
+				candidates.Add(hovered);
+			foreach (DiagramNode candidate in candidates)
 				for (int i = 0; i < 8; i++)
-					if (node.HandleEnabled(i) && node.HandlesStyle != HandlesStyle.None && HandleRect(node.Bounds, i).Contains(p))
+					if (candidate.HandleEnabled(i) && HandleRect(candidate.Bounds, i).Contains(p))
+					{
+						node = candidate;
 						return i;
+					}
+			node = null;
 			return -1;
 		}
 
