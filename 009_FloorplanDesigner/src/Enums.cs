@@ -13,23 +13,4 @@ namespace FloorplanDesigner
 		eDrawable,
 		eDroppable
 	}
-
-	/// <summary>
-	/// A node's handles, numbered as the diagram numbers them: the corners clockwise from top
-	/// left, the sides' middles clockwise from the top, then move and rotate.
-	/// </summary>
-	public enum EHandleId
-	{
-		eUnknown = -1,
-		eTopLeft,
-		eTopRight,
-		eBottomRight,
-		eBottomLeft,
-		eTopCenter,
-		eRightCenter,
-		eBottomCenter,
-		eLeftCenter,
-		eMoveHandle,
-		eRotateHandle
-	}
 }

@@ -134,6 +134,41 @@ namespace MindFusion.Diagramming
 		public int Index { get; private set; }
 	}
 
+	/// <summary>A node's handles, numbered as AdjustmentHandle numbers them, then rotate.</summary>
+	public enum EHandleId
+	{
+		eUnknown = -1,
+		eTopLeft,
+		eTopRight,
+		eBottomRight,
+		eBottomLeft,
+		eTopCenter,
+		eRightCenter,
+		eBottomCenter,
+		eLeftCenter,
+		eMoveHandle,
+		eRotateHandle
+	}
+
+	/// <summary>A handle of a node, named by its EHandleId; the default hit test hands these back.</summary>
+	public class NodeAdjustmentHandle : AdjustmentHandle
+	{
+		public NodeAdjustmentHandle(EHandleId handleId)
+			: base((int)handleId)
+		{
+		}
+
+		public NodeAdjustmentHandle(int handleIndex)
+			: base(handleIndex)
+		{
+		}
+
+		public EHandleId HandleType
+		{
+			get { return (EHandleId)Index; }
+		}
+	}
+
 	public enum Action
 	{
 		None,
@@ -233,8 +268,8 @@ namespace MindFusion.Diagramming
 				return null;
 			for (int i = 0; i < 8; i++)
 				if (HandleRect(Bounds, i, Parent?.AdjustmentHandlesSize ?? 2).Contains(point))
-					return new AdjustmentHandle(i);
-			return HitTest(point) ? new AdjustmentHandle(8) : null;
+					return new NodeAdjustmentHandle(i);
+			return HitTest(point) ? new NodeAdjustmentHandle(EHandleId.eMoveHandle) : null;
 		}
 
 		protected virtual bool AllowCreate(PointF point, InteractionState state)

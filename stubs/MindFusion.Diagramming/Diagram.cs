@@ -252,14 +252,14 @@ namespace MindFusion.Diagramming
 	/// <summary>How a selected node's handles look; Custom leaves drawing and finding them to the node.</summary>
 	public enum HandlesStyle
 	{
-		None,
 		SquareHandles,
 		HatchHandles,
 		MoveOnly,
 		InvisibleSquares,
 		InvisibleMove,
 		InplaceSegmentMove,
-		Custom
+		Custom,
+		None
 	}
 
 	/// <summary>How Route lays links out.</summary>

@@ -270,10 +270,15 @@ namespace MindFusion.Diagramming
 			bounds.Offset(dx, dy);
 		}
 
+		/// <summary>Whether the point is in the outline; tested at a hundredth of a unit, as GDI+ tests whole units.</summary>
 		internal override bool HitTest(PointF p)
 		{
 			using (GraphicsPath path = CreateOutline())
-				return path.IsVisible(p);
+			using (var scale = new Matrix(100, 0, 0, 100, 0, 0))
+			{
+				path.Transform(scale);
+				return path.IsVisible(p.X * 100, p.Y * 100);
+			}
 		}
 
 		internal virtual GraphicsPath CreateOutline()

@@ -96,6 +96,22 @@ namespace Samples.Tests
 		}
 
 		[Fact]
+		public void ASelectedDeskGrowsByItsCornerHandleAndMovesByItsMiddle()
+		{
+			Tool("Desk");
+			Ui.Click(view, At(100, 100).X, At(100, 100).Y);
+			DiagramNode desk = form.Diagram.Nodes.Single();
+			Tool("Select");
+			Ui.Click(view, At(100, 100).X, At(100, 100).Y);
+			RectangleF before = desk.Bounds;
+			Drag(before.Right, before.Bottom, before.Right + 20, before.Bottom + 20);
+			Assert.Equal(before.Width + 20, desk.Bounds.Width, 0);
+			Assert.Equal(before.Location, desk.Bounds.Location);
+			Drag(100, 100, 130, 100);
+			Assert.Equal(before.X + 30, desk.Bounds.X, 0);
+		}
+
+		[Fact]
 		public void ATextBoxTakesTextTypedInPlace()
 		{
 			Tool("Text box");

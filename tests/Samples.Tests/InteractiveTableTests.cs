@@ -59,6 +59,18 @@ namespace Samples.Tests
 		}
 
 		[Fact]
+		public void ASelectedTableGrowsByItsCornerHandle()
+		{
+			TableNode table = DrawTable();
+			Assert.True(table.Selected);
+			Point corner = view.DocToClient(new PointF(60, 100)), to = view.DocToClient(new PointF(80, 120));
+			Ui.Drag(view, corner.X, corner.Y, to.X, to.Y);
+			RectangleF bounds = view.Diagram.Nodes.OfType<TableNode>().Single().Bounds;
+			Assert.Equal(60, bounds.Width, 0);
+			Assert.Equal(60, bounds.Height, 0);
+		}
+
+		[Fact]
 		public void ClickingACellShowsTheComboOverItWithTheCellValue()
 		{
 			TableNode table = DrawTable();
