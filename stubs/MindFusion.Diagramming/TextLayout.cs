@@ -15,7 +15,8 @@ namespace MindFusion.Diagramming
 		public string Text;
 		public Font Font;
 		public Color Color;
-		public float X, Y;
+		/// <summary>X, Y and the width the layout measured; a PDF draws the run to that width.</summary>
+		public float X, Y, Width;
 
 		/// <summary>Distance from the run's top to its baseline.</summary>
 		public float Ascent
@@ -205,8 +206,16 @@ namespace MindFusion.Diagramming
 					{
 						if (k > first && pieces[k].SpaceBefore)
 							x += space;
-						runs.Add(new TextRun { Text = pieces[k].Text, Font = GetFont(family, em, pieces[k].Style),
-							Color = pieces[k].Color, X = x, Y = y });
+						// The words of one style on a line are one run, so that the renderer spaces them itself.
+						TextRun last = k > first ? runs[runs.Count - 1] : null;
+						if (last != null && pieces[k].Style == pieces[k - 1].Style && pieces[k].Color == last.Color)
+						{
+							last.Text += (pieces[k].SpaceBefore ? " " : "") + pieces[k].Text;
+							last.Width = x + pieces[k].Width - last.X;
+						}
+						else
+							runs.Add(new TextRun { Text = pieces[k].Text, Font = GetFont(family, em, pieces[k].Style),
+								Color = pieces[k].Color, X = x, Y = y, Width = pieces[k].Width });
 						x += pieces[k].Width;
 					}
 				}

@@ -77,7 +77,14 @@ namespace MindFusion.Diagramming.Export
 			{
 				var style = (run.Font.Bold ? XFontStyleEx.Bold : 0) | (run.Font.Italic ? XFontStyleEx.Italic : 0);
 				var font = new XFont(run.Font.FontFamily.Name, run.Font.Size, style);
-				gfx.DrawString(run.Text, font, new XSolidBrush(Convert(run.Color)), run.X, run.Y + run.Ascent, XStringFormats.BaseLineLeft);
+				// The PDF's font may be wider than the one the layout measured: draw the run to its laid-out width.
+				double drawn = gfx.MeasureString(run.Text, font).Width;
+				XGraphicsState state = gfx.Save();
+				gfx.TranslateTransform(run.X, run.Y + run.Ascent);
+				if (drawn > 0)
+					gfx.ScaleTransform(run.Width / drawn, 1);
+				gfx.DrawString(run.Text, font, new XSolidBrush(Convert(run.Color)), 0, 0, XStringFormats.BaseLineLeft);
+				gfx.Restore(state);
 			}
 
 			protected override void DrawImage(Bitmap image, RectangleF bounds, GraphicsPath clip)

@@ -2,6 +2,7 @@
 using System;
 using System.Drawing;
 using System.Drawing.Printing;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace MindFusion.Diagramming.WinForms
@@ -33,6 +34,17 @@ namespace MindFusion.Diagramming.WinForms
 			using (var dialog = new PrintPreviewDialog { Document = document })
 			{
 				document.PrintPage += (s, e) => PrintPage(e);
+				// The preview's Print button prints to the default printer, then the preview draws its pages again.
+				ToolBar bar = dialog.Controls.OfType<ToolBar>().First();
+				bar.ButtonClick += (s, e) =>
+				{
+					if (e.Button != bar.Buttons[0])
+						return;
+					PrintController preview = document.PrintController;
+					document.PrintController = new StandardPrintController();
+					document.Print();
+					document.PrintController = preview;
+				};
 				dialog.ShowDialog(this);
 			}
 		}
@@ -49,7 +61,10 @@ namespace MindFusion.Diagramming.WinForms
 			g.TranslateTransform(margins.X, margins.Y);
 			g.ScaleTransform(scale, scale);
 			g.TranslateTransform(-bounds.X, -bounds.Y);
-			diagram.Draw(new GdiCanvas(g), bounds, PrintOptions.EnableBackground, PrintOptions.EnableShadows, PrintOptions.EnableInterior);
+			// Mono puts texts off their place on a printer's page, so the page gets the diagram as a picture.
+			using (Bitmap picture = GdiCanvas.Rasterize(bounds, 12, p => diagram.Draw(new GdiCanvas(p), bounds,
+				PrintOptions.EnableBackground, PrintOptions.EnableShadows, PrintOptions.EnableInterior)))
+				g.DrawImage(picture, bounds.X, bounds.Y, bounds.Width, bounds.Height);
 			e.HasMorePages = false;
 		}
 	}

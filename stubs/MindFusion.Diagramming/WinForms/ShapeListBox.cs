@@ -107,13 +107,21 @@ namespace MindFusion.Diagramming.WinForms
 					new StringFormat { LineAlignment = StringAlignment.Center, Trimming = StringTrimming.EllipsisCharacter });
 		}
 
-		/// <summary>Dragging an item carries its shape, for a DiagramView to drop.</summary>
+		// The item the mouse was pressed on.
+		int pressed = -1;
+
+		protected override void OnMouseDown(MouseEventArgs e)
+		{
+			base.OnMouseDown(e);
+			pressed = IndexFromPoint(e.Location);
+		}
+
+		/// <summary>Dragging an item carries the shape it was pressed on, for a DiagramView to drop.</summary>
 		protected override void OnMouseMove(MouseEventArgs e)
 		{
 			base.OnMouseMove(e);
-			int index = IndexFromPoint(e.Location);
-			if (e.Button == MouseButtons.Left && index >= 0 && renameBox == null)
-				DoDragDrop(GetShapeAt(index), DragDropEffects.Copy);
+			if (e.Button == MouseButtons.Left && pressed >= 0 && renameBox == null)
+				DoDragDrop(GetShapeAt(pressed), DragDropEffects.Copy);
 		}
 
 		protected override void OnKeyDown(KeyEventArgs e)
