@@ -90,6 +90,7 @@ namespace MindFusion.Tools.ShapeDesigner
     {
       if (stored == null)
         LoadFromDesigner();
+      Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
       stored.Save(FilePath);
     }
   }

@@ -69,6 +69,18 @@ namespace Samples.Tests
 		}
 
 		[Fact]
+		public void ExamplesEndWithAMessageWhenGivenNoNumber()
+		{
+			OpenExample("Gcd");
+			Ui.Answer(Ui.Press("Cancel"), Ui.Press("Cancel"), Read);
+			Ui.Handler(form, "runButton_Click");
+			OpenExample("Factorial");
+			Ui.Answer(Ui.Type("abc", "OK"), Read);
+			Ui.Handler(form, "runButton_Click");
+			Assert.Equal(new[] { "Not a number", "Not a number" }, messages);
+		}
+
+		[Fact]
 		public void StepByStepShowsTheVariablesOfThisRunUntilStopped()
 		{
 			OpenExample("Gcd");
