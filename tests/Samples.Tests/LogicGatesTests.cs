@@ -46,13 +46,13 @@ namespace Samples.Tests
 		public void CircuitsEvaluateIncludingStartTextsAndCircuitBoxesBesideGates()
 		{
 			ShapeNode one = Box(9), zero = Box(8);
-			ShapeNode nand = Box(1, one, zero);
+			ShapeNode and = Box(0, one, zero);
 			ShapeNode circuit = Box(7);
-			// A CIRCUIT box is a constant 1 beside the NAND's 1.
-			ShapeNode xnor = Box(5, circuit, nand);
+			// A CIRCUIT box is a constant 1 beside the AND's 0.
+			ShapeNode xnor = Box(5, circuit, and);
 			ShapeNode not = Box(3, xnor);
 			Box(10, not);
-			Assert.Equal(0, clsBLL.circuitCalculator(ref diagram));
+			Assert.Equal(1, clsBLL.circuitCalculator(ref diagram));
 		}
 
 		[Fact]

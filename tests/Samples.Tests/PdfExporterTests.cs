@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using MindFusion.Diagramming;
-using MindFusion.Diagramming.Export;
 using MindFusion.Diagramming.WinForms;
 using MindFusion.Diagramming.WinForms.Samples.CS.PdfExporter;
 using Xunit;
@@ -26,8 +25,18 @@ namespace Samples.Tests
 
 		public void Dispose()
 		{
+			Ui.StopAnswering();
 			form.Dispose();
 			Directory.Delete(folder, true);
+		}
+
+		/// <summary>Exports through the program's button, answering its save dialog with a file of the folder.</summary>
+		string Export(string handler, string name)
+		{
+			string path = Path.Combine(folder, name);
+			Ui.Answer(Ui.Type(path, "Save"));
+			Ui.Handler(form, handler);
+			return path;
 		}
 
 		static Color PixelAt(Bitmap image, float xMm, float yMm)
@@ -50,7 +59,7 @@ namespace Samples.Tests
 		[Fact]
 		public void PngShowsTheNodesOverTheCustomDrawnBackground()
 		{
-			using (var image = (Bitmap)view.Diagram.CreateImage())
+			using (var image = new Bitmap(Export("btnPngExport_Click", "diagram.png")))
 			{
 				// Inside the background box, below its text.
 				Assert.Equal(Color.SeaShell.ToArgb(), PixelAt(image, 1, 29).ToArgb());
@@ -64,9 +73,7 @@ namespace Samples.Tests
 		[Fact]
 		public void PdfHoldsTheDiagramWithFontsAndTheBackgroundImage()
 		{
-			string path = Path.Combine(folder, "diagram.pdf");
-			new PdfExporter().Export(view.Diagram, path);
-			string pdf = File.ReadAllText(path);
+			string pdf = File.ReadAllText(Export("button1_Click", "diagram.pdf"));
 			Assert.StartsWith("%PDF", pdf);
 			Assert.Contains("/Font", pdf);
 			Assert.Matches(@"/Subtype\s*/Image", pdf);
@@ -75,8 +82,7 @@ namespace Samples.Tests
 		[Fact]
 		public void SvgHoldsTheTextsStyledAndTheImagesInline()
 		{
-			string path = Path.Combine(folder, "diagram.svg");
-			new SvgExporter { ExternalImages = false }.Export(view.Diagram, path);
+			string path = Export("btnSvgExport_Click", "diagram.svg");
 			XNamespace svg = "http://www.w3.org/2000/svg";
 			XDocument doc = XDocument.Load(path);
 			var texts = doc.Descendants(svg + "text").ToList();

@@ -18,10 +18,12 @@ namespace Samples.Tests
 		Designer designer;
 		ShapeListBox list;
 		readonly string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+		readonly string userConfig = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
 
 		public ShapeDesignerTests()
 		{
-			File.Delete(Settings.FilePath);
+			// The settings file is kept in the test's folder, apart from the user's.
+			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(folder, "config"));
 			Directory.CreateDirectory(folder);
 			Start();
 		}
@@ -38,7 +40,7 @@ namespace Samples.Tests
 		{
 			Ui.StopAnswering();
 			form.Dispose();
-			File.Delete(Settings.FilePath);
+			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", userConfig);
 			Directory.Delete(folder, true);
 		}
 

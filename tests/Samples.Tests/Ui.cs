@@ -66,18 +66,15 @@ namespace Samples.Tests
 			answering = null;
 		}
 
-		/// <summary>Answers the modal windows that open next, one answer each, as the user would.</summary>
+		/// <summary>Answers the modal windows that open next, one answer each, as the user would, however late they open.</summary>
 		public static void Answer(params Action<Form>[] answers)
 		{
 			StopAnswering();
 			var queue = new Queue<Action<Form>>(answers);
 			var handled = new HashSet<Form>();
 			var timer = answering = new Timer { Interval = 50 };
-			DateTime end = DateTime.Now.AddSeconds(5);
 			timer.Tick += (s, e) =>
 			{
-				if (DateTime.Now > end)
-					timer.Dispose();
 				Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Visible && !handled.Contains(f));
 				if (dialog == null)
 					return;
