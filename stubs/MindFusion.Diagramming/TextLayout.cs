@@ -208,7 +208,7 @@ namespace MindFusion.Diagramming
 							x += space;
 						// The words of one style on a line are one run, so that the renderer spaces them itself.
 						TextRun last = k > first ? runs[runs.Count - 1] : null;
-						if (last != null && pieces[k].Style == pieces[k - 1].Style && pieces[k].Color == last.Color)
+						if (last != null && pieces[k].Style == pieces[k - 1].Style && pieces[k].Color == pieces[k - 1].Color)
 						{
 							last.Text += (pieces[k].SpaceBefore ? " " : "") + pieces[k].Text;
 							last.Width = x + pieces[k].Width - last.X;
