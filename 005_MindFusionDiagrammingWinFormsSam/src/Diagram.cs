@@ -51,27 +51,33 @@ namespace MindFusion.Diagramming.WinForms.Samples.CS.SWDesigner
 			XmlTextReader reader = new XmlTextReader(folder + _id + ".cdg");
 			reader.DtdProcessing = DtdProcessing.Ignore;
 			reader.XmlResolver = null;
-			while (reader.Read())
+			try
 			{
-				// For each element, the first Read moves onto its text and the second moves past
-				// it.
-				switch (reader.Name)
+				while (reader.Read())
 				{
-					case "Name":
-						// An empty name is written as <Name />, which has no text to read past.
-						if (reader.IsEmptyElement) { _name = ""; break; }
-						reader.Read();
-						_name = reader.Value;
-						reader.Read();
-						break;
-					case "Image":
-						reader.Read();
-						_diagData = reader.Value;
-						reader.Read();
-						break;
+					// For each element, the first Read moves onto its text and the second moves past
+					// it.
+					switch (reader.Name)
+					{
+						case "Name":
+							// An empty name is written as <Name />, which has no text to read past.
+							if (reader.IsEmptyElement) { _name = ""; break; }
+							reader.Read();
+							_name = reader.Value;
+							reader.Read();
+							break;
+						case "Image":
+							reader.Read();
+							_diagData = reader.Value;
+							reader.Read();
+							break;
+					}
 				}
 			}
-			reader.Close();
+			finally
+			{
+				reader.Close();
+			}
 
 			return true;
 		}

@@ -53,20 +53,25 @@ namespace MindFusion.Diagramming.WinForms.Samples.CS.SWDesigner
 			_filesToDelete.Clear();
 
 			XmlWriter writer = new XmlTextWriter(_folder+"Project.cdp", System.Text.Encoding.Default);
+			try
+			{
+				writer.WriteStartDocument(true);
+				writer.WriteStartElement("Project");
+				writer.WriteAttributeString("Version", FileFormatVersion.ToString());
 
-			writer.WriteStartDocument(true);
-			writer.WriteStartElement("Project");
-			writer.WriteAttributeString("Version", FileFormatVersion.ToString());
+				// Each diagram writes its own file into the folder while only its Id goes into the
+				// index.
+				SaveDiagrams(writer);
 
-			// Each diagram writes its own file into the folder while only its Id goes into the
-			// index.
-			SaveDiagrams(writer);
-
-			writer.WriteEndElement();
-			writer.WriteEndDocument();
-			writer.Close();
+				writer.WriteEndElement();
+				writer.WriteEndDocument();
+			}
+			finally
+			{
+				writer.Close();
+			}
 			_modified = false;
-			return false;
+			return true;
 		}
 
 		private bool SaveDiagrams(XmlWriter writer)
@@ -98,17 +103,23 @@ namespace MindFusion.Diagramming.WinForms.Samples.CS.SWDesigner
 			// With no resolver, no external DTDs or entities are fetched while reading the index.
 			reader.XmlResolver = null;
 
-			while (reader.Read())
+			try
 			{
-				if (reader.NodeType == XmlNodeType.XmlDeclaration)
-					continue;
-				switch(reader.Name)
+				while (reader.Read())
 				{
-					case "Diagrams" : LoadDiagrams(reader); break;
-					default : break;
+					if (reader.NodeType == XmlNodeType.XmlDeclaration)
+						continue;
+					switch(reader.Name)
+					{
+						case "Diagrams" : LoadDiagrams(reader); break;
+						default : break;
+					}
 				}
 			}
-			reader.Close();
+			finally
+			{
+				reader.Close();
+			}
 
 			return true;
 		}

@@ -9,14 +9,14 @@ namespace MindFusion.Diagramming.WinForms.Samples.CS.SWDesigner
 	public class Tools
 	{
 		/// <summary>
-		/// Strips each invalid path character one at a time, e.g. "a|b" gives "ab"; the result is
-		/// empty if all characters are invalid.
+		/// Strips each character that is invalid in a file name one at a time, e.g. "a/b" gives "ab";
+		/// the result is empty if all characters are invalid.
 		/// </summary>
 		public static string FixFileName(string name)
 		{
 			string result = name;
 			int index = -1;
-			while ((index = result.IndexOfAny(Path.GetInvalidPathChars())) != -1)
+			while ((index = result.IndexOfAny(Path.GetInvalidFileNameChars())) != -1)
 			{
 				result = result.Remove(index,1);
 			}

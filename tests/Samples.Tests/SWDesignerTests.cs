@@ -114,6 +114,7 @@ namespace Samples.Tests
 			Ui.Handler(form, "_menuDelete_Click");
 			Assert.Empty(tree.Nodes[0].Nodes);
 			Assert.Empty(Ui.Field<Project>(form, "_project").Diagrams);
+			Assert.True(Ui.Field<Project>(form, "_project").Save());
 		}
 
 		[Fact]
