@@ -50,7 +50,7 @@ namespace MindFusion.Diagramming.Wpf.Samples.CS.CompositeLayout
 		void fitButton_Click(object sender, RoutedEventArgs e)
 		{
 			// Union with Rect.Empty is avoided by taking the first node's bounds directly. With no
-			// nodes the box stays empty.
+			// nodes the box stays empty and there is nothing to fit.
 			Rect box = Rect.Empty;
 			foreach (DiagramNode node in this.diagram.Nodes)
 			{
@@ -63,6 +63,8 @@ namespace MindFusion.Diagramming.Wpf.Samples.CS.CompositeLayout
 					box.Union(node.Bounds);
 				}
 			}
+			if (box.IsEmpty)
+				return;
 
 			// The box is padded by 50 on each side so that nodes at the edge are not clipped after
 			// zooming.
@@ -446,7 +448,7 @@ namespace MindFusion.Diagramming.Wpf.Samples.CS.CompositeLayout
 			Random random = new Random(1);
 
 			// Add extra links
-			for (int i = 1; i < extraLinks; i++)
+			for (int i = 0; i < extraLinks; i++)
 			{
 				int node1 = random.Next(firstNode, firstNode + numNodes);
 				int node2 = random.Next(firstNode, firstNode + numNodes);
