@@ -52,6 +52,7 @@ namespace MindFusion.Diagramming.WinForms.Samples.CS.SequenceDiagram
             this.diagram1.LinkCreated += new System.EventHandler<MindFusion.Diagramming.LinkEventArgs>(this.diagram1_LinkCreated);
             this.diagram1.NodeModified += new System.EventHandler<MindFusion.Diagramming.NodeEventArgs>(this.diagram1_NodeModified);
             this.diagram1.DrawBackground += new System.EventHandler<MindFusion.Diagramming.DiagramEventArgs>(this.diagram1_DrawBackground);
+            this.diagram1.NodeDeleting += new System.EventHandler<MindFusion.Diagramming.NodeValidationEventArgs>(this.diagram1_NodeDeleting);
             // 
             // MainForm
             // 

@@ -186,7 +186,16 @@ namespace MindFusion.Diagramming.WinForms.Samples.CS.SequenceDiagram
 
                 // The lifeline runs from the bottom center of the box down to a fixed Y of 2100.
                 e.Graphics.DrawLine(trianglePen, node.Bounds.X + node.Bounds.Width / 2, node.Bounds.Y + node.Bounds.Height, node.Bounds.X + node.Bounds.Width / 2, 2100);
+                trianglePen.Dispose();
             }
+        }
+
+        /// <summary>
+        /// A deleted object leaves NodeColection, so its lifeline goes and its slot is free.
+        /// </summary>
+        private void diagram1_NodeDeleting(object sender, NodeValidationEventArgs e)
+        {
+            NodeColection.Remove(e.Node);
         }
 
         private void diagram1_LinkCreated(object sender, LinkEventArgs e)

@@ -112,6 +112,16 @@ namespace Samples.Tests
 		}
 
 		[Fact]
+		public void ADeletedObjectGivesUpItsSlot()
+		{
+			Point second = view.DocToClient(new PointF(66, 22));
+			Ui.Click(view, second.X, second.Y);
+			typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, new object[] { new KeyEventArgs(Keys.Delete) });
+			Assert.Single(diagram.Nodes);
+			Assert.Equal(54, Drop("Object", 120, 60).Bounds.X);
+		}
+
+		[Fact]
 		public void LinkedBarsGetAStraightArrowUntilOneMovesAway()
 		{
 			ShapeNode first = Drop("Message", 10, 50), second = Drop("Message", 54, 60);
