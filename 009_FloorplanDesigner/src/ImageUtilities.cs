@@ -88,13 +88,14 @@ namespace FloorplanDesigner
             {
                 // The white backing gives the faded image a white base to blend into, rather than
                 // the bitmap's initial fill.
-                gDS.FillRectangle(new SolidBrush(Color.White), originX, originY, newWidth, newHeight);
+                gDS.FillRectangle(Brushes.White, originX, originY, newWidth, newHeight);
                 ColorMatrix colorMatrix = new ColorMatrix();
                 // Matrix33 scales the alpha channel, so 0.5 draws every pixel at half its opacity.
                 colorMatrix.Matrix33 = opacityFactor;
                 ImageAttributes imageAttributes = new ImageAttributes();
                 imageAttributes.SetColorMatrix(colorMatrix, ColorMatrixFlag.Default, ColorAdjustType.Bitmap);
                 gDS.DrawImage(inputImage, new Rectangle(originX, originY, newWidth, newHeight), 0, 0, inputImage.Width, inputImage.Height, GraphicsUnit.Pixel, imageAttributes);
+                imageAttributes.Dispose();
             }
             gDS.Dispose();
 
