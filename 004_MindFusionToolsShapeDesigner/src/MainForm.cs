@@ -784,11 +784,10 @@ namespace MindFusion.Tools.ShapeDesigner
 
     private void menuItemClone_Click(object sender, System.EventArgs e)
     {
-      // The copy keeps the original's Id and is inserted directly after it.
+      // The copy gets a new Id, as a new shape does, and is inserted directly after the original.
       Shape selectedShape = this.shapeListBox1.GetShapeAt(shapeListBox1.SelectedIndex);
-      string shapeId = selectedShape.Id;
       selectedShape = (Shape)selectedShape.Clone();
-      selectedShape.Id = shapeId;
+      selectedShape.Id = "newShape" + (++shapeCounter);
       this.shapeListBox1.InsertShape(shapeListBox1.SelectedIndex+1, selectedShape );
     }
 

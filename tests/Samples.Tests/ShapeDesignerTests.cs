@@ -170,7 +170,7 @@ namespace Samples.Tests
 			Assert.Equal("Box", list.GetShapeAt(0).DisplayName);
 
 			Ui.Handler(form, "menuItemClone_Click");
-			Assert.Equal(new[] { "newShape1", "newShape1", "newShape2" }, list.Shapes.Select(s => s.Id));
+			Assert.Equal(new[] { "newShape1", "newShape3", "newShape2" }, list.Shapes.Select(s => s.Id));
 			Assert.NotSame(list.GetShapeAt(0), list.GetShapeAt(1));
 
 			Ui.Answer(f =>
