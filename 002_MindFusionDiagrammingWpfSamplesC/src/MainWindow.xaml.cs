@@ -32,7 +32,7 @@ namespace MindFusion.Diagramming.Wpf.Samples.CS.CompositeLayout
 			this.diagram.LinkHeadShape = ArrowHeads.PointerArrow;
 			this.diagram.LinkHeadShapeSize = 4;
 			this.diagram.LinkBrush = Brushes.Black;
-			this.diagram.ShapeBrush = new SolidColorBrush(Color.FromArgb(255, 176, 196, 222));
+			this.diagram.ShapeBrush = new SolidColorBrush(Colors.LightSteelBlue);
 		}
 
 		// Setting up the zoom controls
@@ -223,8 +223,8 @@ namespace MindFusion.Diagramming.Wpf.Samples.CS.CompositeLayout
 				{
 					Color[] colors = {
 						Colors.Red, Colors.Yellow, Colors.Green, Colors.Blue, Colors.Orange,
-						Colors.Purple, Color.FromArgb(255, 176, 196, 222), Colors.Magenta,
-						Colors.Black, Color.FromArgb(255, 64 ,224, 208)
+						Colors.Purple, Colors.LightSteelBlue, Colors.Magenta,
+						Colors.Black, Colors.Turquoise
 					};
 
 					int colorPartition = 0;
