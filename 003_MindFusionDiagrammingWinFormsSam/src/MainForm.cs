@@ -99,7 +99,7 @@ namespace MindFusion.Diagramming.WinForms.Samples.CS.PdfExporter
             this.btnPdfExport.Size = new System.Drawing.Size(128, 23);
             this.btnPdfExport.TabIndex = 2;
             this.btnPdfExport.Text = "Export to PDF";
-            this.btnPdfExport.Click += new System.EventHandler(this.button1_Click);
+            this.btnPdfExport.Click += new System.EventHandler(this.btnPdfExport_Click);
             // 
             // pbTile
             // 
@@ -145,14 +145,14 @@ namespace MindFusion.Diagramming.WinForms.Samples.CS.PdfExporter
             this.Name = "MainForm";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "MindFusion.Diagramming Sample: PDF Exporter";
-            this.Load += new System.EventHandler(this.Form1_Load);
+            this.Load += new System.EventHandler(this.MainForm_Load);
             ((System.ComponentModel.ISupportInitialize)(this.pbTile)).EndInit();
             this.ResumeLayout(false);
 
 		}
 		#endregion
 
-        private void Form1_Load(object sender, EventArgs e)
+        private void MainForm_Load(object sender, EventArgs e)
 		{
 			diagramView1.MouseWheel += new System.Windows.Forms.MouseEventHandler(this.diagramView1_MouseWheel);
 			diagramView1.ShowScrollbars = true;
@@ -197,24 +197,24 @@ namespace MindFusion.Diagramming.WinForms.Samples.CS.PdfExporter
 			node6.Brush = new MindFusion.Drawing.SolidBrush(Color.Wheat);
 			node6.ShadowBrush = null;
 
-			TableNode T = diagram1.Factory.CreateTableNode(10, 55, 38, 45);
+			TableNode table = diagram1.Factory.CreateTableNode(10, 55, 38, 45);
 			// Cells of the table's top row.
-			T[0, 0].Text = "Member";
-			T[1, 0].Text = "Description";
-			T[0, 0].Brush = new MindFusion.Drawing.SolidBrush(Color.Yellow);
-			T[1, 0].Brush = new MindFusion.Drawing.SolidBrush(Color.Orange);
-			T.Brush = new MindFusion.Drawing.SolidBrush(Color.LightGray);
+			table[0, 0].Text = "Member";
+			table[1, 0].Text = "Description";
+			table[0, 0].Brush = new MindFusion.Drawing.SolidBrush(Color.Yellow);
+			table[1, 0].Brush = new MindFusion.Drawing.SolidBrush(Color.Orange);
+			table.Brush = new MindFusion.Drawing.SolidBrush(Color.LightGray);
 
-			ContainerNode container = diagram1.Factory.CreateContainerNode(115, 5, 38, 45);
+			diagram1.Factory.CreateContainerNode(115, 5, 38, 45);
 
-			DiagramLink link1 = diagram1.Factory.CreateDiagramLink(node1, node2);
-			DiagramLink link2 = diagram1.Factory.CreateDiagramLink(node2, node3);
-			DiagramLink link3 = diagram1.Factory.CreateDiagramLink(node3, node4);
-			DiagramLink link4 = diagram1.Factory.CreateDiagramLink(node4, node5);
-			DiagramLink link5 = diagram1.Factory.CreateDiagramLink(node5, node6);
+			diagram1.Factory.CreateDiagramLink(node1, node2);
+			diagram1.Factory.CreateDiagramLink(node2, node3);
+			diagram1.Factory.CreateDiagramLink(node3, node4);
+			diagram1.Factory.CreateDiagramLink(node4, node5);
+			diagram1.Factory.CreateDiagramLink(node5, node6);
 		}
 
-		private void button1_Click(object sender, EventArgs e)
+		private void btnPdfExport_Click(object sender, EventArgs e)
 		{
 			// The one dialog is shared by all three export buttons, so each handler resets the
 			// extension and filter before showing it.

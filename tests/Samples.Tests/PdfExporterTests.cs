@@ -73,7 +73,7 @@ namespace Samples.Tests
 		[Fact]
 		public void PdfHoldsTheDiagramWithFontsAndTheBackgroundImage()
 		{
-			string pdf = File.ReadAllText(Export("button1_Click", "diagram.pdf"));
+			string pdf = File.ReadAllText(Export("btnPdfExport_Click", "diagram.pdf"));
 			Assert.StartsWith("%PDF", pdf);
 			Assert.Contains("/Font", pdf);
 			Assert.Matches(@"/Subtype\s*/Image", pdf);
