@@ -36,10 +36,10 @@ namespace MindFusion.Diagramming.WinForms.Samples.CS.SWDesigner
 		private Diagram _diagram;
 		/// <summary>
 		/// Table and row picked by the last right-click, which the context menu handlers act on.
-		/// When _r equals RowCount, the caption was clicked.
+		/// When _row equals RowCount, the caption was clicked.
 		/// </summary>
-		private TableNode _obj;
-		private int _r;
+		private TableNode _table;
+		private int _row;
 
 		protected override void Dispose( bool disposing )
 		{
@@ -469,44 +469,44 @@ namespace MindFusion.Diagramming.WinForms.Samples.CS.SWDesigner
 
 		private void _menuUp_Click(object sender, System.EventArgs e)
 		{
-			// Only a real row below the first can move up. The caption case, where _r equals
+			// Only a real row below the first can move up. The caption case, where _row equals
 			// RowCount, is excluded. Only the cell text is swapped.
-			if ((_r > 0) && (_r < _obj.RowCount) && (_obj.RowCount > 1))
+			if ((_row > 0) && (_row < _table.RowCount) && (_table.RowCount > 1))
 			{
-				string tmp = _obj[0, _r-1].Text;
-				_obj[0, _r-1].Text = _obj[0, _r].Text;
-				_obj[0, _r].Text = tmp;
+				string tmp = _table[0, _row-1].Text;
+				_table[0, _row-1].Text = _table[0, _row].Text;
+				_table[0, _row].Text = tmp;
 			}
 		}
 
 		private void _menuDown_Click(object sender, System.EventArgs e)
 		{
-			if (_r < _obj.RowCount-1)
+			if (_row < _table.RowCount-1)
 			{
-				string tmp = _obj[0, _r+1].Text;
-				_obj[0, _r+1].Text = _obj[0, _r].Text;
-				_obj[0, _r].Text = tmp;
+				string tmp = _table[0, _row+1].Text;
+				_table[0, _row+1].Text = _table[0, _row].Text;
+				_table[0, _row].Text = tmp;
 			}
 		}
 
 		private void _menuInsert_Click(object sender, System.EventArgs e)
 		{
-			// When the caption was clicked, _r equals RowCount, so the new row is appended. The
+			// When the caption was clicked, _row equals RowCount, so the new row is appended. The
 			// node then grows by one row height so every row stays visible.
-			_obj.InsertRow(_r);
-			_obj[0, _r].Text = "<item>";
-			RectangleF rc = _obj.Bounds;
-			rc.Height += _obj.RowHeight;
-			_obj.Bounds = rc;
+			_table.InsertRow(_row);
+			_table[0, _row].Text = "<item>";
+			RectangleF rc = _table.Bounds;
+			rc.Height += _table.RowHeight;
+			_table.Bounds = rc;
 		}
 
 		private void _menuDelete_Click(object sender, System.EventArgs e)
 		{
-			if (_r >= _obj.RowCount) return; // the caption is clicked!
-			_obj.DeleteRow(_r);
-			RectangleF rc = _obj.Bounds;
-			rc.Height -= _obj.RowHeight;
-			_obj.Bounds = rc;
+			if (_row >= _table.RowCount) return; // the caption is clicked!
+			_table.DeleteRow(_row);
+			RectangleF rc = _table.Bounds;
+			rc.Height -= _table.RowHeight;
+			_table.Bounds = rc;
 		}
 
 		private void _btnDelete_Click(object sender, System.EventArgs e)
@@ -595,13 +595,13 @@ namespace MindFusion.Diagramming.WinForms.Samples.CS.SWDesigner
 			if ((e.MouseButton == System.Windows.Forms.MouseButtons.Right) &&
 				(node != null))
 			{
-				_obj = node;
+				_table = node;
 
 				int c = 0;
-				node.CellFromPoint(e.MousePosition, out _r, out c);
+				node.CellFromPoint(e.MousePosition, out _row, out c);
 				// A negative row means no row cell was hit, as on the caption. RowCount stands for
 				// that case in the menu handlers.
-				if (_r < 0) _r = _obj.RowCount;
+				if (_row < 0) _row = _table.RowCount;
 				// The click position is in diagram units and is converted to control pixels to
 				// place the menu.
 				_cmenu.Show(diagramView, diagramView.DocToClient(e.MousePosition));
