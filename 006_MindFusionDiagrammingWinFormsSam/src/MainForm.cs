@@ -17,7 +17,7 @@ namespace MindFusion.Diagramming.WinForms.Samples.VB.CopyPaste {
 
             // Hooked before InitializeComponent, so the clipboard is created only after all
             // controls exist.
-            Load += new System.EventHandler(Form1_Load);
+            Load += new System.EventHandler(MainForm_Load);
             //This call is required by the Windows Form Designer.
             InitializeComponent();
         }
@@ -25,7 +25,7 @@ namespace MindFusion.Diagramming.WinForms.Samples.VB.CopyPaste {
         //Form overrides dispose to clean up the component list.
         protected override void Dispose(bool disposing) {
             if (disposing) {
-                if (!(components == null)) {
+                if (components != null) {
                     components.Dispose();
                 }
             }
@@ -58,7 +58,7 @@ namespace MindFusion.Diagramming.WinForms.Samples.VB.CopyPaste {
             //
             //label1
             //
-            this.label1.Anchor = (AnchorStyles) (AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right);
+            this.label1.Anchor = AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
             this.label1.BackColor = System.Drawing.Color.White;
             this.label1.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
             this.label1.Location = new System.Drawing.Point(270, 455);
@@ -69,7 +69,7 @@ namespace MindFusion.Diagramming.WinForms.Samples.VB.CopyPaste {
             //
             //btnCopy
             //
-            this.btnCopy.Anchor = (AnchorStyles) (AnchorStyles.Left | AnchorStyles.Bottom);
+            this.btnCopy.Anchor = AnchorStyles.Left | AnchorStyles.Bottom;
             this.btnCopy.Location = new System.Drawing.Point(12, 455);
             this.btnCopy.Name = "btnCopy";
             this.btnCopy.Size = new System.Drawing.Size(80, 34);
@@ -78,7 +78,7 @@ namespace MindFusion.Diagramming.WinForms.Samples.VB.CopyPaste {
             //
             //btnExport
             //
-            this.btnExport.Anchor = (AnchorStyles) (AnchorStyles.Left | AnchorStyles.Bottom);
+            this.btnExport.Anchor = AnchorStyles.Left | AnchorStyles.Bottom;
             this.btnExport.Location = new System.Drawing.Point(12, 495);
             this.btnExport.Name = "btnExport";
             this.btnExport.Size = new System.Drawing.Size(80, 34);
@@ -87,7 +87,7 @@ namespace MindFusion.Diagramming.WinForms.Samples.VB.CopyPaste {
             //
             //btnImport
             //
-            this.btnImport.Anchor = (AnchorStyles) (AnchorStyles.Left | AnchorStyles.Bottom);
+            this.btnImport.Anchor = AnchorStyles.Left | AnchorStyles.Bottom;
             this.btnImport.Location = new System.Drawing.Point(98, 495);
             this.btnImport.Name = "btnImport";
             this.btnImport.Size = new System.Drawing.Size(80, 34);
@@ -96,7 +96,7 @@ namespace MindFusion.Diagramming.WinForms.Samples.VB.CopyPaste {
             //
             //btnPaste
             //
-            this.btnPaste.Anchor = (AnchorStyles) (AnchorStyles.Left | AnchorStyles.Bottom);
+            this.btnPaste.Anchor = AnchorStyles.Left | AnchorStyles.Bottom;
             this.btnPaste.Location = new System.Drawing.Point(184, 455);
             this.btnPaste.Name = "btnPaste";
             this.btnPaste.Size = new System.Drawing.Size(80, 34);
@@ -105,7 +105,7 @@ namespace MindFusion.Diagramming.WinForms.Samples.VB.CopyPaste {
             //
             //btnCut
             //
-            this.btnCut.Anchor = (AnchorStyles) (AnchorStyles.Left | AnchorStyles.Bottom);
+            this.btnCut.Anchor = AnchorStyles.Left | AnchorStyles.Bottom;
             this.btnCut.Location = new System.Drawing.Point(98, 455);
             this.btnCut.Name = "btnCut";
             this.btnCut.Size = new System.Drawing.Size(80, 34);
@@ -157,7 +157,7 @@ namespace MindFusion.Diagramming.WinForms.Samples.VB.CopyPaste {
             //
             //diagramView
             //
-            this.diagramView.Anchor = (System.Windows.Forms.AnchorStyles) (AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right);
+            this.diagramView.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
             this.diagramView.Diagram = this.diagram;
             this.diagramView.Location = new System.Drawing.Point(0, 0);
             this.diagramView.Name = "diagramView";
@@ -440,12 +440,10 @@ namespace MindFusion.Diagramming.WinForms.Samples.VB.CopyPaste {
             for (int i = 0; i <= clipboard.Count - 1; i++) {
                 DiagramItem item = clipboard[i];
                 if (item is ShapeNode) {
-                    ShapeNode newNode = new ShapeNode(item as ShapeNode);
-                    clipboard[i] = newNode;
+                    clipboard[i] = new ShapeNode(item as ShapeNode);
                 }
                 if (item is TableNode) {
-                    TableNode newNode = new TableNode(item as TableNode);
-                    clipboard[i] = newNode;
+                    clipboard[i] = new TableNode(item as TableNode);
                 }
             }
             // create the links
@@ -464,10 +462,9 @@ namespace MindFusion.Diagramming.WinForms.Samples.VB.CopyPaste {
                 }
             }
             // remove links attached to unselected nodes
-            for (int i = links.Count - 1; i >= 0; i += -1) {
+            for (int i = links.Count - 1; i >= 0; i--) {
                 // The list holds boxed ints.
-                int idx = Conversions.ToInteger(links[i]);
-                clipboard.RemoveAt(idx);
+                clipboard.RemoveAt((int)links[i]);
 
             }
         }
@@ -526,12 +523,12 @@ namespace MindFusion.Diagramming.WinForms.Samples.VB.CopyPaste {
         /// Returns the node's position in the selection, or -1 when it is not selected. In clipCopy
         /// this equals its clipboard index.
         /// </summary>
-        private int indexInSelection(Diagram fcx, DiagramNode node) {
-            if (!(fcx.Selection.Items.Contains(node))) {
+        private int indexInSelection(Diagram src, DiagramNode node) {
+            if (!src.Selection.Items.Contains(node)) {
                 return -1;
             }
-            for (int i = 0; i <= fcx.Items.Count - 1; i++) {
-                if (ReferenceEquals(fcx.Selection.Items[i], node)) {
+            for (int i = 0; i <= src.Items.Count - 1; i++) {
+                if (ReferenceEquals(src.Selection.Items[i], node)) {
                     return i;
                 }
             }
@@ -541,7 +538,7 @@ namespace MindFusion.Diagramming.WinForms.Samples.VB.CopyPaste {
         private int pasteDX;
         private int pasteDY;
 
-        private void Form1_Load(object sender, System.EventArgs e) {
+        private void MainForm_Load(object sender, System.EventArgs e) {
             // The clipboard exists only from Load on; clipCopy and clipPaste would throw if called
             // earlier.
             clipboard = new DiagramItemCollection();
