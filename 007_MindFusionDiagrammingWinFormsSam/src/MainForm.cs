@@ -485,15 +485,11 @@ namespace MindFusion.Diagramming.WinForms.Samples.VB.Genealogy
 		/// </summary>
 		private ShapeNode GetNodeByID(int id)
 		{
-			using(IEnumerator<DiagramNode> enumerator = diagram.Nodes.GetEnumerator())
+			foreach(ShapeNode node in diagram.Nodes)
 			{
-				while(enumerator.MoveNext())
-				{
-					ShapeNode node = (ShapeNode)enumerator.Current;
-					Person tag = (Person)node.Tag;
-					if(id == tag.Id)
-						return node;
-				}
+				Person tag = (Person)node.Tag;
+				if(id == tag.Id)
+					return node;
 			}
 
 			return null;
@@ -506,16 +502,12 @@ namespace MindFusion.Diagramming.WinForms.Samples.VB.Genealogy
 			dbChartAdapter.DeleteCommand.ExecuteNonQuery();
 			// Photos are stripped from nodes and tags before SaveToString so they stay out of the
 			// diagram text. They live in the Person table and Load puts them back.
-			using(IEnumerator<DiagramNode> enumerator = diagram.Nodes.GetEnumerator())
+			foreach(ShapeNode node in diagram.Nodes)
 			{
-				while(enumerator.MoveNext())
-				{
-					ShapeNode node = (ShapeNode)enumerator.Current;
-					node.Image = null;
-					Person tag = (Person)node.Tag;
-					tag.Photo = null;
-					node.Tag = tag;
-				}
+				node.Image = null;
+				Person tag = (Person)node.Tag;
+				tag.Photo = null;
+				node.Tag = tag;
 			}
 
 			// The command runs directly, outside the adapter, so its column-bound parameter is
@@ -536,8 +528,7 @@ namespace MindFusion.Diagramming.WinForms.Samples.VB.Genealogy
 				// The ID it returns replaces the row's temporary key so later FindByID calls match
 				// the database.
 				System.Data.OleDb.OleDbCommand cmd = new System.Data.OleDb.OleDbCommand("select @@IDENTITY", dbConn);
-				int rid = Convert.ToInt32(cmd.ExecuteScalar());
-				e.Row["ID"] = rid;
+				e.Row["ID"] = Convert.ToInt32(cmd.ExecuteScalar());
 			}			
 		}
 
@@ -710,9 +701,9 @@ namespace MindFusion.Diagramming.WinForms.Samples.VB.Genealogy
 			}
 
 			// Map the two shapes the the link connects to the equivalent from the diagram, and link them accordingly
-			ShapeNode orig = diagram.FindNode(e.Link.Destination.Tag)as ShapeNode;
-			ShapeNode dest = diagram.FindNode(e.Link.Origin.Tag) as ShapeNode;
-			DiagramLink link = diagram.Factory.CreateDiagramLink(dest, orig);
+			ShapeNode orig = diagram.FindNode(e.Link.Origin.Tag) as ShapeNode;
+			ShapeNode dest = diagram.FindNode(e.Link.Destination.Tag) as ShapeNode;
+			DiagramLink link = diagram.Factory.CreateDiagramLink(orig, dest);
 			link.Pen = e.Link.Pen;
 			link.HeadShape = e.Link.HeadShape;
 		}
