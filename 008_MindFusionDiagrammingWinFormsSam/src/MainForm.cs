@@ -19,7 +19,7 @@ namespace MindFusion.Diagramming.WinForms.Samples.VB.PredShapes
         {
             // Load fires after the constructor returns, so the handler sees the diagram that
             // InitializeComponent created.
-            Load += new EventHandler(Form1_Load);
+            Load += new EventHandler(MainForm_Load);
             // This call is required by the Windows Form Designer.
             InitializeComponent();
         }
@@ -30,7 +30,7 @@ namespace MindFusion.Diagramming.WinForms.Samples.VB.PredShapes
             // Owned components are released only on an explicit Dispose, not during finalization.
             if (disposing)
             {
-                if ((components != null))
+                if (components != null)
                 {
                     components.Dispose();
                 }
@@ -194,19 +194,18 @@ namespace MindFusion.Diagramming.WinForms.Samples.VB.PredShapes
             }
         }
 
-        void Form1_Load(object sender, EventArgs e)
+        void MainForm_Load(object sender, EventArgs e)
         {
-            var _with1 = diagram;
-            _with1.SelectAfterCreate = false;
-            _with1.BackBrush = new global::MindFusion.Drawing.SolidBrush(Color.Azure);
-            _with1.ShapeNodeStyle.Brush = new global::MindFusion.Drawing.LinearGradientBrush(Color.FromArgb(100, 255, 255, 255), Color.FromArgb(255, 0, 128, 192), 45.0F);
-            _with1.DiagramStyle.ShadowBrush = new global::MindFusion.Drawing.SolidBrush(Color.FromArgb(20, Color.Black));
-            _with1.DiagramStyle.NodeEffects.Add(new GlassEffect());
-            _with1.DiagramStyle.FontFamily = "Tahoma";
+            diagram.SelectAfterCreate = false;
+            diagram.BackBrush = new global::MindFusion.Drawing.SolidBrush(Color.Azure);
+            diagram.ShapeNodeStyle.Brush = new global::MindFusion.Drawing.LinearGradientBrush(Color.FromArgb(100, 255, 255, 255), Color.FromArgb(255, 0, 128, 192), 45.0F);
+            diagram.DiagramStyle.ShadowBrush = new global::MindFusion.Drawing.SolidBrush(Color.FromArgb(20, Color.Black));
+            diagram.DiagramStyle.NodeEffects.Add(new GlassEffect());
+            diagram.DiagramStyle.FontFamily = "Tahoma";
             // With world units the 3-unit text scales with the diagram, so it stays inside the
             // 8-unit label at any zoom.
-            _with1.DiagramStyle.FontSize = 3.0F;
-            _with1.DiagramStyle.FontUnit = GraphicsUnit.World;
+            diagram.DiagramStyle.FontSize = 3.0F;
+            diagram.DiagramStyle.FontUnit = GraphicsUnit.World;
 
             int iconWidth = 17; // side of the icon img
             int iconHeight = 19; // size of icons in diagram
@@ -229,14 +228,14 @@ namespace MindFusion.Diagramming.WinForms.Samples.VB.PredShapes
                     // Icons fill an 8-column grid. x is column ix % 8 times 22 (width plus a 5
                     // gap) plus 2, and y is row ix / 8 times 34 (height plus 15 for the label)
                     // plus 4. For ix = 9 that gives x = 24, y = 38.
-                    node = diagram.Factory.CreateShapeNode((float)(ix % iconsPerLine * (iconWidth + 5) + 2), (float)(ix / iconsPerLine * (iconHeight + 15) + 4), (float)iconWidth, (float)iconHeight, shape);
+                    node = diagram.Factory.CreateShapeNode(ix % iconsPerLine * (iconWidth + 5) + 2, ix / iconsPerLine * (iconHeight + 15) + 4, iconWidth, iconHeight, shape);
                     node.Pen = new MindFusion.Drawing.Pen(Color.Black, 0);
 
                     gr = diagram.Factory.CreateGroup(node);
 
                     // The label sits directly under its icon, 4 units wider and 8 high. For ix = 9
                     // it is at (24, 57) with size 21 by 8.
-                    node = diagram.Factory.CreateShapeNode((float)(ix % iconsPerLine * (iconWidth + 5) + 2), (float)(ix / iconsPerLine * (iconHeight + 15) + iconHeight + 4), (float)(iconWidth + 4), 8F, Shapes.Rectangle);
+                    node = diagram.Factory.CreateShapeNode(ix % iconsPerLine * (iconWidth + 5) + 2, ix / iconsPerLine * (iconHeight + 15) + iconHeight + 4, iconWidth + 4, 8F, Shapes.Rectangle);
                     node.Text = shape.Id;
                     node.Locked = true;
                     node.Transparent = true;
@@ -261,13 +260,13 @@ namespace MindFusion.Diagramming.WinForms.Samples.VB.PredShapes
 
         void menuItem1_Click(object sender, EventArgs e)
         {
-            var _with2 = diagramView.PrintOptions;
-            _with2.DocumentName = "MindFusion.Diagramming predefined shapes";
-            _with2.EnableBackground = false;
-            _with2.EnableInterior = false;
-            _with2.EnableShadows = false;
+            var options = diagramView.PrintOptions;
+            options.DocumentName = "MindFusion.Diagramming predefined shapes";
+            options.EnableBackground = false;
+            options.EnableInterior = false;
+            options.EnableShadows = false;
             // Scaling is set before the preview opens so the whole gallery fits the page.
-            _with2.ScaleToPage();
+            options.ScaleToPage();
             diagramView.PrintPreviewEx();
         }
     }
