@@ -50,7 +50,7 @@ namespace FloorplanDesigner
 			tbScalingFactor.Text = floorplanDiagram.ScalingFactor.ToString();
 			// The size boxes are filled only when both sizes are positive; otherwise they stay
 			// empty.
-			if (floorplanDiagram.RealWorldSizeX > 0 & floorplanDiagram.RealWorldSizeY > 0)
+			if (floorplanDiagram.RealWorldSizeX > 0 && floorplanDiagram.RealWorldSizeY > 0)
 			{
 				tbSizeX.Text = floorplanDiagram.RealWorldSizeX.ToString();
 				tbSizeY.Text = floorplanDiagram.RealWorldSizeY.ToString();
@@ -102,11 +102,11 @@ namespace FloorplanDesigner
 				if (rbFeet.Checked)
 				{
 					// Unparsable text is reset to the default for the unit just selected.
-					tbScalingFactor.Text = 16.ToString();
+					tbScalingFactor.Text = "16";
 				}
 				else
 				{
-					tbScalingFactor.Text = 50.ToString();
+					tbScalingFactor.Text = "50";
 				}
 			}
 		}
@@ -124,9 +124,7 @@ namespace FloorplanDesigner
 				dialog.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
 				dialog.Filter = "Image Files (*.bmp;*.gif;*.jpg;*.png;*.tif)|*.bmp;*.gif;*.jpg;*.png;*.tif|All Files (*.*)|*.*";
 
-				DialogResult fileDialogResult = dialog.ShowDialog();
-
-				if (fileDialogResult == DialogResult.OK)
+				if (dialog.ShowDialog() == DialogResult.OK)
 				{
 					tbBackgroundImageFile.Text = dialog.FileName;
 				}

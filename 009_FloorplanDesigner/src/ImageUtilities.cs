@@ -45,12 +45,12 @@ namespace FloorplanDesigner
             // The frame is 24bpp with no alpha channel, so any transparent area of the source ends
             // up opaque in the result.
             Image outputImage = new System.Drawing.Bitmap(frameWidth, frameHeight, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
-            Graphics gDS = Graphics.FromImage(outputImage);
-            gDS.CompositingMode = CompositingMode.SourceOver;
-            gDS.CompositingQuality = CompositingQuality.HighQuality;
-            gDS.InterpolationMode = InterpolationMode.HighQualityBicubic;
-            gDS.PixelOffsetMode = PixelOffsetMode.HighQuality;
-            gDS.SmoothingMode = SmoothingMode.HighQuality;
+            Graphics graphics = Graphics.FromImage(outputImage);
+            graphics.CompositingMode = CompositingMode.SourceOver;
+            graphics.CompositingQuality = CompositingQuality.HighQuality;
+            graphics.InterpolationMode = InterpolationMode.HighQualityBicubic;
+            graphics.PixelOffsetMode = PixelOffsetMode.HighQuality;
+            graphics.SmoothingMode = SmoothingMode.HighQuality;
 
             float widthFactor = (float)frameWidth / (float)inputImage.Width;
             float heightFactor = (float)frameHeight / (float)inputImage.Height;
@@ -74,30 +74,30 @@ namespace FloorplanDesigner
                 // smaller than the frame.
                 resizeFactor = Math.Min(resizeFactor, 1.0f);
             }
-            int newWidth = (int)(System.Convert.ToSingle(inputImage.Width) * resizeFactor);
-            int newHeight = (int)(System.Convert.ToSingle(inputImage.Height) * resizeFactor);
+            int newWidth = (int)(inputImage.Width * resizeFactor);
+            int newHeight = (int)(inputImage.Height * resizeFactor);
             // Centres the drawn image in the frame; a leftover of 5 pixels gives an origin of 2 by
             // integer division.
-            int originX = (int)((frameWidth - newWidth) / 2);
-            int originY = (int)((frameHeight - newHeight) / 2);
+            int originX = (frameWidth - newWidth) / 2;
+            int originY = (frameHeight - newHeight) / 2;
             if (opacityFactor == 1.0f)
             {
-                gDS.DrawImage(inputImage, originX, originY, newWidth, newHeight);
+                graphics.DrawImage(inputImage, originX, originY, newWidth, newHeight);
             }
             else
             {
                 // The white backing gives the faded image a white base to blend into, rather than
                 // the bitmap's initial fill.
-                gDS.FillRectangle(Brushes.White, originX, originY, newWidth, newHeight);
+                graphics.FillRectangle(Brushes.White, originX, originY, newWidth, newHeight);
                 ColorMatrix colorMatrix = new ColorMatrix();
                 // Matrix33 scales the alpha channel, so 0.5 draws every pixel at half its opacity.
                 colorMatrix.Matrix33 = opacityFactor;
                 ImageAttributes imageAttributes = new ImageAttributes();
                 imageAttributes.SetColorMatrix(colorMatrix, ColorMatrixFlag.Default, ColorAdjustType.Bitmap);
-                gDS.DrawImage(inputImage, new Rectangle(originX, originY, newWidth, newHeight), 0, 0, inputImage.Width, inputImage.Height, GraphicsUnit.Pixel, imageAttributes);
+                graphics.DrawImage(inputImage, new Rectangle(originX, originY, newWidth, newHeight), 0, 0, inputImage.Width, inputImage.Height, GraphicsUnit.Pixel, imageAttributes);
                 imageAttributes.Dispose();
             }
-            gDS.Dispose();
+            graphics.Dispose();
 
             return outputImage;
         }

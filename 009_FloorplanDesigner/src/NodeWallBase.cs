@@ -71,17 +71,17 @@ namespace FloorplanDesigner
 
                 _isVertical = isVertical;
 
-                float halfwayWallWidth = wallWidth / 2;
+                float halfWallWidth = wallWidth / 2;
 
                 if (isVertical)
                 {
                     // Example: start (100, 50), width 7, length 200 vertical gives bounds 96.5,
                     // 46.5 to 103.5, 253.5.
-                    Bounds = RectangleF.FromLTRB(startPoint.X - halfwayWallWidth, startPoint.Y - halfwayWallWidth, startPoint.X + halfwayWallWidth, startPoint.Y + initialWallLength + halfwayWallWidth);
+                    Bounds = RectangleF.FromLTRB(startPoint.X - halfWallWidth, startPoint.Y - halfWallWidth, startPoint.X + halfWallWidth, startPoint.Y + initialWallLength + halfWallWidth);
                 }
                 else
                 {
-                    Bounds = RectangleF.FromLTRB(startPoint.X - halfwayWallWidth, startPoint.Y - halfwayWallWidth, startPoint.X + initialWallLength + halfwayWallWidth, startPoint.Y + halfwayWallWidth);
+                    Bounds = RectangleF.FromLTRB(startPoint.X - halfWallWidth, startPoint.Y - halfWallWidth, startPoint.X + initialWallLength + halfWallWidth, startPoint.Y + halfWallWidth);
                 }
             }
         }
@@ -231,7 +231,7 @@ namespace FloorplanDesigner
 
             if (result != EHandleId.eUnknown)
             {
-                return new NodeAdjustmentHandle((int)result);
+                return new NodeAdjustmentHandle(result);
             }
             else
             {
