@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using MindFusion.Diagramming;
-using MindFusion.Diagramming.WinForms.Samples.CS.InteractiveTable;
 using Brush = MindFusion.Drawing.Brush;
 using SolidBrush = MindFusion.Drawing.SolidBrush;
 
