@@ -411,12 +411,11 @@ namespace MindFusion.Diagramming.WinForms.Samples.CS.LogicGates
         /// box with the wrong number of links stops the whole run with a message and returns -15.
         /// Otherwise it returns the END box's value, or -1 if there is no END.
         /// </summary>
-        public static int circuitCalculator(ref Diagram fcx)// Building Circuit
+        public static int circuitCalculator(ref Diagram diagram)// Building Circuit
         {
-            DataTable dT = null;
-            dT = BuildTransactionTable();
+            DataTable dT = BuildTransactionTable();
 
-            foreach (ShapeNode item in fcx.Nodes)
+            foreach (ShapeNode item in diagram.Nodes)
             {
                 string[] IDs = item.Tag.ToString().Split('|');
                 DiagramLinkCollection startLinks = item.IncomingLinks;
@@ -501,9 +500,7 @@ namespace MindFusion.Diagramming.WinForms.Samples.CS.LogicGates
             }
            
             TransactionTable = dT;
-            int result = CircuitResultBuilder(ref dT);
-
-            return result;
+            return CircuitResultBuilder(ref dT);
         }
 
         /// <summary>
@@ -653,9 +650,9 @@ namespace MindFusion.Diagramming.WinForms.Samples.CS.LogicGates
             for (int j = 0; j < dT.Rows.Count; j++)
             {
                 DataRow temprow = dT.Rows[j];
-                int xidtype = Convert.ToInt32(temprow[6]);
+                int currentID = Convert.ToInt32(temprow[6]);
                 int tempresult = Convert.ToInt32(temprow[8]);
-                if (xidtype == SourceID)
+                if (currentID == SourceID)
                 {
                     return tempresult;
                 }
@@ -819,10 +816,10 @@ namespace MindFusion.Diagramming.WinForms.Samples.CS.LogicGates
         /// Computes a box from input values that are already known and stores 0 or 1 in
         /// OutputResult.
         /// </summary>
-        public static bool DoBuild(int CurrentType, bool FirstSourceType, bool SecondSourceType, int i, ref DataTable dT)
+        public static bool DoBuild(int CurrentType, bool FirstInputValue, bool SecondInputValue, int i, ref DataTable dT)
         {
             DataRow row = dT.Rows[i];
-            bool currentResult = OperationBuilder(CurrentType, FirstSourceType, SecondSourceType);
+            bool currentResult = OperationBuilder(CurrentType, FirstInputValue, SecondInputValue);
             row.BeginEdit();
             row["OutputResult"] = Convert.ToInt32(currentResult);
             row.EndEdit();
@@ -868,9 +865,9 @@ namespace MindFusion.Diagramming.WinForms.Samples.CS.LogicGates
         /// Fixed value of a direct source type: START 0 is false, and START 1 and CIRCUIT are true.
         /// Any other type gives false.
         /// </summary>
-        public static bool GetTypeValue(int ID)
+        public static bool GetTypeValue(int type)
         {
-            switch (ID)
+            switch (type)
             {
                 case 7:
                     {
