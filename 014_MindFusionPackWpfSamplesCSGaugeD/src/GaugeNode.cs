@@ -111,8 +111,8 @@ namespace MindFusion.Pack.Wpf.Samples.CS.GaugeDiagramNodes
 
             // The "as" cast yields null for a state not created by CreateState, and the next line
             // would then throw.
-            var S = state as GaugeNodeState;
-            S.Value = Value;
+            var gaugeState = state as GaugeNodeState;
+            gaugeState.Value = Value;
         }
 
         /// <summary>
@@ -123,9 +123,9 @@ namespace MindFusion.Pack.Wpf.Samples.CS.GaugeDiagramNodes
         {
             base.RestoreState(itemState);
 
-            var S = itemState as GaugeNodeState;
+            var gaugeState = itemState as GaugeNodeState;
             // Restoring Value here is what lets undo and redo bring back the needle position.
-            Value = S.Value;
+            Value = gaugeState.Value;
         }
 
         /// <summary>
