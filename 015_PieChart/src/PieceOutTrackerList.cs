@@ -10,10 +10,6 @@ namespace PieChart
     public class PieceOutTracker : INotifyPropertyChanged
     {
 
-        /// <summary>
-        /// The default constructor leaves pChart null and index at -1, so setting IsOut on such a
-        /// tracker only stores the flag and never touches a chart.
-        /// </summary>
         string pieceIndex;
         bool isOut;
         MindFusion.Charting.Wpf.PieChart pChart;
@@ -25,7 +21,10 @@ namespace PieChart
 
         #endregion
 
-        // default constructor
+        /// <summary>
+        /// The default constructor leaves pChart null and index at -1, so setting IsOut on such a
+        /// tracker only stores the flag and never touches a chart.
+        /// </summary>
         public PieceOutTracker()
         {
             pieceIndex = "0";
