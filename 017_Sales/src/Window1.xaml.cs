@@ -156,10 +156,10 @@ namespace Sales
             // changes.
             if (lineChart1.Series.Count >= 2)
             {
-                LineSeries ls = lineChart1.Series[0] as LineSeries;
-                ls.LabelPath = "Turnover";
-                LineSeries lss = lineChart1.Series[1] as LineSeries;
-                lss.LabelPath = "Profit";
+                LineSeries turnoverSeries = lineChart1.Series[0] as LineSeries;
+                turnoverSeries.LabelPath = "Turnover";
+                LineSeries profitSeries = lineChart1.Series[1] as LineSeries;
+                profitSeries.LabelPath = "Profit";
             }
         }
 
