@@ -191,7 +191,7 @@ namespace MindFusion.Diagramming.WinForms.Samples.CS.Scripting
 		{
 			PointF loc = e.Location;
 			// A 3x3 square centred on the anchor; 1.5 is half the side.
-			RectangleF anchorRect = new RectangleF(loc.X - 1.5f, e.Location.Y - 1.5f, 3.0f, 3.0f);
+			RectangleF anchorRect = new RectangleF(loc.X - 1.5f, loc.Y - 1.5f, 3.0f, 3.0f);
 			AnchorPoint ap = e.AnchorPattern.Points[e.AnchorIndex];
 			// Tag must hold an int (0 in, 1 true, 2 false, 3 out). Any other tag value draws
 			// nothing. FindTrueLink and FindFalseLink select by anchor index, not by this tag.
