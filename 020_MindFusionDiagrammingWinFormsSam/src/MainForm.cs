@@ -14,11 +14,11 @@ namespace MindFusion.Diagramming.WinForms.Samples.CS.SequenceDiagram
         /// Object nodes in left-to-right order; each index fixes a box's X, and every entry gets a
         /// lifeline.
         /// </summary>
-        List<DiagramNode> NodeColection = new List<DiagramNode>();
+        List<DiagramNode> NodeCollection = new List<DiagramNode>();
         /// <summary>
         /// Message nodes in creation order; this class only appends to it.
         /// </summary>
-        List<DiagramNode> TextColection = new List<DiagramNode>();
+        List<DiagramNode> TextCollection = new List<DiagramNode>();
         public MainForm()
         {  
             InitializeComponent();
@@ -100,16 +100,16 @@ namespace MindFusion.Diagramming.WinForms.Samples.CS.SequenceDiagram
                 RootLifeLine.Shape = objectShape;
                 RootLifeLine.EnabledHandles = AdjustmentHandles.None;
                 RootLifeLine.Brush = new MindFusion.Drawing.LinearGradientBrush(Color.White, Color.LimeGreen, 90);
-                NodeColection.Add(RootLifeLine);
+                NodeCollection.Add(RootLifeLine);
                 diagram1.Items.Add(RootLifeLine);
             }
 
             //Position the root Objects
-            for (int i = 0; i < NodeColection.Count; i++)
+            for (int i = 0; i < NodeCollection.Count; i++)
             {
                 // Slot i starts at 44 * i + 10, giving 10, 54, 98 and so on; with 24-wide boxes
                 // that leaves a 20-unit gap.
-                NodeColection[i].Bounds = new RectangleF(44 * i + 10, 10, 24, 24);
+                NodeCollection[i].Bounds = new RectangleF(44 * i + 10, 10, 24, 24);
             }
         }
 
@@ -122,7 +122,7 @@ namespace MindFusion.Diagramming.WinForms.Samples.CS.SequenceDiagram
             ShapeNode shapeNode = e.Node as ShapeNode;
             shapeNode.HandlesStyle = HandlesStyle.InvisibleMove;
 
-            //Initialize lifeline for the new Object node and add it to NodeColection
+            //Initialize lifeline for the new Object node and add it to NodeCollection
             if (shapeNode.Shape.Id == "SequenceObject")
             {
                 //Set properties to new node
@@ -130,39 +130,39 @@ namespace MindFusion.Diagramming.WinForms.Samples.CS.SequenceDiagram
                 shapeNode.AllowIncomingLinks = false;
                 shapeNode.EnabledHandles = AdjustmentHandles.None;
                 shapeNode.Brush = new MindFusion.Drawing.LinearGradientBrush(Color.White, Color.LimeGreen, 90);
-                NodeColection.Add(shapeNode);
+                NodeCollection.Add(shapeNode);
             }
 
             //Position the Objects
-            for (int i = 0; i < NodeColection.Count; i++)
+            for (int i = 0; i < NodeCollection.Count; i++)
             {
                 // Every object is placed again by its index, so a new object lands in the next
                 // slot on the right, wherever it was dropped.
-                NodeColection[i].Bounds = new RectangleF(44 * i + 10, 10, 24, 24);
+                NodeCollection[i].Bounds = new RectangleF(44 * i + 10, 10, 24, 24);
             }
 
-            //Initialize the new Message node Brush and add it to TextColection
+            //Initialize the new Message node Brush and add it to TextCollection
             if (shapeNode.Shape.Id == "SequenceMessage")
             {
                 //Set properties to the new node
                 shapeNode.Brush = new MindFusion.Drawing.LinearGradientBrush(Color.White, Color.Red, 90);
-                TextColection.Add(shapeNode);
+                TextCollection.Add(shapeNode);
 
                 //Calculates message's position to an Object
-                for (int i = 0; i < NodeColection.Count; i++)
+                for (int i = 0; i < NodeCollection.Count; i++)
                 {
                     // A bar snaps to the first object whose X is within (X - 20, X + 30). For
                     // objects at 10 and 54 these ranges are (-10, 40) and (34, 84), so a drop
                     // between 34 and 40 goes to the left object. A bar that matches no object
                     // keeps its drop bounds and its default handles.
-                    if((shapeNode.Bounds.X > NodeColection[i].Bounds.X - 20)&&(shapeNode.Bounds.X < NodeColection[i].Bounds.X + 30))
+                    if((shapeNode.Bounds.X > NodeCollection[i].Bounds.X - 20)&&(shapeNode.Bounds.X < NodeCollection[i].Bounds.X + 30))
                     {
                         //Constraints message's size and position
                         shapeNode.EnabledHandles = AdjustmentHandles.ResizeTopCenter | AdjustmentHandles.ResizeBottomCenter | AdjustmentHandles.Move;
                         shapeNode.Constraints.MoveDirection = DirectionConstraint.Vertical;
                         // X + 6 with a width of 12 centers the bar on the lifeline, since both
                         // centers sit at X + 12.
-                        shapeNode.Bounds = new RectangleF(NodeColection[i].Bounds.X + 6, e.Node.Bounds.Y, 12, 24);
+                        shapeNode.Bounds = new RectangleF(NodeCollection[i].Bounds.X + 6, e.Node.Bounds.Y, 12, 24);
                         break;
                     }
                 }
@@ -178,24 +178,24 @@ namespace MindFusion.Diagramming.WinForms.Samples.CS.SequenceDiagram
 
         private void diagram1_DrawBackground(object sender, DiagramEventArgs e)
         {
-            foreach(DiagramNode node in NodeColection)
+            foreach(DiagramNode node in NodeCollection)
             {
-                Pen trianglePen = new Pen(Color.Black);
-                trianglePen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dash;
-                trianglePen.Width = 0.5f;
+                Pen lifelinePen = new Pen(Color.Black);
+                lifelinePen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dash;
+                lifelinePen.Width = 0.5f;
 
                 // The lifeline runs from the bottom center of the box down to a fixed Y of 2100.
-                e.Graphics.DrawLine(trianglePen, node.Bounds.X + node.Bounds.Width / 2, node.Bounds.Y + node.Bounds.Height, node.Bounds.X + node.Bounds.Width / 2, 2100);
-                trianglePen.Dispose();
+                e.Graphics.DrawLine(lifelinePen, node.Bounds.X + node.Bounds.Width / 2, node.Bounds.Y + node.Bounds.Height, node.Bounds.X + node.Bounds.Width / 2, 2100);
+                lifelinePen.Dispose();
             }
         }
 
         /// <summary>
-        /// A deleted object leaves NodeColection, so its lifeline goes and its slot is free.
+        /// A deleted object leaves NodeCollection, so its lifeline goes and its slot is free.
         /// </summary>
         private void diagram1_NodeDeleting(object sender, NodeValidationEventArgs e)
         {
-            NodeColection.Remove(e.Node);
+            NodeCollection.Remove(e.Node);
         }
 
         private void diagram1_LinkCreated(object sender, LinkEventArgs e)
@@ -251,9 +251,9 @@ namespace MindFusion.Diagramming.WinForms.Samples.CS.SequenceDiagram
                         // they are put.
                         link.AutoRoute = false;
                         link.Shape = LinkShape.Polyline;
-                        float r = minY + (maxY - minY) / 2;
-                        link.ControlPoints[0] = new PointF(link.Origin.Bounds.X + link.Origin.Bounds.Width, r);
-                        link.ControlPoints[1] = new PointF(link.Destination.Bounds.X, r);
+                        float middleY = minY + (maxY - minY) / 2;
+                        link.ControlPoints[0] = new PointF(link.Origin.Bounds.X + link.Origin.Bounds.Width, middleY);
+                        link.ControlPoints[1] = new PointF(link.Destination.Bounds.X, middleY);
                     }
                 }
                 else
@@ -288,9 +288,9 @@ namespace MindFusion.Diagramming.WinForms.Samples.CS.SequenceDiagram
                         link.SegmentCount = 1;
                         link.AutoRoute = false;
                         link.Shape = LinkShape.Polyline;
-                        float r = minY + (maxY - minY) / 2;
-                        link.ControlPoints[0] = new PointF(link.Origin.Bounds.X, r);
-                        link.ControlPoints[1] = new PointF(link.Destination.Bounds.X + link.Destination.Bounds.Width, r);
+                        float middleY = minY + (maxY - minY) / 2;
+                        link.ControlPoints[0] = new PointF(link.Origin.Bounds.X, middleY);
+                        link.ControlPoints[1] = new PointF(link.Destination.Bounds.X + link.Destination.Bounds.Width, middleY);
                     }
                 }
 
