@@ -7,7 +7,6 @@ namespace MindFusion.Diagramming.WinForms.Samples.VB.Genealogy
 	using System.Drawing.Imaging;
 	using System.Windows.Forms;
 	using System.Collections;
-	using System.Collections.Generic;
 	using System.IO;
 
 	using MindFusion.Diagramming;
